@@ -1,0 +1,6 @@
+public class ELDatabaseConstants
+{
+	public ELDatabaseConstants()
+	{
+	}
+}

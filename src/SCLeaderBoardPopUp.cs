@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty popup placeholder with no behaviour.
+/// </summary>
+public class SCLeaderBoardPopUp : SCBasePopUp
+{
+	void Start ()
+	{
+	}
+
+	// Update is called once per frame
+	void Update ()
+	{
+	}
+}

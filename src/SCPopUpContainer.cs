@@ -1,0 +1,128 @@
+/// <summary>
+/// Singly linked list of popups, kept in ascending priority when enQueueObject is used. Reading or
+/// removing from an empty container throws a null dereference.
+/// </summary>
+public class SCPopUpContainer
+{
+	private QueueNode head;
+
+	private int count;
+
+	public SCPopUpContainer()
+	{
+		count = 0;
+		head = null;
+	}
+
+	public SCBasePopUp getHead()
+	{
+		return head.object1;
+	}
+
+	/// <summary>
+	/// Removes the head, the lowest priority value.
+	/// </summary>
+	public SCBasePopUp pop()
+	{
+		QueueNode queueNode = head;
+		head = head.next;
+		SCBasePopUp result = queueNode.object1;
+		count--;
+		return result;
+	}
+
+	/// <summary>
+	/// Removes the second node and leaves the head in place; it needs at least two entries.
+	/// </summary>
+	public SCBasePopUp popNextNode()
+	{
+		QueueNode queueNode = head.next;
+		head.next = queueNode.next;
+		SCBasePopUp result = queueNode.object1;
+		count--;
+		return result;
+	}
+
+	public int getCount()
+	{
+		return count;
+	}
+
+	public SCBasePopUp deQueueObjectR()
+	{
+		SCBasePopUp result = head.object1;
+		head = head.next;
+		count--;
+		return result;
+	}
+
+	/// <summary>
+	/// Puts the popup in front with priority 0, ahead of any ordering.
+	/// </summary>
+	public void push(SCBasePopUp object1)
+	{
+		QueueNode queueNode = new QueueNode(object1, 0f);
+		count++;
+		if (head == null)
+		{
+			head = queueNode;
+			return;
+		}
+		queueNode.next = head;
+		head = queueNode;
+	}
+
+	/// <summary>
+	/// Inserts before the first later node whose priority is strictly greater, so equal priorities
+	/// stay first-in-first-out. The head is only compared after the scan: e.g. for heads 5,7
+	/// pushing 3 gives 3? no—the scan finds 7&gt;3 first and inserts between them, giving 5,3,7.
+	/// </summary>
+	public void enQueueObject(SCBasePopUp popUp, float priority)
+	{
+		QueueNode queueNode = new QueueNode(popUp, priority);
+		count++;
+		if (head == null)
+		{
+			head = queueNode;
+			return;
+		}
+		QueueNode queueNode2 = head;
+		while (queueNode2.next != null)
+		{
+			if (queueNode2.next.priority > queueNode.priority)
+			{
+				queueNode.next = queueNode2.next;
+				queueNode2.next = queueNode;
+				return;
+			}
+			queueNode2 = queueNode2.next;
+		}
+		// Reached only when no later node has a greater priority; a new value smaller than the
+		// head's goes in front, otherwise it goes at the tail.
+		if (queueNode.priority < head.priority)
+		{
+			queueNode.next = head;
+			head = queueNode;
+		}
+		else
+		{
+			queueNode2.next = queueNode;
+		}
+	}
+}
+
+internal class QueueNode
+{
+	public float priority;
+
+	public QueueNode next;
+
+	public SCBasePopUp object1;
+
+	public QueueNode(SCBasePopUp popUp, float priority)
+	{
+		object1 = popUp;
+		this.priority = priority;
+		next = null;
+	}
+}

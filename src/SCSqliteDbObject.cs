@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// SCS qlite db object.
+/// </summary>
+public abstract class SCSqliteDbObject : ELSqliteDbObject {
+}

@@ -1,0 +1,587 @@
+using System;
+using GridManager;
+using UnityEngine;
+
+// Token: 0x02000160 RID: 352
+public class SCTruckOrderManager : ELObject
+{
+	// Token: 0x06000C44 RID: 3140 RVA: 0x000498C0 File Offset: 0x00047CC0
+	public SCTruckOrderManager()
+	{
+		this.ordersMap_ = new ELMap();
+		this.truckModel_ = null;
+		this.selectedOrder_ = 0;
+        this.ordersPopupRefrence = (SCOrdersPopup)null;
+    }
+
+    // Token: 0x06000C45 RID: 3141 RVA: 0x000498F5 File Offset: 0x00047CF5
+    public void addOrder(SCOrdersModel outputModel)
+	{
+		// Orders are keyed by template number, so adding an order with an existing template number
+		// replaces the earlier one.
+		this.ordersMap_.setKeyValue(outputModel.getTemplateNumber(), outputModel);
+		outputModel = null;
+	}
+
+	// Token: 0x06000C46 RID: 3142 RVA: 0x0004990B File Offset: 0x00047D0B
+	public ELMap getOrdersMap()
+	{
+		return this.ordersMap_;
+	}
+
+    public void setOrdersPopupRefrence(SCOrdersPopup ordersPopup)
+    {
+        this.ordersPopupRefrence =  ordersPopup;
+    }
+
+    public SCOrdersPopup getOrdersPopupRefrence()
+    {
+        return this.ordersPopupRefrence;
+    }
+
+    // Token: 0x06000C48 RID: 3144 RVA: 0x00049A50 File Offset: 0x00047E50
+    public void makeLog(SCOrdersModel order, string eventId)
+	{
+		order.getTemplateNumber();
+		order.getCoins();
+		order.getClientId();
+		order.getXPs();
+		ELArray orderItems = order.getOrderItems();
+		if (orderItems == null)
+		{
+			return;
+		}
+		ELArray elarray = new ELArray();
+		int num = orderItems.count();
+		for (int i = 0; i < num; i++)
+		{
+			ELMap elmap = new ELMap();
+			SCOrderItemModel scorderItemModel = (SCOrderItemModel)orderItems.getValueAtIndex(i);
+			string metaId = scorderItemModel.getMetaId();
+			ELString value = new ELString(metaId);
+			elmap.setKeyValue("product_id", value);
+			int count = scorderItemModel.getCount();
+			ELInt value2 = new ELInt(count);
+			elmap.setKeyValue("product_num", value2);
+			elarray.addValue(elmap);
+		}
+		if (elarray != null && elarray.count() > 0)
+		{
+			elarray = null;
+		}
+	}
+
+	// Token: 0x06000C49 RID: 3145 RVA: 0x00049AF4 File Offset: 0x00047EF4
+	public int getCountOfImpossibleOrders()
+	{
+		int num = 0;
+		ELArray elarray = this.ordersMap_.getAllKeysN();
+		if (elarray == null)
+		{
+			return num;
+		}
+		int num2 = elarray.count();
+		for (int i = 0; i < num2; i++)
+		{
+			string stringValueAtIndex = elarray.getStringValueAtIndex(i, "");
+			// Entries whose key reads back as an empty string are skipped before casting.
+			if (stringValueAtIndex.CompareTo("") != 0 && ((SCOrdersModel)this.ordersMap_.getValueForKey(stringValueAtIndex)).isOrderImpossible())
+			{
+				num++;
+			}
+		}
+		elarray = null;
+		return num;
+	}
+
+	// Token: 0x06000C4A RID: 3146 RVA: 0x00049B70 File Offset: 0x00047F70
+	public string deletePrevAndGenerateNew(string orderKey, SCOrderItemMenuCell orderCell, bool isInstant)
+	{
+		SCOrdersModel scordersModel = (SCOrdersModel)this.ordersMap_.getValueForKey(orderKey);
+		if (scordersModel != null)
+		{
+			int position = scordersModel.getPosition();
+			string clientId = scordersModel.getClientId();
+			this.ordersMap_.deleteValueForKey(orderKey);
+			SCOrderTemplateController scorderTemplateController = new SCOrderTemplateController();
+			ELArray arr = scorderTemplateController.generateNewOrdersR(1);
+			if (arr == null)
+			{
+				// If no order is generated, the old order is already deleted, so its slot stays
+				// empty while the original key is still returned.
+				return orderKey;
+			}
+			SCOrdersModel scordersModel2 = (SCOrdersModel)arr.getValueAtIndex(0);
+			if (scordersModel2 != null)
+			{
+				if (isInstant)
+				{
+					scordersModel2.setIsNewOrder(true);
+				}
+				scordersModel2.setPosition(position);
+				scordersModel2.setClientId(clientId);
+				// The replacement order is keyed by its board position, not by the old key, and
+				// its client id is overwritten with that same string right after being copied from
+				// the old order. Callers must use the returned key from now on.
+				orderKey = position.ToString();
+				scordersModel2.setClientId(orderKey);
+				scordersModel2.setTemplateNumber(orderKey);
+				this.ordersMap_.setKeyValue(orderKey, scordersModel2);
+				orderCell.setCoinsCount(scordersModel2.getCoins());
+				orderCell.setXPsCount(scordersModel2.getXPs());
+				// Only non-instant replacements get a delayed publish time (server time plus the
+				// level's delete time) and a speed-up cost. Instant ones are marked new instead.
+				if (!isInstant)
+				{
+					long num = VGGameLoader.sharedInstance().getServerTime();
+					int level = SCGameState.sharedGameState(true).getUser().getLevel();
+					int orderDeleteTimeForLevel = SCLevelManager.sharedSCLevelManager(true).getOrderDeleteTimeForLevel(level);
+					long offset = (long)orderDeleteTimeForLevel;
+					scordersModel2.setPublishTime(num + offset);
+					int orderSpeedupCostForLevel = SCLevelManager.sharedSCLevelManager(true).getOrderSpeedupCostForLevel(level);
+					scordersModel2.setSpeedUpCost(orderSpeedupCostForLevel);
+				}
+				SCDeltaManager.sharedDeltaManager(true).addObject(scordersModel2, sc_kObjectType.sc_kObjectTypeOrdersBoard);
+			}
+			arr = null;
+		}
+		this.updateOrdersBoard();
+		return orderKey;
+	}
+
+	// Token: 0x06000C4B RID: 3147 RVA: 0x00049CB0 File Offset: 0x000480B0
+	public bool getIsOrderCompleted(SCOrdersModel order)
+	{
+		ELArray orderItems = order.getOrderItems();
+		int num = orderItems.count();
+		bool result = true;
+		for (int i = 0; i < num; i++)
+		{
+			SCOrderItemModel scorderItemModel = (SCOrderItemModel)orderItems.getValueAtIndex(i);
+			string metaId = scorderItemModel.getMetaId();
+			int count = scorderItemModel.getCount();
+			// An order counts as completed only when stored stock covers every item's count. The
+			// loop stops at the first shortfall, and an order with no items counts as completed.
+			int countForKey = SCCentralStorageWrapper.sharedStorageWrapper(true).getCountForKey(metaId);
+			if (countForKey < count)
+			{
+				result = false;
+				break;
+			}
+		}
+		return result;
+	}
+
+	// Token: 0x06000C4C RID: 3148 RVA: 0x00049D20 File Offset: 0x00048120
+	public void speedupOrder(SCOrdersModel order)
+	{
+		SCDeltaManager.sharedDeltaManager(true).addObject(order, sc_kObjectType.sc_kObjectTypeOrdersBoard);
+	}
+
+	// Token: 0x06000C4D RID: 3149 RVA: 0x00049D34 File Offset: 0x00048134
+	public void shipOrder(SCOrdersPopup popup, SCOrderItemMenuCell orderCell, bool result)
+	{
+		SCOrdersModel scordersModel = (SCOrdersModel)this.ordersMap_.getValueForKey(popup.selectedOrder);
+		if (scordersModel == null)
+		{
+			return;
+		}
+		ELArray orderItems = scordersModel.getOrderItems();
+		int num = orderItems.count();
+		// Posting is stopped here and resumed at the end on both the success and failure paths, so
+		// every delta queued during shipping goes out together. An early return added between the
+		// two calls would leave posting stopped.
+		SCGameState.sharedGameState(true).stopPosting();
+		ELMap elmap = new ELMap();
+		// Stored items are consumed only after checkResourcesAvailablity returns true, so a failed
+		// check leaves storage untouched and only plays the missing-items sound.
+		for (int i = 0; i < num; i++)
+		{
+			SCOrderItemModel scorderItemModel = (SCOrderItemModel)orderItems.getValueAtIndex(i);
+			ELInt value = new ELInt(scorderItemModel.getCount());
+			elmap.setKeyValue(scorderItemModel.getMetaId(), value);
+		}
+		SCMainController.sharedMainController(true).showResourceNeedOnCollide = true;
+		SCResourceChecker scresourceChecker = new SCResourceChecker(popup);
+		bool flag = scresourceChecker.checkResourcesAvailablity(elmap, "default_msg", result);
+		elmap = null;
+		float num2 = 0.3f;
+		if (flag)
+		{
+			for (int j = 0; j < num; j++)
+			{
+				SCOrderItemModel scorderItemModel2 = (SCOrderItemModel)orderItems.getValueAtIndex(j);
+				Vector2 shopPosition = SCOrderTruck.sharedInstance().getShopPosition();
+				// Each consumed item's effect starts 50 units higher than the previous one, so
+				// with several items the effects do not overlap at the shop position.
+				shopPosition = new Vector2(shopPosition.x, shopPosition.y + (float)(j * 50));
+				SCCentralStorageWrapper.sharedStorageWrapper(true).consumeItemForKey(scorderItemModel2.getMetaId(), scorderItemModel2.getCount(), shopPosition);
+				// The delivery delay grows per item and is then scaled. For example, 2 items give
+				// (0.3 + 0.5 + 0.5 + 0.2) * 0.75 = 1.125 seconds.
+				num2 += 0.5f;
+			}
+			num2 += 0.2f;
+			num2 *= 0.75f;
+			SCOrdersModel scordersModel2 = (SCOrdersModel)this.ordersMap_.getValueForKey(popup.selectedOrder);
+
+            int coins = scordersModel2.getCoins();
+
+            int multi = this.getCoinsMultiplierAndUpdateEventPointsForEvent();
+            // Coins are multiplied before posting, but the log below prints the unmultiplied
+            // getCoins value.
+            coins = (coins * multi);
+
+            int xps = scordersModel2.getXPs();
+            // The delivered order goes to the server as the shared truck model with client id "1".
+            // The model is reused, so each delivery overwrites the values of the one before.
+            this.postDeliveredOrderToServer(coins, xps, "1");
+
+            SC.Log(string.Concat(new object[]
+            {
+                "SCOrderTruck SCTruckOrderManager::shipOrder: coins : ",
+                scordersModel2.getCoins(),
+                " xps : ",
+                scordersModel2.getXPs(),
+                " popupselected order: ",
+                popup.selectedOrder
+            }));
+
+            SCOrderTruck.sharedInstance().deliverOrder(num2);
+			this.updateOrdersBoard();
+			SCTutorialManager tutorialManager = SCGameState.sharedGameState(true).getTutorialManager();
+			bool flag2 = !tutorialManager.isDone(kTutorialStep.kTutorialOrderBoardTapAction);
+			if (flag2)
+			{
+				tutorialManager.setDone(kTutorialStep.kTutorialOrderBoardTapAction, 0.5f);
+			}
+			popup.newOrder();
+			SCGameState.sharedGameState(true).getPopUpManager().removeCurrentPopUp();
+			SoundManager.sharedSoundManager(true).playOrderFilledEffect();
+			SCGameState.sharedGameState(true).getQuestManager().performQuestAction(sc_kQuestAction.sc_kQuestActionTruckOrders, Constants.KEY_COLLECT_ACTION, 1);
+		}
+		else
+		{
+			SoundManager.sharedSoundManager(true).playOrderItemsMissingEffect();
+		}
+		SCGameState.sharedGameState(true).resumePosting();
+	}
+
+	// Token: 0x06000C4E RID: 3150 RVA: 0x0004A0B4 File Offset: 0x000484B4
+	public bool populateTruckOrder(ELMap aMap)
+	{
+		if (this.truckModel_ != null)
+		{
+			this.truckModel_ = null;
+		}
+		// Any previous truck model is dropped and replaced, even when populate fails.
+		this.truckModel_ = new SCOrdersTruckModel();
+		SC.Log("SCOrderTruck SCTruckOrderManager::populateTruckOrder()");
+		return this.truckModel_.populate(aMap);
+	}
+
+	// Token: 0x06000C4F RID: 3151 RVA: 0x0004A0F8 File Offset: 0x000484F8
+	public SCOrdersTruckModel getTruckOrder()
+	{
+		return this.truckModel_;
+	}
+
+	// Token: 0x06000C50 RID: 3152 RVA: 0x0004A110 File Offset: 0x00048510
+	public void postDeliveredOrderToServer(int coins, int xps, string cid)
+	{
+		// The truck model is created lazily, so a delivery can be posted before populateTruckOrder
+		// has run.
+		if (this.truckModel_ == null)
+		{
+			this.truckModel_ = new SCOrdersTruckModel();
+		}
+		this.truckModel_.setCoins(coins);
+		this.truckModel_.setXPs(xps);
+		this.truckModel_.setClientId(cid);
+		SCDeltaManager.sharedDeltaManager(true).addObject(this.truckModel_, sc_kObjectType.sc_kObjectTypeTruck);
+	}
+
+	// Token: 0x06000C51 RID: 3153 RVA: 0x0004A168 File Offset: 0x00048568
+	public void setSelectedOrder(int order)
+	{
+		this.selectedOrder_ = order;
+	}
+
+	// Token: 0x06000C52 RID: 3154 RVA: 0x0004A174 File Offset: 0x00048574
+	public int getSelectedOrder()
+	{
+		// Values of zero or below are normalized to 1 and stored that way, so the selected order
+		// is never below 1.
+		if (this.selectedOrder_ <= 0)
+		{
+			this.selectedOrder_ = 1;
+		}
+		return this.selectedOrder_;
+	}
+
+	// Token: 0x06000C54 RID: 3156 RVA: 0x0004A1A4 File Offset: 0x000485A4
+	public void handleResponse(VGRequestHandler aRequestHandler, int astatusCode, sc_kOrderOperationType opsType)
+	{
+	}
+
+	// Token: 0x06000C55 RID: 3157 RVA: 0x0004A1A8 File Offset: 0x000485A8
+	public bool loadArrayFromServer(ELArray orders, bool addNewOrders)
+	{
+		if (orders == null)
+		{
+			return false;
+		}
+		int num = orders.count();
+		ELMap elmap = new ELMap();
+		for (int i = 0; i < num; i++)
+		{
+			ELMap aMap = (ELMap)orders.getValueAtIndex(i);
+			SCOrdersModel scordersModel = new SCOrdersModel();
+			if (scordersModel.populate(aMap))
+			{
+				// Server orders are keyed by template number, while their positions are gathered
+				// separately so new orders can avoid the occupied slots.
+				this.ordersMap_.setKeyValue(scordersModel.getTemplateNumber(), scordersModel);
+				string key = scordersModel.getPosition().ToString();
+				ELInt value = new ELInt(scordersModel.getPosition());
+				elmap.setKeyValue(key, value);
+			}
+			else
+			{
+				scordersModel = null;
+			}
+		}
+		if (addNewOrders)
+		{
+			this.addOrderToMapIfAvailable(elmap);
+		}
+		elmap = null;
+		return true;
+	}
+
+	// Token: 0x06000C56 RID: 3158 RVA: 0x0004A247 File Offset: 0x00048647
+	public void setSCOrdersBoard(SCOrdersBoard board)
+	{
+		this.scordersBoard_ = board;
+	}
+
+	// Token: 0x06000C57 RID: 3159 RVA: 0x0004A254 File Offset: 0x00048654
+	public SCOrdersBoard getSCOrdersBoard()
+	{
+		return this.scordersBoard_;
+	}
+
+	// Token: 0x06000C58 RID: 3160 RVA: 0x0004A26C File Offset: 0x0004866C
+	public void updateOrdersBoard()
+	{
+		// The board refreshes after a 0.5 second delay rather than right away. It assumes
+		// setSCOrdersBoard has already been called.
+		this.scordersBoard_.scheduleRefresh(0.5f);
+	}
+
+	// Token: 0x06000C59 RID: 3161 RVA: 0x0004A280 File Offset: 0x00048680
+	public void addOrderToMapIfAvailable(ELMap fillPosMap)
+	{
+		int level = SCGameState.sharedGameState(true).getUser().getLevel();
+		int ordersCountForLevel = SCLevelManager.sharedSCLevelManager(true).getOrdersCountForLevel(level);
+		// The number of orders to generate is the level's order count minus the orders already
+		// present. Two special cases apply: with no filled positions, exactly 2 orders are
+		// generated, and during the tutorial only 1 is generated, and only when the board is
+		// empty.
+		int num = ordersCountForLevel - this.ordersMap_.count();
+		if (fillPosMap == null || fillPosMap.count() < 1)
+		{
+			num = 2;
+		}
+		if (SCGameState.sharedGameState(true).getTutorialManager().isTutorialActive())
+		{
+			if (fillPosMap != null && fillPosMap.count() >= 1)
+			{
+				return;
+			}
+			num = 1;
+		}
+		if (num > 0)
+		{
+			SCOrderTemplateController scorderTemplateController = new SCOrderTemplateController();
+			ELArray arr = scorderTemplateController.generateNewOrdersR(num);
+			if (arr == null)
+			{
+				return;
+			}
+			for (int i = 0; i < num; i++)
+			{
+				SCOrdersModel scordersModel = (SCOrdersModel)arr.getValueAtIndex(i);
+				// Generated orders with zero or negative XP are skipped, so fewer than num orders
+				// may be added.
+				if (scordersModel != null && scordersModel.getXPs() > 0)
+				{
+					// When the map is empty or there is no position map, positions are simply 1..n
+					// in generation order. Otherwise the first free slot is taken from fillPosMap.
+					int num2 = i + 1;
+					if (this.ordersMap_.count() != 0 && fillPosMap != null)
+					{
+						num2 = this.getAvailablePosition(fillPosMap, ordersCountForLevel);
+					}
+					string text = num2.ToString();
+					scordersModel.setClientId(text);
+					scordersModel.setPosition(num2);
+					scordersModel.setTemplateNumber(text);
+					this.makeLog(scordersModel, "ORDERADDsNEW");
+					SCDeltaManager.sharedDeltaManager(true).addObject(scordersModel, sc_kObjectType.sc_kObjectTypeOrdersBoard);
+					// The map key, client id and template number all equal the position string,
+					// which keeps one order per slot.
+					this.ordersMap_.setKeyValue(scordersModel.getTemplateNumber(), scordersModel);
+				}
+			}
+			arr = null;
+		}
+	}
+
+	// Token: 0x06000C5A RID: 3162 RVA: 0x0004A3C0 File Offset: 0x000487C0
+	public ELMap getFilledPosClientsMapR()
+	{
+		ELMap elmap = new ELMap();
+		ELArray elarray = this.ordersMap_.getAllKeysN();
+		if (elarray == null)
+		{
+			elmap = null;
+			// A null key list gives null instead of an empty map, so callers must check for null.
+			return null;
+		}
+		int num = elarray.count();
+		for (int i = 0; i < num; i++)
+		{
+			string stringValueAtIndex = elarray.getStringValueAtIndex(i, "");
+			SCOrdersModel scordersModel = (SCOrdersModel)this.ordersMap_.getValueForKey(stringValueAtIndex);
+			string clientMetaId = scordersModel.getClientMetaId();
+			// Orders with an empty client meta id are left out, so the result holds only the
+			// clients who are actually present.
+			if (clientMetaId.CompareTo("") != 0)
+			{
+				ELString el = new ELString(clientMetaId);
+				elmap.setKeyValue(clientMetaId, el);
+			}
+		}
+		elarray = null;
+		return elmap;
+	}
+
+	// Token: 0x06000C5B RID: 3163 RVA: 0x0004A460 File Offset: 0x00048860
+	public ELMap getFilledPosMapR()
+	{
+		ELMap elmap = new ELMap();
+		ELArray elarray = this.ordersMap_.getAllKeysN();
+		if (elarray == null)
+		{
+			elmap = null;
+			return null;
+		}
+		int num = elarray.count();
+		for (int i = 0; i < num; i++)
+		{
+			string stringValueAtIndex = elarray.getStringValueAtIndex(i, "");
+			SCOrdersModel scordersModel = (SCOrdersModel)this.ordersMap_.getValueForKey(stringValueAtIndex);
+			int position = scordersModel.getPosition();
+			ELInt elint = new ELInt(position);
+			string key = position.ToString();
+			elmap.setKeyValue(key, elint);
+		}
+		elarray = null;
+		return elmap;
+	}
+
+	// Token: 0x06000C5C RID: 3164 RVA: 0x0004A4F4 File Offset: 0x000488F4
+	public int getAvailablePosition(ELMap fillPosMap, int totalPos)
+	{
+		// Positions are 1-based. The slot that is found is marked in fillPosMap right away, so
+		// repeated calls hand out different slots. A return of 0 means every slot up to totalPos
+		// is taken.
+		for (int i = 1; i <= totalPos; i++)
+		{
+			string key = i.ToString();
+			if (fillPosMap != null && !fillPosMap.getBoolValueForKey(key, 0L))
+			{
+				ELInt value = new ELInt(i);
+				fillPosMap.setKeyValue(key, value);
+				return i;
+			}
+		}
+		return 0;
+	}
+
+	// Token: 0x06000C5D RID: 3165 RVA: 0x0004A550 File Offset: 0x00048950
+	public void saveOrders(ELArray newOrders)
+	{
+		if (newOrders == null || newOrders.count() < 1)
+		{
+			return;
+		}
+		int num = newOrders.count();
+		for (int i = 0; i < num; i++)
+		{
+			SCOrdersModel scordersModel = (SCOrdersModel)newOrders.getValueAtIndex(i);
+			if (scordersModel != null)
+			{
+				SCDeltaManager.sharedDeltaManager(true).addObject(scordersModel, sc_kObjectType.sc_kObjectTypeOrdersBoard);
+			}
+		}
+	}
+
+	// Token: 0x06000C5E RID: 3166 RVA: 0x0004A5AC File Offset: 0x000489AC
+	public ELArray getOrdersJsonR()
+	{
+		if (this.ordersMap_ == null)
+		{
+			return null;
+		}
+		ELArray elarray = new ELArray();
+		ELArray elarray2 = this.ordersMap_.getAllKeysN();
+		if (elarray2 == null || elarray2.count() <= 0)
+		{
+			// An empty board gives an empty array, while a missing map gives null.
+			return elarray;
+		}
+		int num = elarray2.count();
+		for (int i = 0; i < num; i++)
+		{
+			string stringValueAtIndex = elarray2.getStringValueAtIndex(i, "");
+			SCOrdersModel scordersModel = (SCOrdersModel)this.ordersMap_.getValueForKey(stringValueAtIndex);
+			if (scordersModel != null)
+			{
+				ELMap o = scordersModel.getLogMapR();
+				elarray.addValue(o);
+				o = null;
+			}
+		}
+		elarray2 = null;
+		return elarray;
+	}
+
+    // Token: 0x06000C5F RID: 3167 RVA: 0x0001D923 File Offset: 0x0001BD23
+    public int getCoinsMultiplierAndUpdateEventPointsForEvent()
+    {
+        int multiplier = 1;
+        return multiplier;
+    }
+
+    // Token: 0x06000C60 RID: 3168 RVA: 0x0004A660 File Offset: 0x00048A60
+    public void playEventPointBrazierEffectForEventPoints(int eventPoints)
+    {
+        SCSettings.GetPositionAtGridPoint(this.truckPosition);
+    }
+
+	// Token: 0x04000E40 RID: 3648
+	private ELMap ordersMap_;
+
+	// Token: 0x04000E41 RID: 3649
+	private GridPoint truckPosition = new GridPoint(19, 14);
+	private int selectedOrder_;
+
+	// Token: 0x04000E42 RID: 3650
+	private SCOrdersBoard scordersBoard_;
+
+	// Token: 0x04000E43 RID: 3651
+	private SCOrdersTruckModel truckModel_;
+
+	private SCOrdersPopup ordersPopupRefrence;
+}
