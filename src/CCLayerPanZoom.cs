@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using BitBenderGames;
-using CocosLib;
-using ConsoliTools;
-using Cocos2DViewController;
 
 /// <summary>
 /// Bridges touch events from the camera's input controller to the main controller: taps, long-press

@@ -42,7 +42,7 @@ using UnityEngine.UI;
                 return vector_[pIndex];
             }
 
-            public string getStringValueAtIndex(int index, string aDefVal)
+            public string getStringValueAtIndex(int index, string aDefVal = "")
             {
                 // The direct cast throws InvalidCastException when the element is some other
                 // ELObject type. The default is returned only when the slot holds null, which

@@ -1,5 +1,4 @@
 using System;
-using FacebookPlugin;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

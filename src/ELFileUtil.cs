@@ -240,7 +240,7 @@ using UnityEngine;
 
             }
 
-            public string getStringValueForKey(string aKey,string aDefVal)
+            public string getStringValueForKey(string aKey,string aDefVal = "")
             {
                 ELObject str = getValueForKey(aKey);
                 // Only an exact string type (id 19) counts. A path (id 20) is a subclass of the
@@ -250,7 +250,7 @@ using UnityEngine;
                 }
                 return aDefVal;
             }
-            public bool getBoolValueForKey(string aKey, long aDefVal)
+            public bool getBoolValueForKey(string aKey, long aDefVal = 0)
             {
                 // Any non-zero discrete value counts as true, so a stored 0.4 truncates to 0 and
                 // reads as false.
@@ -259,7 +259,7 @@ using UnityEngine;
                 return false;
 
             }
-            public int getIntValueForKey(string aKey, int aDefVal)
+            public int getIntValueForKey(string aKey, int aDefVal = 0)
             {
                 // The long result is narrowed without a check, so a value outside the int range
                 // wraps around.
@@ -270,20 +270,20 @@ using UnityEngine;
                 return (int)getDiscreteValue(aKey, aDefVal);
             }
 
-            public float getFloatValueForKey(string aKey, float aDefVal)
+            public float getFloatValueForKey(string aKey, float aDefVal = 0)
             {
                 // The double is narrowed to float, which can lose precision.
                 return (float)getRealValue(aKey, aDefVal);
             }
-            public double getDoubleValueForKey(string aKey, double aDefVal)
+            public double getDoubleValueForKey(string aKey, double aDefVal = 0.0)
             {
                 return getRealValue(aKey, aDefVal);
             }
-            public long getLongValueForKey(string aKey,long aDefVal)
+            public long getLongValueForKey(string aKey,long aDefVal = 0)
             {
                 return getDiscreteValue(aKey, aDefVal);
             }
-            public long getLongLongValueForKey(string aKey, long aDefVal)
+            public long getLongLongValueForKey(string aKey, long aDefVal = 0)
             {
                 return getDiscreteValue(aKey, aDefVal);
             }

@@ -232,7 +232,7 @@ public class ELSqliteDbManager : ELObject
 	/// Builds a T for each row and calls its populate method through reflection with (manager,
 	/// reader, status, parent, echo). T must have a public populate with those parameters.
 	/// </summary>
-	public void execSelectQuery<T>(string pQuery, ELSqliteStatus pSqliteStatus, object parentObj, object anEchoObj) where T:class, new() {   
+	public void execSelectQuery<T>(string pQuery, ELSqliteStatus pSqliteStatus, object parentObj = null, object anEchoObj = null) where T:class, new() {   
 		
 		IDataReader dataReader = null;
 		SC.LogQuery (pQuery);

@@ -56,7 +56,7 @@ public class ELUserDefaults: ELObject
 		PlayerPrefs.SetInt(key, value);
 	}
 
-	public int getIntValue(string key, int defaultVal)
+	public int getIntValue(string key, int defaultVal = 0)
 	{
 		int val = PlayerPrefs.GetInt(key, defaultVal);
 		return val;

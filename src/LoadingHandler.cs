@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Video;
-using ELInApp;
 /// <summary>
 /// Drives the title screen, the intro video or direct scene loading, menu localization and the
 /// remove-ads purchase and restore callbacks.

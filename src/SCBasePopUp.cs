@@ -13,6 +13,11 @@ public class SCBasePopUp : MonoBehaviour
 	{
 		canRemove = true;
 	}
+
+	public virtual bool init()
+	{
+		return true;
+	}
 	
 	public bool canRemove = true;
 	public virtual bool canBeRemoved()

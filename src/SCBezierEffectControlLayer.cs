@@ -181,7 +181,7 @@ public class SCBezierEffectControlLayer : SCLayer
         level_ = lvlChange ? userModel_.getLevel() : level_;
         // The level-up flag is passed on only in roaming mode, so other modes update the bar
         // without level-up handling.
-        if (SCGameState.sharedGameState().getGameMode() != kGSMode.kGSModeRoaming)
+        if (SCGameState.sharedGameState().getGameMode() != sc_kGameMode.sc_kGameModeNormal)
         {
             lvlChange = false;
         }

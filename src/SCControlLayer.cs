@@ -261,7 +261,7 @@ public class SCControlLayer : MonoBehaviour
     public void checkAndShowUdatePopUp()
     {
         float currentBundleVersion = SCJsonManager.sharedSCJsonManager().getJsonVersion();
-        float currentVersion = (VGGameConfig.sharedInstance().getJsonVersionCode());
+        float currentVersion = (float)(VGGameConfig.sharedInstance().getJsonVersionCode());
         if (currentBundleVersion > currentVersion)
         {
             string icon = "default";
@@ -734,7 +734,7 @@ public class SCControlLayer : MonoBehaviour
     /// <summary>
     /// Refreshes every HUD counter from the user model. dt is not used.
     /// </summary>
-    public void updatePlayerHud(float dt)
+    public void updatePlayerHud(float dt = 0f)
     {
         SCUser user = SCGameState.sharedGameState().getUser();
         long totalXp = SCLevelManager.sharedSCLevelManager().getRequiredXpsForLevel(user.getLevel());

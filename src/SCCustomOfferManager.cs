@@ -132,7 +132,7 @@ public class SCCustomOfferManager : ELObject, SCInAppOverlayDelegate
     /// </summary>
     public bool checkAndPersistSalePackModel()
     {
-        if (SCGameState.sharedGameState().getGameMode() != kGStateType.kGStateTypeLobby)
+        if (SCGameState.sharedGameState().getGameMode() != sc_kGameMode.sc_kGameModeNormal)
         {
             return false;
         }

@@ -41,7 +41,7 @@ public class SCDockManager
 
         int userCurrentLevel = SCGameState.sharedGameState().getUser().getLevel();
 
-        kGGameModeType gameplayMode = SCGameState.sharedGameState().getGameMode();
+        sc_kGameMode gameplayMode = SCGameState.sharedGameState().getGameMode();
 
         if (userCurrentLevel >= dockUnlockLevel)
         {
@@ -407,7 +407,7 @@ public class SCDockManager
     /// </summary>
     public void checkRemainingProcessTime()
     {
-        if (SCGameState.sharedGameState().getGameMode() != kGGameModeType.kGGameModePVE)
+        if (SCGameState.sharedGameState().getGameMode() != sc_kGameMode.sc_kGameModeNormal)
         {
             return;
         }

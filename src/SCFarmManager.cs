@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DecorationEnums;
-using UIToolKit;
-using EL;
-using FUtils;
-using JsonFx.Json;
 
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCore;
 
 /*
 Format of JSON containing the farm stats.

@@ -199,7 +199,7 @@ public class SCGameStateHandler : MonoBehaviour {
     /// A second forced save without a delegate is refused while one is still marked in progress. A
     /// call that passes a delegate replaces the stored delegate and saves again.
     /// </summary>
-    public sc_kPostDataStatus forcePostGameState(SCGameStateDelegate delegate1, bool stopScheduler = true) {
+    public sc_kPostDataStatus forcePostGameState(SCGameStateDelegate delegate1 = null, bool stopScheduler = true) {
         if(forcePostInProgress_ && delegate1 == null) {
             return sc_kPostDataStatus.sc_kPostDataStatusInProgress;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using ExtensionMethods;
 
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -311,7 +310,7 @@ public class SCGridController:ELObject
 	{
 		// FindObjectsOfType searches the whole scene on every call, and this runs once per
 		// footprint cell.
-		SCUIPet[] SCUIPet_array = FindObjectsOfType<SCUIPet>();
+		SCUIPet[] SCUIPet_array = UnityEngine.Object.FindObjectsOfType<SCUIPet>();
 	    int arrayLength = SCUIPet_array.Length;  
 	    for (int i = 0; i < arrayLength; ++i)  
 	    {  

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EL;
 
 [ELCSExportClass]
 [ELCSExportClassFuncs(IncludeParentClassFuncs = false)]

@@ -12,7 +12,7 @@ public class SCLayer : SCBasePopUp
         return null;
     }
 
-    public virtual void resourceNeededCallback(bool result, int gemUsed)
+    public virtual void resourceNeededCallback(bool result, int gemUsed = 0)
     {
         // used only in layers that are initiated from barns or storage
         // i.e. from vgobject; thats y no vgobject dep;

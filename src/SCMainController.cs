@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Firebase.RemoteConfig;
 using System;
 public class SCMainController : MonoBehaviour
 {
@@ -651,7 +650,7 @@ public class SCMainController : MonoBehaviour
 						SCUIPetHouse petHouse = (SCUIPetHouse)object1;
 						// An idle pet house opens the animal shop. A busy one shows its attribute
 						// window.
-						if(petHouse.getCurrentstate() == sc_kPetHouseState.sc_kStateIdle)
+						if(petHouse.getCurrentstate() == sc_kHabitantState.sc_kHabitantStateIdle)
 						{
 							SCControlLayer.sharedControlLayer().openShop(kGShopsCategoryType.kGAnimalShop);
 						}
@@ -887,7 +886,7 @@ public class SCMainController : MonoBehaviour
 		}
 	}
 	
-	public void removeTimerWindow(bool shouldObjectNull)
+	public void removeTimerWindow(bool shouldObjectNull = true)
 	{	SCControlLayer.sharedControlLayer().hideInformationBox();
 		if (timerWindow_)
 		{
@@ -2318,7 +2317,7 @@ public class SCMainController : MonoBehaviour
 	}
 
 
-	public void addBubbleLabel(string text, Vector2 position, float deltaX, float deltaY, bool isControlLayerPoint = false, Color color = default(Color), bool forceShow = false)
+	public void addBubbleLabel(string text, Vector2 position, float deltaX = 0f, float deltaY = 350f, bool isControlLayerPoint = false, Color color = default(Color), bool forceShow = false)
 	{
 		statusLabel.text = text;
 		statusLabel.color = color;

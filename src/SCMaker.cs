@@ -1,10 +1,23 @@
 using UnityEngine;
 using System;
-using GameCore;
 using System.Xml.Serialization;
 
 public class SCMaker : SCObject
 {
+	/// <summary>
+	/// The values drive SCMakerCCB.changeState and its Animator "State": 1 shows the
+	/// under-construction object, 2 the finished-construction cover, 3 the idle machine and 4 the
+	/// working machine. Empty is the state of a newly placed maker.
+	/// </summary>
+	public enum kSCMakerState
+	{
+		kSCMakerStateEmpty = 0,
+		kSCMakerStateUnderConstruction = 1,
+		kSCMakerStatePreConstruction1 = 2,
+		kSCMakerStateCompleted = 3,
+		kSCMakerStateInProgress = 4
+	}
+
 	sc_kObjectOrientation orientation_;
 	
 	int available_slots_;
@@ -32,7 +45,7 @@ public class SCMaker : SCObject
 		slotOpStartTime_ = 0;
 		boostUpStartTime_ = 0;
 		isBoostUpOn_ = false;
-		state_ = (int) sc_kMakerState.sc_kMakerStateEmpty;
+		state_ = (int) kSCMakerState.kSCMakerStateEmpty;
 		imagePath_ = "";
 	}
 	
@@ -97,7 +110,7 @@ public class SCMaker : SCObject
 		
 		boostUpStartTime_ = aMap.getLongValueForKey("boostUpStartTime", 0);
 		isBoostUpOn_ = aMap.getBoolValueForKey("isBoostUpON", 0);
-		state_ = aMap.getIntValueForKey("state", (int)sc_kMakerState.sc_kMakerStateEmpty);
+		state_ = aMap.getIntValueForKey("state", (int)kSCMakerState.kSCMakerStateEmpty);
 		
 		return success;
 	}

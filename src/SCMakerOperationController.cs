@@ -1,4 +1,3 @@
-using ExtensionMethods;
 
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -48,7 +47,7 @@ public class SCMakerOperationController:ELObject
 		}
 		else
 		{
-			if (uiObject.getState() == (int)sc_makerConstants.sc_kMakerStateIdle)
+			if (uiObject.getState() == (int)SCMaker.kSCMakerState.kSCMakerStatePreConstruction1)
 			{
 				if(!isSelfCall) 
 				{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JsonFx.Json;
 
 /// <summary>
 /// Holds queued production jobs per maker, keyed by maker id, each list kept in the order the

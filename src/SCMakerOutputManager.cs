@@ -1,5 +1,4 @@
 using UnityEngine;
-using JsonFx.Json;
 
 /// <summary>
 /// Finished goods per maker, keyed by maker id and kept in server order_id order like the operation

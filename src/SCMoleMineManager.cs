@@ -299,7 +299,7 @@ public class SCMoleMineManager
     /// </summary>
     public void checkRemainingProcessTime()
     {
-        if (SCGameState.sharedGameState(true).getGameMode() == kGameMode.kHomeMode)
+        if (SCGameState.sharedGameState(true).getGameMode() == sc_kGameMode.sc_kGameModeNormal)
         {
             SCGameState.sharedGameState(true).stopPosting();
             long serverTime = VGGameLoader.sharedInstance().getServerTime();

@@ -101,6 +101,13 @@ public class SCNotificationModel : SCSqliteDbObject
         isNightTimeIncrement_ = getIntVal(aRowResult, 8, 0);
     }
 
+    /// <summary>
+    /// A notification row has no child rows, so there is nothing more to query.
+    /// </summary>
+    public override void processQuery(ELSqliteDbManager aDbManager, System.Data.IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
+    {
+    }
+
     public string getId()
     {
         return id_;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameCore;
 
 public class SCObstacle : SCObject
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCore;
 using System;
 
 public class SCOrdersModel : ELObject

@@ -63,7 +63,7 @@ public class SCPeddlerModel : SCWalkModel {
 		quantity_ =  aMap.getIntValueForKey("quantity", -1);
 		arrivalTime_ = aMap.getLongLongValueForKey("arrival_time", -1);
 		// A missing flag reads as false, so older saves load as a normal, non-special order.
-		isSpecialOrder_ = (aMap.getBoolValueForKey(Constants.KG_KEY_IS_SPECIAL_ORDER, false) == true);
+		isSpecialOrder_ = (aMap.getBoolValueForKey(Constants.KG_KEY_IS_SPECIAL_ORDER, 0) == true);
 		// A missing counter starts at zero, so the free special order count restarts for saves
 		// that never stored it.
 		freeSpecialOrderConsumedCount_ = aMap.getIntValueForKey(Constants.KG_KEY_Free_SPECIAL_ORDER_CONSUMED, 0);

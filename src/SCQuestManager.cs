@@ -292,7 +292,7 @@ public class SCQuestManager
     {
         sortQuestVGItems();
         appendQuestItemsUptoCurrentLevel();
-        if (VGGameConfig.sharedInstance().isAmazonBuild() && SCGameState.sharedGameState(true).getGameMode() == kGameMode.kHomeMode)
+        if (VGGameConfig.sharedInstance().isAmazonBuild() && SCGameState.sharedGameState(true).getGameMode() == sc_kGameMode.sc_kGameModeNormal)
         {
             loadGameCircleAchievement();
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using EnhancedUI.EnhancedScroller;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 public class SCQuestsPopUp : SCBasePopUp ,IEnhancedScrollerDelegate
 {
@@ -90,7 +89,7 @@ public class SCQuestsPopUp : SCBasePopUp ,IEnhancedScrollerDelegate
 					string key = obj.getKey ();
 					SCQuestModel model = SCGameState.sharedGameState(true).getQuestManager().getModelForKey (key);
 					if (model != null) {
-						int stage = model.getStage();
+						int stage = (int)model.getStage();
 						int stageCount = obj.getCount (stage);
 						int totalCount = model.getCount ();
 						int currentStage = 1;

@@ -3,7 +3,6 @@ using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// Popup that lists missing resources, totals their price in gems and coins, and grants them on

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using EnhancedUI.EnhancedScroller;
 using UnityEngine.UI;
-using TMPro;
 public class SCShopCell : EnhancedScrollerCellView {
 
 	public static SCShopCell Instance;

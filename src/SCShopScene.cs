@@ -192,7 +192,7 @@ public class SCShopScene : MonoBehaviour,IEnhancedScrollerDelegate
 	/// The tutorial forces a tab: step 9 locks the shop to animals and step 16 to makers, whatever
 	/// tab was asked for. The bubble cleared is the one for the tab being left, not the new one.
 	/// </summary>
-	public void setTabSelected(kGShopsCategoryType type, bool hideCount)
+	public void setTabSelected(kGShopsCategoryType type, bool hideCount = true)
 	{
 
 		if (hideCount) {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Match_3;
 
 /// <summary>
 /// Countdown for the match-three cooldown. The time left is saved to PlayerPrefs on each tick,

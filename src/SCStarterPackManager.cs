@@ -52,7 +52,7 @@ public class SCStarterPackManager : ELObject
 			return false;
 		}
 		
-		if(SCGameState.sharedGameState(true).getGameMode() != sc_kGameState.InGame)
+		if(SCGameState.sharedGameState(true).getGameMode() != sc_kGameMode.sc_kGameModeNormal)
 		{
 			return false;
 		}

@@ -175,7 +175,7 @@ public class SCStorageController : ELObject
 	/// At max level the current level's entry is shown, with next level marked as absent. If
 	/// neither entry exists the info is left unfilled.
 	/// </summary>
-	public void populateStorageInfo(SCStoragePopUpInfo info, SCUIObject uiObj, bool isUpgradeCall)
+	public void populateStorageInfo(SCStoragePopUpInfo info, SCUIObject uiObj, bool isUpgradeCall = false)
 	{
 		if (uiObj == null)
 			return ;

@@ -134,7 +134,7 @@ public class SCVGNpcVisitor : VGItem
         return VGObject.getQueryColCount() + 5;
     }
 
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
 
@@ -201,7 +201,7 @@ public class SCVGOrderClient : VGItem
         return VGObject.getQueryColCount() + 2;
     }
 
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
 
@@ -300,7 +300,7 @@ public class SCVGPetProduct : SCVGGridProduct
         return SCVGProduct.getQueryColCount() + 15;
     }
 
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
 
@@ -475,7 +475,7 @@ public class SCVGPetHouseProduct : SCVGGridProduct
         return SCVGGridProduct.getQueryColCount() + 7;
     }
 
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
 
@@ -579,7 +579,7 @@ public class SCVGMakerProduct : SCVGGridProduct
         return SCVGGridProduct.getQueryColCount() + 9;
     }
 
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
         // Reads start at the first column appended by this class and must follow the name order in
@@ -768,7 +768,7 @@ public class SCVGObstacleProduct : SCVGOperationProduct
         return SCVGStorageOperationProduct.getQueryColCount() + 1;
     }
 
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
 
@@ -797,7 +797,7 @@ public class SCVGOutputProducts : SCVGStorageOperationProduct
         return SCVGStorageOperationProduct.getQueryColCount() + 5;
     }
 
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
 
@@ -901,7 +901,7 @@ public class SCVGMetaJson : VGItem
         return VGObject.getQueryColCount();
     }
 
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
     }
@@ -936,7 +936,7 @@ public class SCVGObstacleItem : SCVGGridItem
         return SCVGGridItem.getQueryColCount() + 4;
     }
 
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
 
@@ -1042,7 +1042,7 @@ public class SCVGOperationInformation : ELObject
 
 public class SCVGOperationsCategory : VGCategory
 {
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
     }
@@ -1051,7 +1051,7 @@ public class SCVGOperationsCategory : VGCategory
     /// The category id picks the row type. Each category's products live in a table named
     /// "store{storeId}cat{catId}prods"; ids with no case here load nothing.
     /// </summary>
-    public override void processQuery(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void processQuery(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         kGOperationsCategoryType type = (kGOperationsCategoryType)id_;
         switch (type)
@@ -1099,12 +1099,12 @@ public class SCVGOperationsCategory : VGCategory
 
 public class SCVGOperationsStore : VGStore
 {
-    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void populate(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         base.populate(aDbManager, aRowResult, pSqliteStatus, aParentRef, aCustomObj);
     }
 
-    public override void processQuery(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, Object aParentRef, Object aCustomObj)
+    public override void processQuery(ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
     {
         // Categories for this store are read from the table "store{id}cats", each then loading its
         // own products.

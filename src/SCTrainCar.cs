@@ -133,7 +133,7 @@ public class SCTrainCar : MonoBehaviour
 		bool isTouchHandled = false;
 		if (isMyTouch(touchLocation))
 		{
-			SCGameState.sharedGameState(computeModelPoint_: true).getTrainOrdersManager().showTrainOrders(modelPoint);
+			SCGameState.sharedGameState(true).getTrainOrdersManager().showTrainOrders(modelPoint);
 			isTouchHandled = true;
 		}
 		return isTouchHandled;

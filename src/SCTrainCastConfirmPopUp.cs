@@ -46,9 +46,9 @@ public class SCTrainCastConfirmPopUp : SCBasePopUp
 
 	public void closeButtonPressed()
 	{
-		if (SCGameState.sharedGameState(computeModelPoint_: true).getPopUpManager().shouldRemovePopUp() && SCGameState.sharedGameState(computeModelPoint_: true).getPopUpManager().canRemoveCurrentPopUp())
+		if (SCGameState.sharedGameState(true).getPopUpManager().shouldRemovePopUp() && SCGameState.sharedGameState(true).getPopUpManager().canRemoveCurrentPopUp())
 		{
-			SCGameState.sharedGameState(computeModelPoint_: true).getPopUpManager().removeCurrentPopUp();
+			SCGameState.sharedGameState(true).getPopUpManager().removeCurrentPopUp();
 		}
 	}
 
@@ -60,22 +60,22 @@ public class SCTrainCastConfirmPopUp : SCBasePopUp
 	{
 		// Orders ship before any popup is closed, so the notification icon is cleared after
 		// shipping.
-		SCGameState.sharedGameState(computeModelPoint_: true).getTrainOrdersManager().shipTrainOrders(performActionAfterShip_: true);
+		SCGameState.sharedGameState(true).getTrainOrdersManager().shipTrainOrders(true);
 		SCTrainStation trainStation_ = SCMainController.sharedMainController(true).getTrainStation();
 		if (trainStation_ != null)
 		{
-			trainStation_.displayNotificationIcon(isNeeded: false);
+			trainStation_.displayNotificationIcon(false);
 		}
 		// The removal is attempted twice, so up to two stacked popups can close, each only if the
 		// manager allows it.
-		if (SCGameState.sharedGameState(computeModelPoint_: true).getPopUpManager().shouldRemovePopUp() && SCGameState.sharedGameState(computeModelPoint_: true).getPopUpManager().canRemoveCurrentPopUp())
+		if (SCGameState.sharedGameState(true).getPopUpManager().shouldRemovePopUp() && SCGameState.sharedGameState(true).getPopUpManager().canRemoveCurrentPopUp())
 		{
-			SCGameState.sharedGameState(computeModelPoint_: true).getPopUpManager().removeCurrentPopUp();
+			SCGameState.sharedGameState(true).getPopUpManager().removeCurrentPopUp();
 		}
-		if (SCGameState.sharedGameState(computeModelPoint_: true).getPopUpManager().shouldRemovePopUp() && SCGameState.sharedGameState(computeModelPoint_: true).getPopUpManager().canRemoveCurrentPopUp())
+		if (SCGameState.sharedGameState(true).getPopUpManager().shouldRemovePopUp() && SCGameState.sharedGameState(true).getPopUpManager().canRemoveCurrentPopUp())
 		{
-			SCGameState.sharedGameState(computeModelPoint_: true).getPopUpManager().removeCurrentPopUp();
+			SCGameState.sharedGameState(true).getPopUpManager().removeCurrentPopUp();
 		}
-		SoundManager.sharedSoundManager(computeModelPoint_: true).playButtonTapMusic();
+		SoundManager.sharedSoundManager(true).playButtonTapMusic();
 	}
 }

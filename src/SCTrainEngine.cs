@@ -47,7 +47,7 @@ public class SCTrainEngine : MonoBehaviour
 	public void completedAnimationSequenceNamed(string name)
 	{
 		// Once the train has stopped, any finished animation switches to "Stop".
-		if (SCGameState.sharedGameState(computeModelPoint_: true).getTrainOrdersManager().isTrainMoving())
+		if (SCGameState.sharedGameState(true).getTrainOrdersManager().isTrainMoving())
 		{
 			string regularCycleAnimName = "Default Timeline";
 			// A requested stop plays "Slow_End" only after a full regular cycle ends. The flag is
@@ -71,7 +71,7 @@ public class SCTrainEngine : MonoBehaviour
 	/// <summary>
 	/// This only sets a flag; the slow-down starts when the current cycle ends.
 	/// </summary>
-	public void playEngineStopAnim(float dt)
+	public void playEngineStopAnim(float dt = 0f)
 	{
 		playEngineStoppingAnim_ = true;
 	}
@@ -91,7 +91,7 @@ public class SCTrainEngine : MonoBehaviour
 		bool isTouchHandled = false;
 		if (isMyTouch(touchLocation))
 		{
-			SCGameState.sharedGameState(computeModelPoint_: true).getTrainOrdersManager().showTrainOrders(modelPoint);
+			SCGameState.sharedGameState(true).getTrainOrdersManager().showTrainOrders(modelPoint);
 			isTouchHandled = true;
 		}
 		return isTouchHandled;

@@ -95,7 +95,7 @@ public class SCTrainNextOrdersCell : MonoBehaviour, IPointerDownHandler
 		item1Key_ = key1;
 		item2Key_ = key2;
 		item3Key_ = key3;
-		SCControlLayer.sharedControlLayer(computeModelPoint_: true).hideInformationBox(isImmediate: false);
+		SCControlLayer.sharedControlLayer(true).hideInformationBox(false);
 		// An empty key hides its slot rather than clearing the sprite.
 		if (item1Key_ != "")
 		{
@@ -151,7 +151,7 @@ public class SCTrainNextOrdersCell : MonoBehaviour, IPointerDownHandler
 		// "Item3".
 		string name = eventData.pointerEnter.name;
 		Transform elemTransform = eventData.pointerEnter.transform;
-		SCControlLayer.sharedControlLayer(computeModelPoint_: true).hideInformationBox(isImmediate: false);
+		SCControlLayer.sharedControlLayer(true).hideInformationBox(false);
 		selectedKey_ = "";
 		if (name.Equals("Item1"))
 		{
@@ -167,12 +167,12 @@ public class SCTrainNextOrdersCell : MonoBehaviour, IPointerDownHandler
 		}
 		else if (name.Equals("CellsBg"))
 		{
-			SCControlLayer.sharedControlLayer(computeModelPoint_: true).hideInformationBox(isImmediate: false);
+			SCControlLayer.sharedControlLayer(true).hideInformationBox(false);
 		}
 		// A tap on an empty slot or on the background shows no box.
 		if (!selectedKey_.Equals(""))
 		{
-			SCControlLayer.sharedControlLayer(computeModelPoint_: true).showInformationBox(selectedKey_, elemTransform.position, kInformationView.kDescriptiveView, 1);
+			SCControlLayer.sharedControlLayer(true).showInformationBox(selectedKey_, elemTransform.position, kInformationView.kDescriptiveView, 1);
 		}
 	}
 }

@@ -85,7 +85,7 @@ public class SCTrainOrderItemMenuCell : MonoBehaviour, IPointerDownHandler
 	{
 	}
 
-	public void updateItemTexture(Sprite texture, bool isGrey)
+	public void updateItemTexture(Sprite texture, bool isGrey = false)
 	{
 		
 		if (texture != null) {			

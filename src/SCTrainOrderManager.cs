@@ -395,7 +395,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		{
 			trainUiObject_ = SCMainController.sharedMainController().sCUITrain;
 			trainUiObject_.transform.GetChild(0).gameObject.SetActive(value: true);
-			trainUiObject_.SCUITrainInit(repairNeeded: false, isMainUiTrain: false);
+			trainUiObject_.SCUITrainInit(false, false);
 		}
 		trainMovingDuringTutorial_ = true;
 		if (VGGameConfig.sharedInstance().isGreenAcresReskin())
@@ -418,7 +418,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		trainUiObject_.trainRepaired_Callback(0f);
 	}
 
-	public void setTrainRepairStatus(kGTrainRepairModeType trainRepairMode, bool repairTimeUpdated, long repairTime)
+	public void setTrainRepairStatus(kGTrainRepairModeType trainRepairMode, bool repairTimeUpdated = false, long repairTime = 0)
 	{
 		if (trainObject_ == null)
 		{
@@ -577,7 +577,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			if (trainUiObject_ == null)
 			{
 				trainUiObject_ = SCUITrain.Instance();
-				trainUiObject_.SCUITrainInit(repairNeeded: false, isMainUiTrain: false);
+				trainUiObject_.SCUITrainInit(false, false);
 			}
 			int moveTime = (int)trainUiObject_.getTrainTowardsStationMoveTime();
 			// A caller's wait is kept only when it is longer than the train's travel animation.
@@ -762,7 +762,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 				SCResourceChecker repairChecker = new SCResourceChecker(trainUiObject_);
 				if (getTrainRepairCurrencyType() == kGPremiumItemType.kItemCoin)
 				{
-					repairChecker.performPurchaseActionWithPrice("", (int)trainRepairCost, kGPremiumItemType.kItemCoin, "TRAIN_REPAIR_START", successMessage: true);
+					repairChecker.performPurchaseActionWithPrice("", (int)trainRepairCost, kGPremiumItemType.kItemCoin, "TRAIN_REPAIR_START", true);
 				}
 				else
 				{
@@ -861,7 +861,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 				{
 					// The pending help request is withdrawn only after the order's new state has
 					// been queued.
-					helpManager_.removeHelpRequiredTrainOrder(trainOrderForId, playAnim: false, gemUsed);
+					helpManager_.removeHelpRequiredTrainOrder(trainOrderForId, false, gemUsed);
 				}
 			}
 		}
@@ -1010,7 +1010,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		SCTrainStation trainStation = SCMainController.sharedMainController().getTrainStation();
 		if (trainStation != null)
 		{
-			trainStation.displayNotificationIcon(visible: true);
+			trainStation.displayNotificationIcon(true);
 		}
 		SCControlLayer.sharedControlLayer().updatePlayerHud(0f);
 		SCPopUpManager popUpManager = SCGameState.sharedGameState().getPopUpManager();
@@ -1174,7 +1174,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		return result;
 	}
 
-	public void loadUITrain(float dt)
+	public void loadUITrain(float dt = 0f)
 	{
 		int level = SCGameState.sharedGameState().getUser().getLevel();
 		bool isVisiting = SCGameState.sharedGameState().getGameMode() != 0;
@@ -1186,10 +1186,10 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			if (!isVisiting && trainUiObject_ == null)
 			{
 				trainUiObject_ = SCUITrain.Instance();
-				trainUiObject_.SCUITrainInit(repairNeeded: true, isMainUiTrain: true);
+				trainUiObject_.SCUITrainInit(true, true);
 				if (VGGameConfig.sharedInstance().isGreenAcresReskin())
 				{
-					trainUiObject_.setPositionOfTrain(shuntInForArrival: false, repairTime: false);
+					trainUiObject_.setPositionOfTrain(false, false);
 				}
 			}
 			return;
@@ -1207,10 +1207,10 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			if (trainUiObject_ == null)
 			{
 				trainUiObject_ = SCUITrain.Instance();
-				trainUiObject_.SCUITrainInit(repairNeeded: true, isMainUiTrain: true);
+				trainUiObject_.SCUITrainInit(true, true);
 			}
-			trainUiObject_.setPositionOfTrain(shuntInForArrival: false, repairTime: false);
-			trainUiObject_.scheduleMoveEvent(repairTime: false);
+			trainUiObject_.setPositionOfTrain(false, false);
+			trainUiObject_.scheduleMoveEvent(false);
 		}
 		else
 		{
@@ -1238,9 +1238,9 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 				if (trainUiObject_ == null)
 				{
 					trainUiObject_ = SCUITrain.Instance();
-					trainUiObject_.SCUITrainInit(repairNeeded: true, isMainUiTrain: false);
+					trainUiObject_.SCUITrainInit(true, false);
 				}
-				trainUiObject_.setPositionOfTrain(shuntInForArrival: true, repairTime: false);
+				trainUiObject_.setPositionOfTrain(true, false);
 				trainUiObject_.updateTrainCars(trainObject_);
 				trainUiObject_.applyTrainOnStationLoadSettings();
 			}
@@ -1320,7 +1320,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			}
 			// A train that has just been called is initialised without repair. A train that was
 			// already there is set up as before.
-			trainUiObject_.SCUITrainInit(!trainCalled, isMainUiTrain: false);
+			trainUiObject_.SCUITrainInit(!trainCalled, false);
 			if (trainCalled)
 			{
 				if (!isVisiting)
@@ -1330,7 +1330,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			}
 			else
 			{
-				trainUiObject_.setPositionOfTrain(shuntInForArrival: true, repairTime: false);
+				trainUiObject_.setPositionOfTrain(true, false);
 				trainUiObject_.updateTrainCars(trainObject_);
 				trainUiObject_.applyTrainOnStationLoadSettings();
 			}
@@ -1347,8 +1347,8 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			{
 				trainUiObject_ = SCMainController.sharedMainController().sCUITrain;
 			}
-			trainUiObject_.setPositionOfTrain(shuntInForArrival: false, repairTime: false);
-			trainUiObject_.scheduleMoveEvent(repairTime: true);
+			trainUiObject_.setPositionOfTrain(false, false);
+			trainUiObject_.scheduleMoveEvent(true);
 		}
 		if (isNextOrderPopUpOpened_)
 		{
@@ -1546,7 +1546,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 				speedUpCost = getTrainRepairTimeBasedSpeedUpCost();
 				// If the player can pay, the caller's callback finishes the purchase. A repair
 				// that is already done returns true without charging.
-				if (new SCResourceChecker(refObj).canPurchaseItemWithPrice((int)speedUpCost, kGPremiumItemType.kItemGem, showMessaggeIfFail: true))
+				if (new SCResourceChecker(refObj).canPurchaseItemWithPrice((int)speedUpCost, kGPremiumItemType.kItemGem, true))
 				{
 					refObj.resourceNeededCallback(result: true, (int)speedUpCost);
 					return true;
@@ -1557,13 +1557,13 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 				long repairCost = getTrainRepairCost();
 				if (getTrainRepairCurrencyType() == kGPremiumItemType.kItemGem)
 				{
-					if (new SCResourceChecker(refObj).canPurchaseItemWithPrice((int)repairCost, getTrainRepairCurrencyType(), showMessaggeIfFail: true))
+					if (new SCResourceChecker(refObj).canPurchaseItemWithPrice((int)repairCost, getTrainRepairCurrencyType(), true))
 					{
 						refObj.resourceNeededCallback(result: true, (int)repairCost);
 						return true;
 					}
 				}
-				else if (new SCResourceChecker(refObj).canPurchaseItemWithPrice((int)repairCost, getTrainRepairCurrencyType(), showMessaggeIfFail: true))
+				else if (new SCResourceChecker(refObj).canPurchaseItemWithPrice((int)repairCost, getTrainRepairCurrencyType(), true))
 				{
 					refObj.resourceNeededCallback(result: true, (int)repairCost);
 					return true;
@@ -1595,7 +1595,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 					return true;
 				}
 				speedUpCost = getTrainRepairTimeBasedSpeedUpCost();
-				if (new SCResourceChecker(trainUiObject_).canPurchaseItemWithPrice((int)speedUpCost, kGPremiumItemType.kItemGem, showMessaggeIfFail: true))
+				if (new SCResourceChecker(trainUiObject_).canPurchaseItemWithPrice((int)speedUpCost, kGPremiumItemType.kItemGem, true))
 				{
 					resourceNeededCallbackForTrainRepair(result: true, (int)speedUpCost, isSpeedUpTask: true);
 					return true;
@@ -1606,7 +1606,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 				long repairCost = getTrainRepairCost();
 				if (getTrainRepairCurrencyType() == kGPremiumItemType.kItemGem)
 				{
-					if (new SCResourceChecker(trainUiObject_).canPurchaseItemWithPrice((int)repairCost, getTrainRepairCurrencyType(), showMessaggeIfFail: true))
+					if (new SCResourceChecker(trainUiObject_).canPurchaseItemWithPrice((int)repairCost, getTrainRepairCurrencyType(), true))
 					{
 						resourceNeededCallbackForTrainRepair(result: true, (int)repairCost, isSpeedUpTask: false);
 						return true;
@@ -1640,7 +1640,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			trainArrivalInterval = getTrainArrivalInterval();
 			remainingTime = trainArrivedAt - serverTime;
 			cost = (int)System.Math.Ceiling(remainingTime / trainArrivalInterval * trainShortcutCost);
-			if (new SCResourceChecker(trainUiObject_).canPurchaseItemWithPrice(cost, kGPremiumItemType.kItemGem, showMessaggeIfFail: true))
+			if (new SCResourceChecker(trainUiObject_).canPurchaseItemWithPrice(cost, kGPremiumItemType.kItemGem, true))
 			{
 				resourceNeededCallback(result: true, cost);
 				return true;
@@ -1878,7 +1878,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		SCResourceChecker resourceChecker = new SCResourceChecker(popup);
 		// The fill is attempted only when the player holds the full item count for this order. The
 		// gem amount passed on is 0.
-		if (resourceChecker.checkResourcesAvailablity(requiredItems, "default_msg", checkAll: false))
+		if (resourceChecker.checkResourcesAvailablity(requiredItems, "default_msg", false))
 		{
 			resourceNeededCallbackForOrderId(orderId, result: true, 0);
 			return true;
@@ -1988,7 +1988,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 
 	public void scheduleTrainRepairing()
 	{
-		trainUiObject_.scheduleMoveEvent(repairTime: false);
+		trainUiObject_.scheduleMoveEvent(false);
 	}
 
 	public kGPremiumItemType getTrainRepairCurrencyType()

@@ -113,7 +113,7 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 	public SCTrainOrderModel getTrainOrderModelByOrderId(string orderId)
 	{
 		SCGameState sCGameState = SCGameState.sharedGameState(true);
-		SCTrainOrdersManager trainOrdersManager = sCGameState.getTrainOrdersManager();
+		SCTrainOrderManager trainOrdersManager = sCGameState.getTrainOrdersManager();
 		return trainOrdersManager.getTrainOrderForId(orderId);
 	}
 
@@ -167,7 +167,7 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 		trainHelpModelByOrderModel.setSessionNum(orderModel.getTrainSessionNum());
 		currentOrderModel_ = trainHelpModelByOrderModel;
 		ELMap eLMap = new ELMap();
-		eLMap.setKeyValue("is_help", new ELBool(value: true));
+		eLMap.setKeyValue("is_help", new ELBool(true));
 		eLMap.setKeyValue("user_xps", new ELLong(exps));
 		eLMap.setKeyValue("user_level", new ELInt(level));
 		eLMap.setKeyValue("gem_used", new ELInt(gemUsed));
@@ -268,7 +268,7 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 		trainHelpModelByOrderModel.setHelpStatus(sc_kHelpType.sc_kHelpTypeGiftSent);
 		currentOrderModel_ = trainHelpModelByOrderModel;
 		operDataToFillOrder_ = new ELMap();
-		operDataToFillOrder_.setKeyValue("is_help", new ELBool(value: false));
+		operDataToFillOrder_.setKeyValue("is_help", new ELBool(false));
 		operDataToFillOrder_.setKeyValue("gem_used", new ELInt(gemUsed));
 		if (sendGift)
 		{

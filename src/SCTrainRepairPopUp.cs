@@ -317,7 +317,7 @@ public class SCTrainStation : MonoBehaviour
 	public void displayNotificationIcon(bool display)
 	{
 		// In easy mode the icon is never changed, not even hidden.
-		if(SCGameState.sharedGameState(true).getGameMode() == SCGameMode.kSCGameModeEasy)
+		if(SCGameState.sharedGameState(true).getGameMode() == sc_kGameMode.sc_kGameModeNormal)
 		{
 			return;
 		}

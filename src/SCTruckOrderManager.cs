@@ -1,5 +1,4 @@
 using System;
-using GridManager;
 using UnityEngine;
 
 // Token: 0x02000160 RID: 352

@@ -360,6 +360,14 @@ public class SCUIAnimal : SCUIObject
 		  animationNode.changeState(stateStr);
 	  }
   }
+
+  /// <summary>
+  /// Called by the animation node when a sequence ends. A farm animal's states are driven by its
+  /// timers, so nothing follows here; pets override it to loop their animations.
+  /// </summary>
+  public virtual void animationCompleteCallback(string animationName)
+  {
+  }
 	
 	/// <summary>
 	/// Adds one output item to storage and resets the animal to hungry. It returns false if the

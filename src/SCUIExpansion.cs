@@ -22,7 +22,7 @@ public class SCUIExpansion : SCUIObject
     public SCUIExpansion(SCExpansion expansion, Vector2 position, int ZIndexOffset)
         : base(expansion, position, ZIndexOffset)
     {
-        SCExpansionBorderManager.sharedExpansionBorderManager().drawBorderAroundObject((SCLayer)this);
+        SCExpansionBorderManager.sharedExpansionBorderManager().drawBorderAroundObject(this);
         resourcesMap_ = null;
     }
 

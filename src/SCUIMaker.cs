@@ -27,7 +27,7 @@ public class SCUIMaker : SCUIObject
 	void Orientation()
 	{
 		int orientation = (int)modelObject_.getOrientation();
-		if(orientation == (int)kGOrientation.kGOrientationLeft || orientation == (int)kGOrientation.kGOrientationDown)
+		if(orientation == (int)sc_kObjectOrientation.sc_kObjectOrientationFrontLeft || orientation == (int)sc_kObjectOrientation.sc_kObjectOrientationRearRight)
 		{
 			bubbleZoomScale = new Vector3(1.1f,1.1f,1.1f);
 			bubbleNormalScale = new Vector3(1f,1f,1f);

@@ -283,7 +283,7 @@ public class SCUIObject : SCLayer {
     }
 
 
-    public virtual void replaceImagewithCCbi(bool isNewGeneration) {
+    public virtual void replaceImagewithCCbi(bool isNewGeneration = false) {
         Debug.Log("replaceImagewithCCbi_ virtual function");
     }
 

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using GameCore;
-using Stores;
-using ConsoliDLL;
 
 public class SCUIObstacle : SCUIObject
 {

@@ -509,7 +509,7 @@ public class SCUIPet : SCUIAnimal
 		}
 		
 		SCPet model = (SCPet)getobjectModel();
-		Vector3 modelPoint = SCSettings.GetPositionAtGridPoint(new GridPoint(model.getLocation().x, model.getLocation().y));
+		Vector3 modelPosition = SCSettings.GetPositionAtGridPoint(new GridPoint(model.getLocation().x, model.getLocation().y));
 		
 		petDestination_ = sc_kPetDestination.sc_kPetDestinationPlayingArea;
 		
@@ -967,7 +967,7 @@ public class SCUIPet : SCUIAnimal
 		return petRef_;
 	}
 	
-	public void animationCompleteCallback(string animName)
+	public override void animationCompleteCallback(string animName)
 	{
 		// Walk and run animations are driven by the tween steps, so their completion does not
 		// restart them. Any other animation loops through the scheduler.

@@ -388,7 +388,7 @@ public class SCUIPetHouse : SCUIObject
 
         Vector3 bubbleZoomScale = new Vector3(1.1f, 1.1f, 1.1f);
         Vector3 bubbleNormalScale = new Vector3(1.0f, 1.0f, 1.0f);
-        int orientation = modelObject_.getOrientation();
+        int orientation = (int)modelObject_.getOrientation();
         // Orientations 0 and 3 face normally; other orientations are mirrored, so the bubble keeps
         // a negative X scale.
         if (orientation == 3 || orientation == 0)

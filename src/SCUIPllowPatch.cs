@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using GameCore;
-using UI;
 
 /// <summary>
 /// SCUIPllowPatch is class responsible for plowing plot

@@ -11,7 +11,7 @@ public class SCUIStorage : SCUIObject
 
     void Orientation()
     {
-        int orientation = modelObject_.getOrientation();
+        int orientation = (int)modelObject_.getOrientation();
         if (orientation == 3 || orientation == 0)
         {
             bubbleZoomScale = new Vector3(1.1f, 1.1f, 1.1f);

@@ -1,4 +1,3 @@
-using NORBEVIA_JSON;
 /// <summary>
 /// Scene view of one tree model: owns the animated tree child, its hit polygon and the axe-removal
 /// flow; modelObject_ is always treated as SCTrees.
@@ -275,7 +274,7 @@ public class SCUITree : SCUIObject
         // per step. totalStates of 1 would divide by zero.
         int num1 = modelObject.getMetaModel().getGrowingTime() / (totalStates - 1);
         // Seconds left until the next growth step, e.g. 450 s remaining % 200 = 50 s.
-        int num2 = modelObject.getRemainingTime() % num1;
+        int num2 = (int)(modelObject.getRemainingTime() % num1);
     }
 
     /// <summary>

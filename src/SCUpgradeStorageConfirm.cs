@@ -1,5 +1,3 @@
-using FarmVille3.ConstsAndEnums;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -441,7 +441,7 @@ public class SCUser
                 
                 // The action check runs only in normal mode. If a user-type action carries a
                 // non-empty new_userid that differs from "cid", the whole load is rejected.
-                if (SCGameState.sharedGameState(true).getGameMode() == kGMode.kGModeNormal )
+                if (SCGameState.sharedGameState(true).getGameMode() == sc_kGameMode.sc_kGameModeNormal )
                 {
                     ELArray actionsArray = (ELArray)userInfoMap.getValueForKey("actions");
                     if (actionsArray != null && actionsArray.count() > 0)
@@ -740,7 +740,7 @@ public class SCUser
                 // the device language is saved and applied. Otherwise the server language is
                 // applied to the client. Either way, the result of the change becomes the load
                 // result. When the languages match, the load returns true.
-                if (SCGameState.sharedGameState(true).getGameMode() == kGMode.kGModeNormal)
+                if (SCGameState.sharedGameState(true).getGameMode() == sc_kGameMode.sc_kGameModeNormal)
                 {
                     kVGLangugaeCode serverLanguageCode = VGUtil.getLanguageCodeFromString(languageCode_);
                     kVGLangugaeCode currentLanguageCode = VGGameLoader.sharedInstance().getLangugeCodeNum();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Data;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// Grid product that can also be marked as a fence or as movable to inventory; its two flags follow

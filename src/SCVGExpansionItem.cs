@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Data;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// Land expansion record; unlock_info holds separator-delimited records, each parsed into an

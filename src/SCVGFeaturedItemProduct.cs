@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Data;
-using Facebook.MiniJSON;
 /// <summary>
 /// Adds no columns of its own; its query columns and count are exactly those of SCVGGridProduct.
 /// </summary>

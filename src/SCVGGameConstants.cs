@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Data;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// Game-wide constant groups, each stored as a JSON object column and read into a map.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Data;
-using Facebook.MiniJSON;
 
 /**
  * SCVGHabitantProduct

@@ -34,7 +34,7 @@ int output_count_;
 	 * @return the order_reward_coins_
 	 */
 	public override int getOrderRewardCoins() {
-		return order_reward_coins_;
+		return orderRewardCoins_;
 	}
 
 
@@ -42,7 +42,7 @@ int output_count_;
 	 * @return the order_reward_xps_
 	 */
 	public override int getOrderRewardXps() {
-		return order_reward_xps_;
+		return orderRewardXps_;
 	}
 
 	public int getSpeedUpCurrencyType()
@@ -82,11 +82,11 @@ int output_count_;
 			}
 		}
 		output_count_= getIntVal  (aRowResult, index++, (int) 0);
-		order_reward_xps_= getIntVal  (aRowResult, index++, (int) 0);
-		order_reward_coins_= getIntVal  (aRowResult, index++, (int) 0);
+		orderRewardXps_= getIntVal  (aRowResult, index++, (int) 0);
+		orderRewardCoins_= getIntVal  (aRowResult, index++, (int) 0);
 		
-		train_order_car_type_ = getIntVal  (aRowResult, index++, (int) 0);
-		train_order_group_ = getStringVal  (aRowResult, index++, (string ) "");
+		trainOrderCarType_ = getIntVal  (aRowResult, index++, (int) 0);
+		trainOrderGroup_ = getStringVal  (aRowResult, index++, (string ) "");
 	}
 	
 	/// <summary>

@@ -57,6 +57,11 @@ public class SCVGProduct : VGProduct
 		return type_;
 	}
 
+	public double getPriceRate ()
+	{
+		return price_rate_;
+	}
+
 	public int getDisplayOrder ()
 	{
 		return display_order_;

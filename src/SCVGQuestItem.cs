@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using KingLib.ELEnums;
-using KingLib.ELObjects;
 
 /// <summary>
 /// A quest read from one database row. Each stage-keyed field holds one value per stage number, and

@@ -81,7 +81,7 @@ public class SCVGStorageOperationProduct : VGProduct
         /// Resource 2 maps to a fixed folder path. Every other id uses the resource-1 name plus its
         /// version.
         /// </summary>
-        public override string getResourceCheckPath(int aResourceId)
+        public override string getResourceCheckPath(int aResourceId = 1)
         {
             if (aResourceId == (int)kVGResourceId.kVGResourceId2)
             {

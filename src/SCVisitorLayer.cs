@@ -145,7 +145,7 @@ public class SCVisitorLayer : SCBasePopUp
         // closes the pop-up.
         if (walkObject_)
         {
-            bool ret_ = walkObject_.tradeDecline();
+            walkObject_.tradeDecline();
 
         }
         callSetDone();

@@ -152,7 +152,7 @@ public class SCWalkAnimationUI:MonoBehaviour
         loopRandomIdleAnim_ = enable;
     }
 
-    public void addIdleAnimation(String animName, double probability)
+    public void addIdleAnimation(String animName, double probability = 100)
     {
         // Empty names and non-positive weights are ignored; adding the same name again replaces
         // its earlier weight.

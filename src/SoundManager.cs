@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stores;
 
 /// <summary>
 /// Plays one-shot effects and looped music through three AudioSources and keeps the on/off choices

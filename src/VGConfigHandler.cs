@@ -45,18 +45,18 @@ public class VGConfigHandler
         SC.Log("VGConfigHandler.vgRequestSuccess");
         SC.Log("gameconfig. game configjson");
         // A missing or malformed asset, or a missing Response map, throws here.
-        NORBEVIA_JSON.ELMap returnObj = NORBEVIA_JSON.ELJsonUtil.createELMapFromString(SCUtil.LoadTextAsset("gameConfig").text);
-        NORBEVIA_JSON.ELMap elMap = (NORBEVIA_JSON.ELMap)returnObj.getValueForKey("Response");
-        NORBEVIA_JSON.ELObject elObject = elMap.getValueForKey(VGConstants.VG_KEY_GLOBAL_CONFIG);
+        ELMap returnObj = ELJsonUtil.createELMapFromString(SCUtil.LoadTextAsset("gameConfig").text);
+        ELMap elMap = (ELMap)returnObj.getValueForKey("Response");
+        ELObject elObject = elMap.getValueForKey(VGConstants.VG_KEY_GLOBAL_CONFIG);
         if (elObject == null)
         {
             UnityEngine.Debug.LogError((object)"Global Config Null");
         }
         else
         {
-            double doubleValue = ((NORBEVIA_JSON.ELMap)elObject).getDoubleValueForKey(VGConstants.VG_KEY_VERSION, 1.0);
+            double doubleValue = ((ELMap)elObject).getDoubleValueForKey(VGConstants.VG_KEY_VERSION, 1.0);
         }
-        NORBEVIA_JSON.ELMap aMap = (NORBEVIA_JSON.ELMap)returnObj.getValueForKey(VGConstants.VG_KEY_RESPONSE);
+        ELMap aMap = (ELMap)returnObj.getValueForKey(VGConstants.VG_KEY_RESPONSE);
         if (aMap.getValueForKey(VGConstants.VG_KEY_GLOBAL_CONFIG) == null)
         {
             string aCode = VGConstants.k_L_RESPONSE_CODE_PREFIX + (object)100;

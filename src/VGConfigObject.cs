@@ -1,4 +1,3 @@
-using NORBEVIA_JSON;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using NORBEVIA_JSON;
 
 public class VGLoadUtil : ELObject
 {

@@ -1,4 +1,3 @@
-using NORBEVIA_JSON;
 
 /// <summary>
 /// Request shell: the constructors and start leave every field at its default, so no request is

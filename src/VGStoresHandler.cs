@@ -1,4 +1,3 @@
-using NORBEVIA_JSON;
 
 /// <summary>
 /// Reports success as soon as it starts; no store data is fetched.

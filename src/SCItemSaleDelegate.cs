@@ -1,0 +1,7 @@
+/// <summary>
+/// Told by SCItemSaleLayer that the player confirmed the sale.
+/// </summary>
+public interface SCItemSaleDelegate
+{
+	void onSellButtonPressed();
+}

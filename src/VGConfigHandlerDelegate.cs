@@ -1,0 +1,9 @@
+/// <summary>
+/// Told by VGConfigHandler whether the game configuration was read.
+/// </summary>
+public interface VGConfigHandlerDelegate
+{
+	void configHandlerSuccess(VGConfigHandler theCurrConfigHandler);
+
+	void configHandlerFailed(VGConfigHandler theCurrConfigHandler, string anErrorMessage, int aStatusCode);
+}
