@@ -20,10 +20,10 @@ public class InAppPurchaser : IStoreListener
 	// Coin and gem packs (the in-app items of store 2) and the starter pack are used up when bought.
 	private static readonly string[] CONSUMABLE_PRODUCTS =
 	{
-		"com.bag.farmvillegss.coins1",
-		"com.bag.farmvillegss.coins2",
-		"com.bag.farmvillegss.gems1",
-		"com.bag.farmvillegss.gems2",
+		"farm.gems.pack1",
+		"farm.gems.pack2",
+		"farm.coins.pack1",
+		"farm.coins.pack2",
 		"com.example.harvestapp.starter_gems_1"
 	};
 

@@ -38,10 +38,10 @@ public class RemoteValues
 		// Seconds that must pass after an interstitial before the next one.
 		defaults.Add("Time_Span", 30);
 		// Pack contents of the in-app items.
-		defaults.Add("com_bag_farmvillegss_coins1", 1000);
-		defaults.Add("com_bag_farmvillegss_coins2", 3000);
-		defaults.Add("com_bag_farmvillegss_gems1", 50);
-		defaults.Add("com_bag_farmvillegss_gems2", 160);
+		defaults.Add("farm_gems_pack1", 20);
+		defaults.Add("farm_gems_pack2", 110);
+		defaults.Add("farm_coins_pack1", 200);
+		defaults.Add("farm_coins_pack2", 1100);
 		return defaults;
 	}
 

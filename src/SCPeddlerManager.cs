@@ -152,12 +152,7 @@ public class SCPeddlerManager
 
     private ELMap getPeddlerConstants()
     {
-        ELMap constants = SCUtil.getGameConstants().getPeddlerConstants();
-        if (constants == null)
-        {
-            constants = new ELMap();
-        }
-        return constants;
+        return SCUtil.getGameConstants().getPeddlerConstants();
     }
 
     /// <summary>
