@@ -45,6 +45,10 @@ public class SCUtil
 	/// </summary>
 	public static string getResourceFolderPath(VGObject obj, kGResourceType resourceType)
 	{
+		if (obj == null)
+		{
+			return "";
+		}
 		if (resourceType == kGResourceType.kGResourceTypeZip)
 		{
 			return obj.getPath() + "/2/";

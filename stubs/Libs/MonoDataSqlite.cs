@@ -266,6 +266,6 @@ namespace Mono.Data.Sqlite
         public string GetString(int i) { return reader_.GetString(i); }
         public object GetValue(int i) { return reader_.GetValue(i); }
         public int GetValues(object[] values) { return reader_.GetValues(values); }
-        public bool IsDBNull(int i) { return reader_.IsDBNull(i); }
+        public bool IsDBNull(int i) { return i >= reader_.FieldCount || reader_.IsDBNull(i); }
     }
 }

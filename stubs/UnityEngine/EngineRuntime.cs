@@ -98,12 +98,27 @@ namespace UnityEngine
                 foreach (Type rt in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (rt != null && go.GetComponent(rt) == null) AddComponent(go, rt);
             }
-            Component c = (Component)Activator.CreateInstance(type, true);
+            Component c = NewComponent(type);
             AttachComponent(go, c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null && go.m_InScene && s_DeferWake == 0 && go.activeInHierarchy)
                 Wake(mb);
             return c;
+        }
+
+        // As the engine does, a script with no parameterless constructor is made without one: its
+        // fields stay zero, and only the nearest base constructor that takes nothing runs.
+        static Component NewComponent(Type type)
+        {
+            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                return (Component)Activator.CreateInstance(type, true);
+            object c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            for (Type t = type.BaseType; t != null; t = t.BaseType)
+            {
+                ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                if (ctor != null) { ctor.Invoke(c, null); break; }
+            }
+            return (Component)c;
         }
 
         static RectTransform ConvertToRectTransform(GameObject go)
@@ -918,7 +933,7 @@ namespace UnityEngine
             {
                 Component sc = src.m_Components[i];
                 if (!sc.IsAlive()) continue;
-                Component c = (Component)Activator.CreateInstance(sc.GetType(), true);
+                Component c = NewComponent(sc.GetType());
                 AttachComponent(g, c);
                 Behaviour sb = sc as Behaviour;
                 if (sb != null) ((Behaviour)c).m_Enabled = sb.m_Enabled;
