@@ -1,0 +1,441 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using BitBenderGames;
+using EnhancedUI.EnhancedScroller;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Video;
+
+// The game's two scenes, as the editor would have laid them out: one object per scene object,
+// named after its class, with the parts the code reaches through GetComponent, children and
+// prefab fields. EngineHost calls Build when a scene loads; after it, the engine points each
+// remaining empty reference at the scene's object of that type (or a blank one) and wakes the
+// objects in the order they were made here.
+public static class Scenes
+{
+    public static void Build(string scene)
+    {
+        switch (scene)
+        {
+            case GameHost.TitleScene:
+                BuildTitle();
+                break;
+            case GameHost.GameScene:
+                BuildGame();
+                break;
+            default:
+                Debug.LogError("The host has no scene named " + scene);
+                break;
+        }
+    }
+
+    // ---- the title scene ----
+
+    private static void BuildTitle()
+    {
+        GameObject canvas = Obj("Canvas", null, typeof(RectTransform));
+        LoadingHandler loading = Add<LoadingHandler>(canvas, typeof(AudioSource));
+
+        GameObject title = Obj("TitleScreen", canvas, typeof(RectTransform));
+        Prefabs.Set(loading, "TitleScreen", title);
+        Prefabs.Set(loading, "playButton", Obj("PlayButton", title, typeof(Image), typeof(Button)));
+        GameObject adsFree = Obj("RemoveAdsButton", title, typeof(Image), typeof(Button));
+        Prefabs.Set(loading, "adsFree", adsFree);
+        Prefabs.Set(loading, "RemoveAdsLabel", Label(adsFree, "RemoveAdsLabel"));
+        Prefabs.Set(loading, "FAQ_Label", Label(Obj("SupportButton", title, typeof(Image), typeof(Button)), "FAQ_Label"));
+        Prefabs.Set(loading, "DisclaimerLabel", Label(Obj("DisclaimerButton", title, typeof(Image), typeof(Button)), "DisclaimerLabel"));
+        Prefabs.Set(loading, "PrivacyPolicyLabel", Label(Obj("PrivacyPolicyButton", title, typeof(Image), typeof(Button)), "PrivacyPolicyLabel"));
+        Prefabs.Set(loading, "FbLikeUsLabel", Label(Obj("FacebookButton", title, typeof(Image), typeof(Button)), "FbLikeUsLabel"));
+        GameObject restore = Obj("RestoreButton", title, typeof(Image), typeof(Button));
+        Prefabs.Set(loading, "RestoreButton", restore);
+        Prefabs.Set(loading, "RestoreText", Label(restore, "RestoreText"));
+        Prefabs.Set(loading, "sunBurst", Obj("SunBurst", title, typeof(Image)).GetComponent<Image>());
+        Prefabs.Set(loading, "smokeParticle", Obj("Smoke", title, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+
+        GameObject disclaimer = Obj("DisclaimerScreen", canvas, typeof(RectTransform));
+        Prefabs.Set(loading, "disclaimerScreen", disclaimer);
+        Prefabs.Set(loading, "DisclaimerDialogLabel", Label(disclaimer, "DisclaimerDialogLabel"));
+        Prefabs.Set(loading, "DisclaimerText", Label(disclaimer, "DisclaimerText"));
+        disclaimer.SetActive(false);
+
+        GameObject loadingScreen = Obj("LoadingScreen", canvas, typeof(RectTransform));
+        Prefabs.Set(loading, "LoadingScreen", loadingScreen);
+        Prefabs.Set(loading, "loadingFiller", Obj("LoadingFiller", loadingScreen, typeof(Image)).GetComponent<Image>());
+        Prefabs.Set(loading, "LoadingTipText", Label(loadingScreen, "LoadingTipText"));
+        Prefabs.Set(loading, "staticLoading", Obj("StaticLoading", loadingScreen, typeof(Image)));
+        loadingScreen.SetActive(false);
+
+        Prefabs.Set(loading, "videoPlayer", Obj("VideoPlayer", null, typeof(VideoPlayer)).GetComponent<VideoPlayer>());
+        Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+    }
+
+    // ---- the game scene ----
+
+    // The farm camera looks at the middle of the farm.
+    private static readonly Vector2 FarmCentre = new Vector2(42f, 35f);
+
+    private static void BuildGame()
+    {
+        EmptyReferences empty = Add<EmptyReferences>(null);
+
+        // The main controller comes next: its Awake and Start run before every other object's,
+        // so the game is loaded before the pan-zoom layer and the HUD start.
+        SCMainController main = Add<SCMainController>(null);
+        empty.Add(main, "selectedObject_", "proposedObject_", "selectedOperation_", "attributeWindow_");
+        GridManager grid = Add<GridManager>(null);
+
+        GameObject cameraObject = Obj("Main Camera", null, typeof(Camera), typeof(TouchInputController), typeof(MobileTouchCamera), typeof(FocusCameraOnItem));
+        cameraObject.tag = "MainCamera";
+        Vector2 centre = new Vector2(405f + (FarmCentre.x - FarmCentre.y) * grid.gridCellWidth / 2f, -754f - (FarmCentre.x + FarmCentre.y) * grid.gridCellHeight / 2f);
+        cameraObject.transform.position = new Vector3(centre.x, centre.y, -10f);
+
+        Add<CCLayerPanZoom>(null);
+        Add<SCGameStateHandler>(null);
+        SoundManager sound = Add<SoundManager>(null, typeof(AudioSource));
+        Prefabs.Set(sound, "bgMusic", Obj("bgMusic", sound.gameObject, typeof(AudioSource)));
+        Prefabs.Set(sound, "farmAmbience", Obj("farmAmbience", sound.gameObject, typeof(AudioSource)));
+
+        GameObject canvas = Obj("Canvas", null, typeof(RectTransform));
+        SCControlLayer hud = Add<SCControlLayer>(canvas);
+        Prefabs.Set(hud, "shopButton_", GameButton("ShopButton", hud.gameObject).gameObject);
+        Prefabs.Set(hud, "SettingsButton", GameButton("SettingsButton", hud.gameObject));
+        Prefabs.Set(hud, "SaveIndicator", Obj("SaveIndicator", hud.gameObject, typeof(Image)));
+        GameObject matchThree = Obj("MatchThreeMenuItem", hud.gameObject, typeof(Image), typeof(SCSimpleTimer));
+        Prefabs.Set(hud, "matchThreeMenuItem_", matchThree);
+        Parts(matchThree.GetComponent<SCSimpleTimer>(), matchThree);
+        Prefabs.Set(hud, "Tutorial_MessageLayer", Tutorial<SCTutorialMessageLayer>(canvas));
+        Prefabs.Set(hud, "TutorialMessagePopUp", hud.Tutorial_MessageLayer);
+        Prefabs.Set(hud, "Tutorial_Racoon", Tutorial<SCTutorialRacoon>(canvas));
+        Prefabs.Set(hud, "Tutorial_CommonPopUp", Tutorial<SCTutorialCommonPopUp>(canvas));
+        Prefabs.Set(hud, "Tutorial_BreadMaker", Tutorial<SCTutorialBreadMaker>(canvas));
+        Prefabs.Set(hud, "Tutorial_Arrow", Tutorial<SCTutorialArrow>(canvas));
+        Prefabs.Set(hud, "Tutorial_BuyChicken", Tutorial<SCTutorialBuyChicken>(canvas));
+        Prefabs.Set(hud, "Tutorial_HarvestCrop", Tutorial<SCTutorialHarvestCropPopUp>(canvas));
+        Prefabs.Set(hud, "Tutorial_TrainIntro", Tutorial<SCTutorialHarvestCropPopUp>(canvas, "Tutorial_TrainIntro"));
+        Prefabs.Set(hud, "Tutorial_TrainStationIntro", Tutorial<SCTutorialHarvestCropPopUp>(canvas, "Tutorial_TrainStationIntro"));
+        hud.Tutorial_MessageLayer.gameObject.SetActive(false);
+        Parts(hud, hud.gameObject);
+
+        // The attribute window: a palette of twenty cells that the operation factory fills with
+        // the tools and seeds of the selected object.
+        SCAttributeWindow attributes = Add<SCAttributeWindow>(canvas);
+        GameObject window = Obj("AttributeWindowObject", attributes.gameObject, typeof(RectTransform));
+        GameObject palette = Obj("SCOperationParent", window, typeof(RectTransform));
+        Prefabs.Set(attributes, "AttributeWindowObject", window);
+        Prefabs.Set(attributes, "SCOperationParent", palette);
+        Parts(attributes, window);
+        SCOperationFactory factory = Add<SCOperationFactory>(canvas);
+        factory.BigWindowImages = new List<GameObject>();
+        factory.sCOperationsReff = new List<SCOperationsReff>();
+        for (int i = 0; i < 20; i++)
+        {
+            GameObject cell = Obj("Cell" + i, palette, typeof(Image), typeof(SCOperationsReff));
+            SCOperationsReff reff = cell.GetComponent<SCOperationsReff>();
+            Obj("ItemImage", cell, typeof(Image));
+            reff.LockImage = Obj("LockImage", cell, typeof(Image)).GetComponent<Image>();
+            reff.BGCell = Obj("BGCell", cell, typeof(Image)).GetComponent<Image>();
+            reff.countLabel = Label(cell, "countLabel");
+            factory.BigWindowImages.Add(cell);
+            factory.sCOperationsReff.Add(reff);
+        }
+
+        // The shop.
+        SCShopScene shop = Add<SCShopScene>(canvas);
+        Prefabs.Set(shop, "cellViewPrefab", Prefabs.ShopCell());
+        empty.Add(shop, "selectedCell");
+        foreach (string tab in new string[] { "treeTabButton", "makerTabButton", "animalTabButton", "containerTabButton", "decorationTabButton" })
+        {
+            Prefabs.Set(shop, tab, GameButton(tab, shop.gameObject));
+        }
+        Parts(shop, shop.gameObject);
+
+        Part<SCInformationBox>(canvas);
+        Part<SCOutputSprite>(canvas);
+        Part<SCParticlesManager>(canvas);
+        BezierAnimationHandler bezier = Part<BezierAnimationHandler>(canvas);
+        Prefabs.Set(bezier, "BezierObjectPrefab", Prefabs.BezierObject());
+        SCEarnCurrencyBoard board = Add<SCEarnCurrencyBoard>(null);
+        Prefabs.Set(board, "freeGemsLbl_", Obj("freeGemsLbl_", board.gameObject, typeof(TextMesh), typeof(MeshRenderer)).GetComponent<TextMesh>());
+        Parts(board, board.gameObject);
+        main.timerWindow_ = Part<SCTimerWindow>(canvas);
+
+        // The places at the farm's edge: train and station, dock, mole mine, racoon.
+        SCUITrain train = Add<SCUITrain>(null);
+        GameObject engine = Obj("Engine", train.gameObject, typeof(SpriteRenderer), typeof(Animator), typeof(SCTrainEngine));
+        Prefabs.Set(train, "mainNode_", engine.GetComponent<SpriteRenderer>());
+        SpriteRenderer[] cars = new SpriteRenderer[9];
+        for (int i = 0; i < cars.Length; i++)
+        {
+            cars[i] = Obj("Car" + i, engine, typeof(SpriteRenderer), typeof(SCTrainCar)).GetComponent<SpriteRenderer>();
+        }
+        Prefabs.Set(train, "trainCarArray", cars);
+        Prefabs.Set(train, "engineStartPos_", Obj("EngineStartPos", train.gameObject).transform);
+        Prefabs.Set(train, "engineStopPos_", Obj("EngineStopPos", train.gameObject).transform);
+        Prefabs.Set(train, "engineOnStationPos_", Obj("EngineOnStationPos", train.gameObject).transform);
+        SCTrainStation station = Part<SCTrainStation>(train.gameObject);
+        Parts(engine.GetComponent<SCTrainEngine>(), engine);
+        main.sCUITrain = train;
+        main.trainStation = station;
+
+        main.sCUIDock = Add<SCUIDock>(null, typeof(SpriteRenderer), typeof(UnityEngine.Rendering.SortingGroup));
+        main.sCDock = Part<SCDock>(main.sCUIDock.gameObject);
+        Parts(main.sCUIDock, main.sCUIDock.gameObject);
+        main.sCUIMoleMine = Add<SCUIMoleMine>(null, typeof(SpriteRenderer), typeof(UnityEngine.Rendering.SortingGroup));
+        main.sCMoleMine = Part<SCMoleMine>(main.sCUIMoleMine.gameObject);
+        Parts(main.sCUIMoleMine, main.sCUIMoleMine.gameObject);
+        SCPeddlerUI peddler = Part<SCPeddlerUI>(null, typeof(SCWalkAnimationUI), typeof(SpriteRenderer));
+        Walker(peddler.GetComponent<SCWalkAnimationUI>());
+        main.racon = Part<SCRacoon>(null, typeof(SpriteRenderer), typeof(BoxCollider2D));
+        main.racoonObj = hud.Tutorial_Racoon;
+
+        // Services that live on their own objects.
+        Add<SCFIrstTimeLanguageCheck>(null);
+        Add<Match3AssetsBundleDownload>(null);
+        Add<SCDownloadHelper>(null);
+        Add<SCWeatherManager>(null);
+        Add<AdHelper>(null);
+        Add<InterstitialAdsScript>(null);
+
+        // The popups, each with its view (PopupGUI) hidden until it is shown.
+        Popup<SCQuestsPopUp>(canvas, Prefabs.Cell<SCQuestsCell>("SCQuestsCell"));
+        Popup<SCOrdersPopup>(canvas);
+        Popup<SCStoragePopUp>(canvas, Prefabs.Cell<SCStorageCell>("SCStorageCell"));
+        Popup<SCStorageUpgradePopUp>(canvas);
+        Popup<SCUpgradeStorageConfirm>(canvas);
+        Popup<SCStorageFullPopUpLayer>(canvas);
+        Popup<SCItemSaleLayer>(canvas);
+        Popup<SCSelectLanguagePopUp>(canvas, Prefabs.Cell<SCLanguageCell>("SCLanguageCell"));
+        Popup<SCSettingLayer>(canvas);
+        empty.Add(Popup<SCInAppPopUp>(canvas, Prefabs.Cell<SCInAppCell>("SCInAppCell")), "selectedCell");
+        Popup<SCStarterPackPopUp>(canvas);
+        Popup<SCMultiPackPopUp>(canvas);
+        Popup<SubscriptionOfferHandler>(canvas);
+        Popup<SCTicketsPopUp>(canvas);
+        Popup<SCTicketPopup>(canvas);
+        Popup<SCPeddlerPopUp>(canvas);
+        main.sCPeddlerSpecialOrderPopUp = Popup<SCPeddlerSpecialOrderPopUp>(canvas, Prefabs.Cell<SCPeddlerSpecialOrderCell>("SCPeddlerSpecialOrderCell"));
+        Popup<SCVisitorLayer>(canvas);
+        Popup<SCMoleMinePopUp>(canvas);
+        Popup<SCMoleMineIntroPopUp>(canvas);
+        Popup<SCDockPopUp>(canvas);
+        Popup<SCDockRepairPopUp>(canvas);
+        Popup<SCTrainOrdersPopUp>(canvas);
+        Popup<SCTrainNextOrdersPopUp>(canvas);
+        Popup<SCTrainRepairPopUp>(canvas);
+        Popup<SCTrainCastConfirmPopUp>(canvas);
+        Popup<SCUserMessagePopUp>(canvas);
+        Popup<MessageBox>(canvas);
+        Popup<SCAlertLayer>(canvas);
+        Popup<SCNotEnoughCurrencyPopUp>(canvas);
+        Popup<SCResourceNeedPopUpLayer>(canvas, Prefabs.Cell<SCResourceNeededCell>("SCResourceNeededCell"));
+        Popup<SCUseLastCrop>(canvas);
+        Popup<SCRewardCodePopup>(canvas);
+        Popup<SCRecoverGamePopUp>(canvas);
+        Popup<SCInviteFriends>(canvas, Prefabs.Cell<SCLanguageCell>("SCLanguageCell"));
+        Popup<UserConsentDialog1>(canvas);
+        Popup<UserConsentDialog2>(canvas);
+        Popup<SCDailyLoginSpin>(canvas);
+        Popup<SCLevelUpPopup>(canvas, Prefabs.Cell<SCLevelUpCell>("SCLevelUpCell"));
+        Popup<SCDeleteObjectConfirm>(canvas);
+        Popup<SCCustomOfferLayer>(canvas, Prefabs.Cell<SCCustomOfferCell>("SCCustomOfferCell"));
+        Popup<SCRateUsPopUp>(canvas);
+        Popup<OfferBundleScript>(canvas);
+        Boxed<SCAchievementCompletePopUp>(canvas, null, "Popup");
+        Boxed<SCGemRewardAnim>(canvas, null, "Gem");
+        Boxed<ELDialogView>(canvas, null, "blocking");
+        Boxed<ELIndicatorView>(canvas, null, "Bloking");
+
+        // The main controller's own parts and the prefabs it builds the farm from.
+        main.pllowPatchPrefeb = Prefabs.PllowPatch();
+        main.animalPrefab = Prefabs.Animal();
+        main.habitantprefab = Prefabs.Habitant();
+        GameObject sleepEffect = Prefabs.Effect("SleepEffect");
+        main.petPrefab = Prefabs.Pet(sleepEffect);
+        main.CatPrefab = Prefabs.PetVisual("Cat");
+        main.DogPrefab = Prefabs.PetVisual("Dog");
+        main.HorsePrefab = Prefabs.PetVisual("Horse");
+        main.petHousePrefab = Prefabs.PetHouse();
+        main.StoragePrefeb = Prefabs.Storage("Silo");
+        main.StorageBarnPrefeb = Prefabs.Storage("Barn");
+        main.decorationsPrefab = Prefabs.Decoration();
+        main.ordersBoardPrefab = Prefabs.OrdersBoard();
+        main.homePrefabs = Prefabs.Home();
+        main.makersPrefab = Prefabs.Maker();
+        main.fruitTreePrefab = Prefabs.Tree();
+        main.obsStoneOnePrefab = Prefabs.Obstacle("ObstacleStoneOne");
+        main.obsTreeOnePrefab = Prefabs.Obstacle("ObstacleTreeOne");
+        main.obsTreeTwoPrefab = Prefabs.Obstacle("ObstacleTreeTwo");
+        main.obsStoneTwoPrefab = Prefabs.Obstacle("ObstacleStoneTwo");
+        main.obsTreeRedPrefab = Prefabs.Obstacle("ObstacleTreeRed");
+        main.obsTreeOrngPrefab = Prefabs.Obstacle("ObstacleTreeOrange");
+        main.expansionPrefab = Prefabs.Expansion();
+        main.expansionBorderPrefab = Prefabs.ExpansionBorder();
+        main.orderTruckPrefab = Prefabs.OrderTruck();
+        main.UIDrop = Prefabs.Drop();
+        main.dailyLoginBonusRacoonPrefeb = Prefabs.DailyLoginRacoon();
+        Prefabs.Set(main, "matchThreePrefab", Prefabs.Effect("MatchThree"));
+        Prefabs.Set(main, "mainCamera_", cameraObject);
+        GameObject loadingScreen = Obj("LoadingScreen", canvas, typeof(RectTransform));
+        main.loadingScreen = loadingScreen;
+        Prefabs.Set(main, "LoadingTipText", Label(loadingScreen, "LoadingTipText"));
+        main.internetPop = Obj("InternetPopUp", canvas, typeof(RectTransform));
+        main.internetPop.SetActive(false);
+        main.MatchThreeDownloadPopUp = Obj("MatchThreeDownloadPopUp", canvas, typeof(RectTransform));
+        main.MatchThreeDownloadPopUp.SetActive(false);
+        main.Match3DialogText = Label(main.internetPop, "Match3DialogText");
+        main.Match3DownloadText = Label(main.MatchThreeDownloadPopUp, "Match3DownloadText");
+        main.popupPositionIn = Obj("PopupPositionIn", canvas, typeof(RectTransform)).GetComponent<RectTransform>();
+        main.popupPositionOut = Obj("PopupPositionOut", canvas, typeof(RectTransform)).GetComponent<RectTransform>();
+        Parts(main, main.gameObject);
+    }
+
+    // ---- helpers ----
+
+    private static GameObject Obj(string name, GameObject parent, params Type[] components)
+    {
+        GameObject go = new GameObject(name, components);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent.transform, false);
+        }
+        return go;
+    }
+
+    private static T Add<T>(GameObject parent, params Type[] more) where T : Component
+    {
+        List<Type> types = new List<Type>();
+        types.Add(typeof(T));
+        types.AddRange(more);
+        return Obj(typeof(T).Name, parent, types.ToArray()).GetComponent<T>();
+    }
+
+    // A scene object with its own parts (labels, images, sprites) as children.
+    private static T Part<T>(GameObject parent, params Type[] more) where T : Component
+    {
+        T component = Add<T>(parent, more);
+        Parts(component, component.gameObject);
+        return component;
+    }
+
+    // A walking character's look: its front and back Spine views and a speech bubble.
+    private static void Walker(SCWalkAnimationUI walk)
+    {
+        GameObject front = Obj("Front", walk.gameObject, typeof(MeshRenderer), typeof(Spine.Unity.SkeletonAnimation));
+        GameObject back = Obj("Back", walk.gameObject, typeof(MeshRenderer), typeof(Spine.Unity.SkeletonAnimation));
+        Prefabs.Set(walk, "animationManagerFrontCharacter", front.GetComponent<Spine.Unity.SkeletonAnimation>());
+        Prefabs.Set(walk, "animationManagerBackCharacter", back.GetComponent<Spine.Unity.SkeletonAnimation>());
+        Prefabs.Set(walk, "frontCharacterMesh", front.GetComponent<MeshRenderer>());
+        Prefabs.Set(walk, "backCharacterMesh", back.GetComponent<MeshRenderer>());
+        Parts(walk, walk.gameObject);
+    }
+
+    // The game's own button: it shows its state on the image it sits on.
+    private static SCButton GameButton(string name, GameObject parent)
+    {
+        GameObject go = Obj(name, parent, typeof(Image), typeof(SCButton));
+        SCButton button = go.GetComponent<SCButton>();
+        Prefabs.Set(button, "Graphic", go.GetComponent<Image>());
+        return button;
+    }
+
+    private static Text Label(GameObject parent, string name)
+    {
+        return Obj(name, parent, typeof(Text)).GetComponent<Text>();
+    }
+
+    // A tutorial layer: its box (popUp) holds its parts and stays hidden until the step shows it.
+    private static T Tutorial<T>(GameObject canvas, string name = null) where T : Component
+    {
+        return Boxed<T>(canvas, name, "popUp", "BreadMaker_PopUp");
+    }
+
+    // An object whose parts sit in a box (the first of the named fields it has) that stays
+    // hidden until the code shows it.
+    private static T Boxed<T>(GameObject parent, string name, params string[] boxFields) where T : Component
+    {
+        GameObject go = Obj(name ?? typeof(T).Name, parent, typeof(RectTransform), typeof(T));
+        T component = go.GetComponent<T>();
+        GameObject box = go;
+        foreach (string boxField in boxFields)
+        {
+            FieldInfo f = typeof(T).GetField(boxField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null)
+            {
+                box = Obj(boxField, go, typeof(RectTransform));
+                f.SetValue(component, box);
+                break;
+            }
+        }
+        Parts(component, box);
+        if (box != go)
+        {
+            box.SetActive(false);
+        }
+        return component;
+    }
+
+    // A popup: its view (PopupGUI) holds its parts and stays hidden until the popup is shown.
+    private static T Popup<T>(GameObject canvas, EnhancedScrollerCellView cellPrefab = null) where T : SCBasePopUp
+    {
+        T popup = Add<T>(canvas, typeof(RectTransform));
+        GameObject view = Obj("PopupGUI", popup.gameObject, typeof(RectTransform));
+        popup.PopupGUI = view;
+        if (cellPrefab != null)
+        {
+            Prefabs.Set(popup, "cellViewPrefab", cellPrefab);
+        }
+        Parts(popup, view);
+        view.SetActive(false);
+        return popup;
+    }
+
+    // As the editor lays out an object: each empty reference of the component to one of its own
+    // parts (a label, an image, a sprite, an object or a position) points at a child of the
+    // holder, named after the field. References to the game's objects, the camera and the touch
+    // controller are left to the engine, which points them at the scene's.
+    private static void Parts(Component component, GameObject holder)
+    {
+        for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
+                {
+                    continue;
+                }
+                if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
+                {
+                    continue;
+                }
+                if (f.GetValue(component) != null)
+                {
+                    continue;
+                }
+                Type ft = f.FieldType;
+                if (ft == typeof(GameObject))
+                {
+                    f.SetValue(component, Obj(f.Name, holder, typeof(RectTransform)));
+                }
+                else if (ft == typeof(Transform) || ft == typeof(RectTransform))
+                {
+                    f.SetValue(component, Obj(f.Name, holder, typeof(RectTransform)).transform);
+                }
+                else if (OwnPart(ft))
+                {
+                    f.SetValue(component, Obj(f.Name, holder, ft).GetComponent(ft));
+                }
+            }
+        }
+    }
+
+    private static bool OwnPart(Type ft)
+    {
+        if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft == typeof(Camera))
+        {
+            return false;
+        }
+        string ns = ft.Namespace ?? "";
+        return ns.StartsWith("UnityEngine") || ns == "Spine.Unity" || ns == "EnhancedUI.EnhancedScroller";
+    }
+}
