@@ -16,7 +16,8 @@ using UnityEngine.UI;
 //   click <Component>.<method> [args]    a button wired in the scene: calls that public method
 //                                        on the active scene object carrying the component
 //   button <GameObject name>             a Button the code wired itself: its onClick
-//   tap <x> <y> / longtap <x> <y>        a touch on the farm at grid point x,y
+//   tap <x> <y> / longtap <x> <y>        a touch on the farm at grid point x,y (a character
+//                                        standing there gets OnMouseDown)
 //   drag <x1> <y1> <x2> <y2>             a finger dragged over the farm
 //   pointer <down|drag|up> <target> [<x> <y>]
 //                                        a finger on a UI element (Component or GameObject name,
@@ -42,6 +43,10 @@ public static class GameHost
     private static GameObject pressed_;
     private static Vector2 pointerPosition_;
     private static bool pointerDragging_;
+    // The farm's touch controller that also follows the finger on a UI element, and where that
+    // finger's drag began; null when it doesn't.
+    private static TouchInputController pointerFarmInput_;
+    private static Vector2 pointerDragStart_;
 
     public static bool HasQuit { get; private set; }
 
@@ -79,16 +84,21 @@ public static class GameHost
     }
 
     // Starts the game afresh on the title scene with its save (SampleGameState.txt and the
-    // preferences) in saveDir.
-    public static void Start(string saveDir)
+    // preferences) in saveDir, on a device without a connection unless online.
+    public static void Start(string saveDir, bool online = false)
     {
         ResetGameStatics();
         EngineHost.Reset();
+        EngineHost.InternetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         HasQuit = false;
         pressed_ = null;
         pointerDragging_ = false;
+        pointerFarmInput_ = null;
         Directory.CreateDirectory(saveDir);
         EngineHost.PersistentDataPath = Path.GetFullPath(saveDir);
+        // The game opens some of its bundled meta JSON (the preset truck orders) by a path
+        // relative to the working directory: the player runs in the folder they sit in.
+        Directory.SetCurrentDirectory(EngineHost.ResourcesPath);
         EngineHost.BuildScenes.Clear();
         EngineHost.BuildScenes.Add(TitleScene);
         EngineHost.BuildScenes.Add(GameScene);
@@ -123,6 +133,13 @@ public static class GameHost
         if (!HasQuit)
         {
             EngineHost.RunFrame();
+        }
+        // The game asked to quit (Application.Quit): the player closes, as after quit.
+        if (!HasQuit && EngineHost.QuitRequested)
+        {
+            EngineHost.Quit();
+            HasQuit = true;
+            output.Append("the game has quit\n");
         }
         return output.ToString();
     }
@@ -244,6 +261,7 @@ public static class GameHost
     {
         TouchInputController input = Touch();
         Deliver(() => input.RaiseFingerDown(at));
+        Deliver(() => MouseDown(at));
         EngineHost.RunFrame();
         if (longTap)
         {
@@ -256,6 +274,29 @@ public static class GameHost
         }
         Deliver(() => input.RaiseInputClick(at, false, longTap));
         Deliver(() => input.RaiseFingerUp());
+    }
+
+    // As the engine does for a finger that goes down on the farm: the first active 2D collider
+    // under it (a visitor, the peddler) gets OnMouseDown.
+    private static void MouseDown(Vector2 at)
+    {
+        Vector3 world = MobileTouchCamera.Instance.main.ScreenToWorldPoint(new Vector3(at.x, at.y, 0f));
+        foreach (GameObject go in EngineHost.AllObjects)
+        {
+            if (!go.activeInHierarchy)
+            {
+                continue;
+            }
+            foreach (Collider2D collider in go.GetComponents<Collider2D>())
+            {
+                Bounds bounds = collider.bounds;
+                if (collider.enabled && bounds.Contains(new Vector3(world.x, world.y, bounds.center.z)))
+                {
+                    EngineHost.SendMessage(go, "OnMouseDown");
+                    return;
+                }
+            }
+        }
     }
 
     private static void Drag(Vector2 from, Vector2 to)
@@ -520,6 +561,12 @@ public static class GameHost
                 {
                     pointerDragging_ = true;
                     Send<IBeginDragHandler>(target, h => h.OnBeginDrag(Data(target, Vector2.zero)));
+                    pointerDragStart_ = pointerPosition_;
+                    pointerFarmInput_ = FarmInputFollowing(target);
+                    if (pointerFarmInput_ != null)
+                    {
+                        Deliver(() => pointerFarmInput_.RaiseDragStart(pointerDragStart_, false));
+                    }
                     EngineHost.RunFrame();
                     MovePointer(target, pointerPosition_ + PullOut);
                 }
@@ -534,13 +581,22 @@ public static class GameHost
                 {
                     MovePointer(target, point);
                 }
+                // As the event system does on a release: pointer up first, then the end of the drag.
+                Send<IPointerUpHandler>(target, h => h.OnPointerUp(Data(target, Vector2.zero)));
                 if (pointerDragging_)
                 {
                     Send<IEndDragHandler>(target, h => h.OnEndDrag(Data(target, Vector2.zero)));
                 }
-                Send<IPointerUpHandler>(target, h => h.OnPointerUp(Data(target, Vector2.zero)));
+                if (pointerFarmInput_ != null)
+                {
+                    TouchInputController input = pointerFarmInput_;
+                    Vector2 at = pointerPosition_;
+                    Deliver(() => input.RaiseDragStop(at, Vector3.zero));
+                    Deliver(() => input.RaiseFingerUp());
+                }
                 pressed_ = null;
                 pointerDragging_ = false;
+                pointerFarmInput_ = null;
                 break;
             default:
                 throw new HostException("usage: pointer <down|drag|up> <Component or GameObject name> [<x> <y>]");
@@ -560,7 +616,27 @@ public static class GameHost
         Vector2 delta = to - pointerPosition_;
         pointerPosition_ = to;
         Send<IDragHandler>(target, h => h.OnDrag(Data(target, delta)));
+        if (pointerFarmInput_ != null)
+        {
+            TouchInputController input = pointerFarmInput_;
+            Vector2 start = pointerDragStart_;
+            Deliver(() => input.RaiseDragUpdate(start, to, Vector3.zero));
+        }
         EngineHost.RunFrame();
+    }
+
+    // As on a device, the farm's touch controller sees a finger dragged over UI too (so an item
+    // pulled out of a shop cell follows it onto the farm), unless the finger is on the attribute
+    // window, which locks the farm's input for its own fingers (the scene wires its
+    // SetInputOnLockedArea), so a tool dragged from it moves neither the camera nor the farm.
+    private static TouchInputController FarmInputFollowing(GameObject target)
+    {
+        MobileTouchCamera camera = MobileTouchCamera.Instance;
+        if (camera == null || target.GetComponentInParent<SCAttributeWindow>() != null)
+        {
+            return null;
+        }
+        return camera.GetComponent<TouchInputController>();
     }
 
     private static PointerEventData Data(GameObject target, Vector2 delta)

@@ -41,10 +41,26 @@ public static class Prefabs
 
     // As the editor wires a prefab: each empty serialized reference of its components points at
     // a part of the prefab, a child named after the field carrying what the field takes (a
-    // game component only when the prefab has one; a prefab never points into a scene).
+    // game component only when the prefab has one; a prefab never points into a scene). An
+    // engine part (label, image...) that one field points at is not handed to another field.
     public static GameObject Wire(GameObject prefab)
     {
         List<Component> components = new List<Component>(prefab.GetComponentsInChildren<Component>(true));
+        HashSet<object> claimed = new HashSet<object>();
+        foreach (Component c in components)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    object value = f.GetValue(c);
+                    if (value is Component && value.GetType().Assembly == typeof(MonoBehaviour).Assembly)
+                    {
+                        claimed.Add(value);
+                    }
+                }
+            }
+        }
         foreach (Component c in components)
         {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly && t != typeof(object); t = t.BaseType)
@@ -63,10 +79,14 @@ public static class Prefabs
                     {
                         continue;
                     }
-                    object part = PartFor(prefab, c.gameObject, f);
+                    object part = PartFor(prefab, c.gameObject, f, claimed);
                     if (part != null)
                     {
                         f.SetValue(c, part);
+                        if (part.GetType().Assembly == typeof(MonoBehaviour).Assembly)
+                        {
+                            claimed.Add(part);
+                        }
                     }
                 }
             }
@@ -74,7 +94,7 @@ public static class Prefabs
         return prefab;
     }
 
-    private static object PartFor(GameObject prefab, GameObject owner, FieldInfo f)
+    private static object PartFor(GameObject prefab, GameObject owner, FieldInfo f, HashSet<object> claimed)
     {
         Type ft = f.FieldType;
         if (ft == typeof(string))
@@ -105,10 +125,12 @@ public static class Prefabs
         {
             return null;
         }
-        Component inPrefab = prefab.GetComponentInChildren(ft, true);
-        if (inPrefab != null)
+        foreach (Component inPrefab in prefab.GetComponentsInChildren<Component>(true))
         {
-            return inPrefab;
+            if (ft.IsInstanceOfType(inPrefab) && !claimed.Contains(inPrefab))
+            {
+                return inPrefab;
+            }
         }
         if (ft.Assembly == typeof(MonoBehaviour).Assembly && ft != typeof(Camera))
         {
@@ -244,7 +266,11 @@ public static class Prefabs
         SCOrderTruck t = truck.GetComponent<SCOrderTruck>();
         GameObject main = Child(truck, "MainNode", typeof(SpriteRenderer));
         Set(t, "mainNode_", main);
-        Set(t, "contentNode_", Child(main, "Content", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
+        // The truck's picture, two tiles wide, standing on the truck's grid point: a tap on it
+        // reaches the truck.
+        SpriteRenderer content = Child(main, "Content", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        content.sprite = Sprite.Create(new Texture2D(256, 192), new Rect(0f, 0f, 256f, 192f), new Vector2(0.5f, 0f), 1f);
+        Set(t, "contentNode_", content);
         GameObject[] boxes = new GameObject[9];
         GameObject[] sacks = new GameObject[9];
         for (int i = 0; i < boxes.Length; i++)
@@ -266,14 +292,15 @@ public static class Prefabs
         return drop;
     }
 
-    public static GameObject DailyLoginRacoon()
-    {
-        return Make("DailyLoginBonusRacoon", typeof(SpriteRenderer));
-    }
-
     public static GameObject Effect(string name)
     {
         return Make(name, typeof(SpriteRenderer));
+    }
+
+    // A butterfly of the farm's ambience: it drifts about on its own.
+    public static GameObject Butterfly(string name)
+    {
+        return Make(name, typeof(SpriteRenderer), typeof(SCButterflyMotion));
     }
 
     // ---- UI prefabs ----
@@ -310,6 +337,8 @@ public static class Prefabs
     // one for each item of the shipped databases.
     public static void RegisterResources()
     {
+        // What the match-three asset bundle holds: the mini-game, which Match3Game stands in for.
+        EngineHost.RegisterResource("Match3", Make("Match3", typeof(Match3Game)));
         int store1 = 1;
         int store2 = 2;
         foreach (int id in ItemIds(store1, "store1cat" + (int)kGSCVGProductType.kGSCVGProductTypeMakers + "prods"))
@@ -336,12 +365,99 @@ public static class Prefabs
         {
             Register(store2, (int)kSCVGConfigurationType.kSCVGConfigurationTypeNpcVisitor, id, "1", VisitorVisual());
         }
+        RegisterStationPictures();
+        foreach (int id in ItemIds(3, "store3cat" + (int)kGOperationsCategoryType.kGOperationsCategoryCrops + "prods"))
+        {
+            EngineHost.RegisterResource("Controller/" + id, CropController());
+        }
+        foreach (KeyValuePair<int, int[]> obstacle in Footprints(store1, "store1cat" + (int)kGSCVGProductType.kGSCVGProductTypeObstacle + "prods"))
+        {
+            EngineHost.RegisterResource(store1 + "/" + (int)kGSCVGProductType.kGSCVGProductTypeObstacle + "/" + obstacle.Key + "/1", FootprintArt(obstacle.Value[0], obstacle.Value[1]));
+        }
+    }
+
+    // An obstacle's picture ("<store>/<category>/<item>/1", the image its model names): it
+    // covers the tiles of its footprint (a tile is 128 by 64, as GridManager lays them),
+    // standing on its front corner (the object's position), one unit to a pixel.
+    private static Sprite FootprintArt(int width, int height)
+    {
+        Texture2D texture = new Texture2D((width + height) * 64, (width + height) * 32);
+        return Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0f), 1f);
+    }
+
+    // A crop's animator controller ("Controller/<crop id>"): its "stage" runs through the growing
+    // looks; stage 4 is the harvest clip, whose event empties the patch (stage 0) when it ends.
+    private static RuntimeAnimatorController CropController()
+    {
+        RuntimeAnimatorController controller = new RuntimeAnimatorController();
+        AnimatorState harvest = new AnimatorState();
+        harvest.parameter = "stage";
+        harvest.value = 4;
+        harvest.clip = Clip("harvest", 0.5f, "OnApplicationEnd", null);
+        controller.states.Add(harvest);
+        return controller;
+    }
+
+    // A clip of that length whose animation event at its end calls function (with the string
+    // parameter, or the int 0).
+    private static AnimationClip Clip(string name, float length, string function, string parameter)
+    {
+        AnimationClip clip = new AnimationClip();
+        clip.name = name;
+        clip.length = length;
+        AnimationEvent end = new AnimationEvent();
+        end.functionName = function;
+        end.stringParameter = parameter;
+        end.time = length;
+        clip.AddEvent(end);
+        return clip;
+    }
+
+    // The train station's pictures, one for each state of its repair, three tiles wide: a tap
+    // on the station hits the picture it shows.
+    private static void RegisterStationPictures()
+    {
+        foreach (string picture in new string[] { "station", "station_repairing", "station_complete", "station_repaired" })
+        {
+            EngineHost.RegisterResource("TrainStation/" + picture, Sprite.Create(new Texture2D(384, 256), new Rect(0f, 0f, 384f, 256f), new Vector2(0.5f, 0.5f), 1f));
+        }
     }
 
     private static void Register(int store, int category, int id, string name, GameObject prefab)
     {
         prefab.name = name;
         EngineHost.RegisterResource(store + "/" + category + "/" + id + "/2/" + name, prefab);
+    }
+
+    // The footprints (width, height in tiles) of the items of a table of a shipped store
+    // database.
+    private static Dictionary<int, int[]> Footprints(int store, string table)
+    {
+        Dictionary<int, int[]> footprints = new Dictionary<int, int[]>();
+        string file = Path.Combine(EngineHost.StreamingAssetsPath, store + ".sqlite");
+        if (!File.Exists(file))
+        {
+            return footprints;
+        }
+        SqliteConnectionStringBuilder cs = new SqliteConnectionStringBuilder();
+        cs.DataSource = file;
+        cs.Mode = SqliteOpenMode.ReadOnly;
+        using (SqliteConnection connection = new SqliteConnection(cs.ToString()))
+        {
+            connection.Open();
+            using (SqliteCommand command = connection.CreateCommand())
+            {
+                command.CommandText = "select _id, width, height from " + table;
+                using (SqliteDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        footprints[reader.GetInt32(0)] = new int[] { reader.GetInt32(1), reader.GetInt32(2) };
+                    }
+                }
+            }
+        }
+        return footprints;
     }
 
     // The ids of a table of a shipped store database.
@@ -401,14 +517,18 @@ public static class Prefabs
         return Wire(house);
     }
 
+    // A fruit tree's look; its clip for chopping a withered tree tells the tree when it is done.
     private static GameObject TreeVisual()
     {
-        return Make("TreeVisual", typeof(SCTreeUI), typeof(Animation), typeof(SpriteRenderer));
+        GameObject tree = Make("TreeVisual", typeof(SCTreeUI), typeof(Animation), typeof(SpriteRenderer));
+        tree.GetComponent<Animation>().AddClip(Clip(Constants.REMOVE_WITHERED_TREE_TAG, 1f, "completedAnimationSequenceNamed", Constants.REMOVE_WITHERED_TREE_TAG), Constants.REMOVE_WITHERED_TREE_TAG);
+        return tree;
     }
 
     private static GameObject VisitorVisual()
     {
-        GameObject visitor = Make("Visitor", typeof(SCNpcVisitorUI), typeof(SCWalkAnimationUI), typeof(SpriteRenderer));
+        GameObject visitor = Make("Visitor", typeof(SCNpcVisitorUI), typeof(SCWalkAnimationUI), typeof(SpriteRenderer), typeof(BoxCollider2D));
+        Body(visitor.GetComponent<BoxCollider2D>());
         SCWalkAnimationUI walk = visitor.GetComponent<SCWalkAnimationUI>();
         GameObject front = Child(visitor, "Front", typeof(MeshRenderer), typeof(SkeletonAnimation));
         GameObject back = Child(visitor, "Back", typeof(MeshRenderer), typeof(SkeletonAnimation));
@@ -417,6 +537,14 @@ public static class Prefabs
         Set(walk, "frontCharacterMesh", front.GetComponent<MeshRenderer>());
         Set(walk, "backCharacterMesh", back.GetComponent<MeshRenderer>());
         return Wire(visitor);
+    }
+
+    // A walking character's collider, that taps reach: its body standing on its feet (the grid
+    // point it walks to), within the tile it stands on, so a tap on a neighbouring tile misses it.
+    public static void Body(BoxCollider2D collider)
+    {
+        collider.size = new Vector2(64f, 80f);
+        collider.offset = new Vector2(0f, 40f);
     }
 
     // Sets a serialized field, public or private, as the editor does.

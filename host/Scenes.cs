@@ -68,6 +68,11 @@ public static class Scenes
 
         Prefabs.Set(loading, "videoPlayer", Obj("VideoPlayer", null, typeof(VideoPlayer)).GetComponent<VideoPlayer>());
         Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+
+        // The privacy consent over the title: its question, and the confirmation that a No opens.
+        ConsentDialogueScript consent = Add<ConsentDialogueScript>(canvas);
+        Parts(consent, consent.gameObject);
+        consent.dialogue2.SetActive(false);
     }
 
     // ---- the game scene ----
@@ -101,8 +106,10 @@ public static class Scenes
         Prefabs.Set(hud, "shopButton_", GameButton("ShopButton", hud.gameObject).gameObject);
         Prefabs.Set(hud, "SettingsButton", GameButton("SettingsButton", hud.gameObject));
         Prefabs.Set(hud, "SaveIndicator", Obj("SaveIndicator", hud.gameObject, typeof(Image)));
-        GameObject matchThree = Obj("MatchThreeMenuItem", hud.gameObject, typeof(Image), typeof(SCSimpleTimer));
+        // The match-three button: it waits out the mini-game's cooldown.
+        GameObject matchThree = Obj("MatchThreeMenuItem", hud.gameObject, typeof(Image), typeof(Button), typeof(SCSimpleTimer));
         Prefabs.Set(hud, "matchThreeMenuItem_", matchThree);
+        main.MatchThreeButton = matchThree.GetComponent<Button>();
         Parts(matchThree.GetComponent<SCSimpleTimer>(), matchThree);
         Prefabs.Set(hud, "Tutorial_MessageLayer", Tutorial<SCTutorialMessageLayer>(canvas));
         Prefabs.Set(hud, "TutorialMessagePopUp", hud.Tutorial_MessageLayer);
@@ -116,14 +123,32 @@ public static class Scenes
         Prefabs.Set(hud, "Tutorial_TrainStationIntro", Tutorial<SCTutorialHarvestCropPopUp>(canvas, "Tutorial_TrainStationIntro"));
         hud.Tutorial_MessageLayer.gameObject.SetActive(false);
         Parts(hud, hud.gameObject);
+        // The match-three season's rewards, one entry per level, and the box that shows them
+        // after a won level.
+        hud.Season1Rewards = new RewardsMenu[]
+        {
+            Rewards(Reward(VideoRewards.COINS, "", 50), Reward(VideoRewards.GEMS, "", 2)),
+            Rewards(Reward(VideoRewards.ITEMS, "3_2_1", 3), Reward(VideoRewards.COINS, "", 100)),
+        };
+        hud.MatchThreeRewardPopUp.SetActive(false);
 
         // The attribute window: a palette of twenty cells that the operation factory fills with
-        // the tools and seeds of the selected object.
+        // the tools and seeds of the selected object. The palette sits beside the window, not in
+        // it: the code fills its cells before it shows the window.
         SCAttributeWindow attributes = Add<SCAttributeWindow>(canvas);
         GameObject window = Obj("AttributeWindowObject", attributes.gameObject, typeof(RectTransform));
-        GameObject palette = Obj("SCOperationParent", window, typeof(RectTransform));
+        GameObject palette = Obj("SCOperationParent", attributes.gameObject, typeof(RectTransform));
         Prefabs.Set(attributes, "AttributeWindowObject", window);
         Prefabs.Set(attributes, "SCOperationParent", palette);
+        // A maker's output panel: one slot for each production slot a maker can have.
+        GameObject outputPanel = Obj("outputPanelRect", window, typeof(RectTransform));
+        attributes.outputPanelRect = outputPanel.GetComponent<RectTransform>();
+        List<SCOutputSprite> outputSlots = new List<SCOutputSprite>();
+        for (int i = 0; i < 9; i++)
+        {
+            outputSlots.Add(Part<SCOutputSprite>(outputPanel));
+        }
+        Prefabs.Set(attributes, "outputSpriesList", outputSlots);
         Parts(attributes, window);
         SCOperationFactory factory = Add<SCOperationFactory>(canvas);
         factory.BigWindowImages = new List<GameObject>();
@@ -143,6 +168,8 @@ public static class Scenes
         // The shop.
         SCShopScene shop = Add<SCShopScene>(canvas);
         Prefabs.Set(shop, "cellViewPrefab", Prefabs.ShopCell());
+        // The tab the shop opens on (a language change lists it before the shop ever opened).
+        shop.selectedTab = kGShopsCategoryType.kGHabitantsShop;
         empty.Add(shop, "selectedCell");
         foreach (string tab in new string[] { "treeTabButton", "makerTabButton", "animalTabButton", "containerTabButton", "decorationTabButton" })
         {
@@ -157,6 +184,10 @@ public static class Scenes
         Prefabs.Set(bezier, "BezierObjectPrefab", Prefabs.BezierObject());
         SCEarnCurrencyBoard board = Add<SCEarnCurrencyBoard>(null);
         Prefabs.Set(board, "freeGemsLbl_", Obj("freeGemsLbl_", board.gameObject, typeof(TextMesh), typeof(MeshRenderer)).GetComponent<TextMesh>());
+        // The board's picture stands on its grid point, two tiles wide: a tap on it shows a video.
+        GameObject boardPicture = Obj("board", board.gameObject, typeof(SpriteRenderer));
+        boardPicture.GetComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(256, 192), new Rect(0f, 0f, 256f, 192f), new Vector2(0.5f, 0f), 1f);
+        Prefabs.Set(board, "board", boardPicture.GetComponent<SpriteRenderer>());
         Parts(board, board.gameObject);
         main.timerWindow_ = Part<SCTimerWindow>(canvas);
 
@@ -170,10 +201,15 @@ public static class Scenes
             cars[i] = Obj("Car" + i, engine, typeof(SpriteRenderer), typeof(SCTrainCar)).GetComponent<SpriteRenderer>();
         }
         Prefabs.Set(train, "trainCarArray", cars);
-        Prefabs.Set(train, "engineStartPos_", Obj("EngineStartPos", train.gameObject).transform);
-        Prefabs.Set(train, "engineStopPos_", Obj("EngineStopPos", train.gameObject).transform);
-        Prefabs.Set(train, "engineOnStationPos_", Obj("EngineOnStationPos", train.gameObject).transform);
-        SCTrainStation station = Part<SCTrainStation>(train.gameObject);
+        // The station stands above the farm's top edge, where the code points the camera at it;
+        // the track runs in front of it, from the start point past the station to the stop point.
+        // The engine's picture is two tiles wide, what a tap on the train hits.
+        Prefabs.Set(train, "engineStartPos_", Place(Obj("EngineStartPos", train.gameObject), 1176f, -391f));
+        Prefabs.Set(train, "engineStopPos_", Place(Obj("EngineStopPos", train.gameObject), 3736f, -1671f));
+        Prefabs.Set(train, "engineOnStationPos_", Place(Obj("EngineOnStationPos", train.gameObject), 2456f, -1031f));
+        engine.GetComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(256, 128), new Rect(0f, 0f, 256f, 128f), new Vector2(0.5f, 0.5f), 1f);
+        SCTrainStation station = Part<SCTrainStation>(train.gameObject, typeof(SpriteRenderer));
+        Place(station.gameObject, 2456f, -831f);
         Parts(engine.GetComponent<SCTrainEngine>(), engine);
         main.sCUITrain = train;
         main.trainStation = station;
@@ -181,32 +217,67 @@ public static class Scenes
         main.sCUIDock = Add<SCUIDock>(null, typeof(SpriteRenderer), typeof(UnityEngine.Rendering.SortingGroup));
         main.sCDock = Part<SCDock>(main.sCUIDock.gameObject);
         Parts(main.sCUIDock, main.sCUIDock.gameObject);
+        Footprint(main.sCDock, "mineImage_", grid);
         main.sCUIMoleMine = Add<SCUIMoleMine>(null, typeof(SpriteRenderer), typeof(UnityEngine.Rendering.SortingGroup));
         main.sCMoleMine = Part<SCMoleMine>(main.sCUIMoleMine.gameObject);
         Parts(main.sCUIMoleMine, main.sCUIMoleMine.gameObject);
-        SCPeddlerUI peddler = Part<SCPeddlerUI>(null, typeof(SCWalkAnimationUI), typeof(SpriteRenderer));
+        Footprint(main.sCMoleMine, "mineImage_", grid);
+        SCPeddlerUI peddler = Part<SCPeddlerUI>(null, typeof(SCWalkAnimationUI), typeof(SpriteRenderer), typeof(BoxCollider2D));
+        Prefabs.Body(peddler.GetComponent<BoxCollider2D>());
         Walker(peddler.GetComponent<SCWalkAnimationUI>());
-        main.racon = Part<SCRacoon>(null, typeof(SpriteRenderer), typeof(BoxCollider2D));
+        // The daily bonus racoon stands on the farm beside the barn, hidden until a bonus is due;
+        // it is tapped on its body.
+        GameObject dailyRacoon = Obj("DailyLoginBonusRacoon", null, typeof(SpriteRenderer));
+        Vector2 racoonSpot = grid.map_to_screen(27, 20);
+        Place(dailyRacoon, racoonSpot.x, racoonSpot.y);
+        main.racon = Part<SCRacoon>(dailyRacoon, typeof(SpriteRenderer), typeof(BoxCollider2D));
+        Prefabs.Body(main.racon.GetComponent<BoxCollider2D>());
+        dailyRacoon.SetActive(false);
+        main.dailyLoginBonusRacoonPrefeb = dailyRacoon;
         main.racoonObj = hud.Tutorial_Racoon;
 
         // Services that live on their own objects.
         Add<SCFIrstTimeLanguageCheck>(null);
-        Add<Match3AssetsBundleDownload>(null);
+        // The match-three mini-game ships apart, as an asset bundle among the game's files.
+        Add<Match3AssetsBundleDownload>(null).AssetsBundleURL = "jar:file://game.apk!/assets/Resources/Server/Match3.unity3d";
         Add<SCDownloadHelper>(null);
-        Add<SCWeatherManager>(null);
+        Weather(Add<SCWeatherManager>(null), new Vector3(centre.x, centre.y, 0f));
         Add<AdHelper>(null);
         Add<InterstitialAdsScript>(null);
+        Add<SCInAppAndAdsLog>(null);
 
         // The popups, each with its view (PopupGUI) hidden until it is shown.
         Popup<SCQuestsPopUp>(canvas, Prefabs.Cell<SCQuestsCell>("SCQuestsCell"));
-        Popup<SCOrdersPopup>(canvas);
-        Popup<SCStoragePopUp>(canvas, Prefabs.Cell<SCStorageCell>("SCStorageCell"));
+        // The orders popup: a page for each slot of the board and a box for each item of the
+        // chosen order.
+        SCOrdersPopup orders = Popup<SCOrdersPopup>(canvas);
+        List<SCOrderItemMenuCell> orderPages = new List<SCOrderItemMenuCell>();
+        List<SCOrderItem> orderItems = new List<SCOrderItem>();
+        for (int i = 0; i < 9; i++)
+        {
+            orderPages.Add(Part<SCOrderItemMenuCell>(orders.PopupGUI, typeof(RectTransform), typeof(Animator)));
+        }
+        for (int i = 0; i < 6; i++)
+        {
+            orderItems.Add(Part<SCOrderItem>(orders.PopupGUI, typeof(RectTransform)));
+        }
+        Prefabs.Set(orders, "ordersMenuArray", orderPages);
+        Prefabs.Set(orders, "orderItemsArray", orderItems);
+        SCStoragePopUp storagePopUp = Popup<SCStoragePopUp>(canvas, Prefabs.Cell<SCStorageCell>("SCStorageCell"));
+        // The storage panel's "no more upgrades" note stays hidden until a storage is at its last
+        // level (the code only ever turns it on).
+        storagePopUp.PopupGUI.transform.Find("noUpgradeLabel").GetComponent<Text>().enabled = false;
         Popup<SCStorageUpgradePopUp>(canvas);
         Popup<SCUpgradeStorageConfirm>(canvas);
         Popup<SCStorageFullPopUpLayer>(canvas);
         Popup<SCItemSaleLayer>(canvas);
         Popup<SCSelectLanguagePopUp>(canvas, Prefabs.Cell<SCLanguageCell>("SCLanguageCell"));
-        Popup<SCSettingLayer>(canvas);
+        // The settings: the page-like reward's claim button, with its label, shows once the page
+        // has been visited.
+        SCSettingLayer settings = Popup<SCSettingLayer>(canvas);
+        Button claim = (Button)typeof(SCSettingLayer).GetField("facebookButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(settings);
+        Label(claim.gameObject, "claimLabel");
+        claim.gameObject.SetActive(false);
         empty.Add(Popup<SCInAppPopUp>(canvas, Prefabs.Cell<SCInAppCell>("SCInAppCell")), "selectedCell");
         Popup<SCStarterPackPopUp>(canvas);
         Popup<SCMultiPackPopUp>(canvas);
@@ -220,8 +291,16 @@ public static class Scenes
         Popup<SCMoleMineIntroPopUp>(canvas);
         Popup<SCDockPopUp>(canvas);
         Popup<SCDockRepairPopUp>(canvas);
-        Popup<SCTrainOrdersPopUp>(canvas);
-        Popup<SCTrainNextOrdersPopUp>(canvas);
+        // The train orders popup: a cell for each order, three orders to a car.
+        SCTrainOrdersPopUp trainOrders = Popup<SCTrainOrdersPopUp>(canvas);
+        trainOrders.ordersMenuArray_ = new SCTrainOrderItemMenuCell[9];
+        for (int i = 0; i < trainOrders.ordersMenuArray_.Length; i++)
+        {
+            trainOrders.ordersMenuArray_[i] = Part<SCTrainOrderItemMenuCell>(trainOrders.PopupGUI, typeof(RectTransform));
+            trainOrders.ordersMenuArray_[i].popupRef = trainOrders;
+        }
+        SCTrainNextOrdersPopUp nextTrainOrders = Popup<SCTrainNextOrdersPopUp>(canvas);
+        nextTrainOrders.tableViewRef_ = Part<SCTrainNextOrdersCell>(nextTrainOrders.PopupGUI, typeof(RectTransform));
         Popup<SCTrainRepairPopUp>(canvas);
         Popup<SCTrainCastConfirmPopUp>(canvas);
         Popup<SCUserMessagePopUp>(canvas);
@@ -273,7 +352,6 @@ public static class Scenes
         main.expansionBorderPrefab = Prefabs.ExpansionBorder();
         main.orderTruckPrefab = Prefabs.OrderTruck();
         main.UIDrop = Prefabs.Drop();
-        main.dailyLoginBonusRacoonPrefeb = Prefabs.DailyLoginRacoon();
         Prefabs.Set(main, "matchThreePrefab", Prefabs.Effect("MatchThree"));
         Prefabs.Set(main, "mainCamera_", cameraObject);
         GameObject loadingScreen = Obj("LoadingScreen", canvas, typeof(RectTransform));
@@ -287,7 +365,64 @@ public static class Scenes
         main.Match3DownloadText = Label(main.MatchThreeDownloadPopUp, "Match3DownloadText");
         main.popupPositionIn = Obj("PopupPositionIn", canvas, typeof(RectTransform)).GetComponent<RectTransform>();
         main.popupPositionOut = Obj("PopupPositionOut", canvas, typeof(RectTransform)).GetComponent<RectTransform>();
+        // The outline pieces that a selected object takes as its first children, named as the
+        // code tells them from the object's own nodes (SCAnimalAnimationUI.SwitchAnimationNodeDirection).
+        main.Borders = Obj("Borders", main.gameObject);
+        foreach (string piece in new string[] { "btc", "bbc", "brc", "blc", "btl", "bbl", "brl", "bll" })
+        {
+            Prefabs.Set(main, piece, Obj(piece.ToUpperInvariant(), main.Borders, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
+        }
         Parts(main, main.gameObject);
+    }
+
+    // The farm's weather and ambience: birds cross the farm between three points on each side,
+    // butterflies rise at two points, and the storm (hidden until it comes) follows the camera.
+    private static void Weather(SCWeatherManager weather, Vector3 centre)
+    {
+        SCBirdsController birds = Add<SCBirdsController>(weather.gameObject);
+        Transform[] left = new Transform[3];
+        Transform[] right = new Transform[3];
+        for (int i = 0; i < 3; i++)
+        {
+            left[i] = Obj("BirdsLeft" + i, birds.gameObject).transform;
+            left[i].position = centre + new Vector3(-1500f, 300f * i, 0f);
+            right[i] = Obj("BirdsRight" + i, birds.gameObject).transform;
+            right[i].position = centre + new Vector3(1500f, 300f * i, 0f);
+        }
+        Prefabs.Set(birds, "spawnPointsL", left);
+        Prefabs.Set(birds, "spawnPointsR", right);
+        Prefabs.Set(birds, "birdsPrefabsL", new GameObject[] { Prefabs.Effect("BirdLeft1"), Prefabs.Effect("BirdLeft2") });
+        Prefabs.Set(birds, "birdsPrefabsR", new GameObject[] { Prefabs.Effect("BirdRight1"), Prefabs.Effect("BirdRight2") });
+        SCButterflyController butterflies = Add<SCButterflyController>(weather.gameObject);
+        Transform[] flowers = new Transform[2];
+        for (int i = 0; i < flowers.Length; i++)
+        {
+            flowers[i] = Obj("ButterflySpawn" + i, butterflies.gameObject).transform;
+            flowers[i].position = centre + new Vector3(-400f + 800f * i, -200f, 0f);
+        }
+        Prefabs.Set(butterflies, "spawnPoint", flowers);
+        Prefabs.Set(butterflies, "butterflyPrefabs", new GameObject[] { Prefabs.Butterfly("Butterfly1"), Prefabs.Butterfly("Butterfly2") });
+        ThunderStormScript storm = Add<ThunderStormScript>(weather.gameObject, typeof(AudioSource), typeof(SpriteRenderer));
+        storm.gameObject.SetActive(false);
+        Prefabs.Set(weather, "birdsController_", birds);
+        Prefabs.Set(weather, "butterflyController_", butterflies);
+        Prefabs.Set(weather, "thunderStorm_", storm);
+    }
+
+    private static RewardsMenu Rewards(params RewardsMenu.Reward[] rewards)
+    {
+        RewardsMenu menu = new RewardsMenu();
+        menu.rewards = rewards;
+        return menu;
+    }
+
+    private static RewardsMenu.Reward Reward(VideoRewards kind, string item, int count)
+    {
+        RewardsMenu.Reward reward = new RewardsMenu.Reward();
+        reward.Rewards = kind;
+        reward.Desc = item;
+        reward.count = count;
+        return reward;
     }
 
     // ---- helpers ----
@@ -330,6 +465,22 @@ public static class Scenes
         Parts(walk, walk.gameObject);
     }
 
+    // The picture that a place at the farm's edge (dock, mole mine) is tapped on: blank art as
+    // large as its 3x3 tiles, centred on the place.
+    private static void Footprint(Component component, string field, GridManager grid)
+    {
+        SpriteRenderer image = (SpriteRenderer)component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(component);
+        int width = (int)(3 * grid.gridCellWidth);
+        int height = (int)(3 * grid.gridCellHeight);
+        image.sprite = Sprite.Create(new Texture2D(width, height), new Rect(0f, 0f, width, height), new Vector2(0.5f, 0.5f), 1f);
+    }
+
+    private static Transform Place(GameObject go, float x, float y)
+    {
+        go.transform.position = new Vector3(x, y, 0f);
+        return go.transform;
+    }
+
     // The game's own button: it shows its state on the image it sits on.
     private static SCButton GameButton(string name, GameObject parent)
     {
@@ -344,10 +495,11 @@ public static class Scenes
         return Obj(name, parent, typeof(Text)).GetComponent<Text>();
     }
 
-    // A tutorial layer: its box (popUp) holds its parts and stays hidden until the step shows it.
+    // A tutorial layer: its box (popUp, or the dialog confirmMenu) holds its parts and stays hidden
+    // until the step shows it.
     private static T Tutorial<T>(GameObject canvas, string name = null) where T : Component
     {
-        return Boxed<T>(canvas, name, "popUp", "BreadMaker_PopUp");
+        return Boxed<T>(canvas, name, "popUp", "BreadMaker_PopUp", "confirmMenu");
     }
 
     // An object whose parts sit in a box (the first of the named fields it has) that stays

@@ -46,7 +46,7 @@ public class ConsentDialogueScript : MonoBehaviour
     public void NoPressedFromConfirmDialogue()
     {
         dialogue2.SetActive(false);
-        PlayerPrefs.GetString("IsAgreeToPolicy", "No");
+        PlayerPrefs.SetString("IsAgreeToPolicy", "No");
        
         LoadingHandler.Instance.ShowTitleScreen();
 
@@ -55,7 +55,7 @@ public class ConsentDialogueScript : MonoBehaviour
     public void YesPressedConfirmDialogue()
     {
         dialogue2.SetActive(false);
-        PlayerPrefs.GetString("IsAgreeToPolicy", "Yes");
+        PlayerPrefs.SetString("IsAgreeToPolicy", "Yes");
         
         LoadingHandler.Instance.ShowTitleScreen();
     }

@@ -62,6 +62,7 @@ public class ELInAppCWrapper:ELInAppCWrapperDelegate
 	public void restoreStoreProducts(ELInAppCWrapperDelegate aDelegate)
 	{
 		delegate_ = aDelegate;
+		InAppPurchaser.instance.RestoreProducts(this);
 	}
 
 

@@ -17,14 +17,17 @@ public class InAppPurchaser : IStoreListener
 	/// </summary>
 	public static List<SpecialOffer> GowOffers = new List<SpecialOffer>();
 
-	// Coin and gem packs (the in-app items of store 2) and the starter pack are used up when bought.
+	// Coin and gem packs (the in-app items of store 2), the starter pack and the custom offers of
+	// the server's offer list are used up when bought.
 	private static readonly string[] CONSUMABLE_PRODUCTS =
 	{
 		"farm.gems.pack1",
 		"farm.gems.pack2",
 		"farm.coins.pack1",
 		"farm.coins.pack2",
-		"com.example.harvestapp.starter_gems_1"
+		"com.example.harvestapp.starter_gems_1",
+		"farm.gemoffer1",
+		"farm.coinoffer1"
 	};
 
 	// Bought once and kept: remove-ads and the multiplier pack, which are restored from receipts.
@@ -136,6 +139,30 @@ public class InAppPurchaser : IStoreListener
 	public bool CheckIfSubscriptionExpired()
 	{
 		return !CheckIfSubscriptionExist();
+	}
+
+	/// <summary>
+	/// Reports each kept product (remove-ads, multiplier, a running subscription) that the store
+	/// holds a receipt for as restored; with none, the restore has failed.
+	/// </summary>
+	public void RestoreProducts(ELInAppCWrapper wrapper)
+	{
+		bool restored = false;
+		foreach (string[] products in new string[][] { NON_CONSUMABLE_PRODUCTS, SUBSCRIPTION_PRODUCTS })
+		{
+			foreach (string productId in products)
+			{
+				if (ifInAppisPurchased(productId))
+				{
+					restored = true;
+					wrapper.didRestoreProductSuccessfully(productId, true);
+				}
+			}
+		}
+		if (!restored)
+		{
+			wrapper.didRestoreProductFailed();
+		}
 	}
 
 	private void purchaseFailed(string productId)

@@ -357,7 +357,7 @@ public class LoadingHandler : MonoBehaviour, IMailResponceHandler, ELInAppCWrapp
 
 	public void clickOnRestore()
 	{
-		ELInAppCWrapper.instance_.restoreStoreProducts(this);
+		ELInAppCWrapper.sharedInstance().restoreStoreProducts(this);
 		// The restore result arrives later through productRestoredSuccessfully or
 		// failedToRestoreProduct.
 		PlayerPrefs.SetInt("RestoreButtonPressed", 1);

@@ -4,9 +4,10 @@ using UnityEngine.UI;
 /// <summary>
 /// The daily bonus wheel, opened from the racoon. One free spin a day wins coins: the base amount
 /// of the daily login bonus settings (SCVGDailyLoginBonus) times a random factor between their
-/// min and max, e.g. base 100 with factors 1 to 3 gives 100 to 300 coins.
+/// min and max, e.g. base 100 with factors 1 to 3 gives 100 to 300 coins. A second spin the same
+/// day is sold as the double spin (the daily login package's double spin product).
 /// </summary>
-public class SCDailyLoginSpin : SCBasePopUp
+public class SCDailyLoginSpin : SCBasePopUp, SCInAppOverlayDelegate
 {
     /// <summary>
     /// Seconds the wheel turns, and the whole turns it makes before it stops.
@@ -53,10 +54,12 @@ public class SCDailyLoginSpin : SCBasePopUp
     public void spinButtonPressed()
     {
         SCDailyLoginManager dailyLoginManager = SCGameState.sharedGameState(true).getDailyLoginManager();
-        if (isSpinning_ || dailyLoginManager.GetIsFreeBonusAvailed())
+        if (isSpinning_ || (dailyLoginManager.GetIsFreeBonusAvailed() && !dailyLoginManager.getIsDoubleSpinAwarded()))
         {
             return;
         }
+        // A bought double spin is used up by this spin.
+        dailyLoginManager.setIsDoubleSpinAwarded(false);
 
         isSpinning_ = true;
         spinButton_.interactable = false;
@@ -70,6 +73,47 @@ public class SCDailyLoginSpin : SCBasePopUp
 
         SoundManager.sharedSoundManager(true).playSpiningEffect();
         LeanTween.rotate(wheel_, 360f * SPIN_TURNS, SPIN_DURATION).setOnComplete(awardPrize);
+    }
+
+    /// <summary>
+    /// Buys the double spin; the spin button takes a second spin once the store confirms it.
+    /// </summary>
+    public void doubleSpinButtonPressed()
+    {
+        if (isSpinning_)
+        {
+            return;
+        }
+        SoundManager.sharedSoundManager(true).playButtonTapMusic();
+        string bundleId = SCGameState.sharedGameState(true).getDailyLoginManager().getDoubleOfferBundleId();
+        SCInAppOverlay.sharedInstance().buyItem(bundleId, this, false);
+    }
+
+    public void inAppSuccessForIdentifier()
+    {
+        inAppPurchaseSuccessForIdentifier();
+    }
+
+    public void inAppSuccessForIdentifierBeforeForcePost()
+    {
+    }
+
+    public void inAppPurchaseSuccessForIdentifier()
+    {
+        SCGameState.sharedGameState(true).getDailyLoginManager().setIsDoubleSpinAwarded(true);
+        spinButton_.interactable = true;
+    }
+
+    public void inAppFailedForIdentifier()
+    {
+    }
+
+    public void inAppRestoreSuccess()
+    {
+    }
+
+    public void inAppRestoreFailed()
+    {
     }
 
     public void closeButtonPressed()

@@ -63,6 +63,8 @@ public class SCGameState {
         return DockManager;
     }
     public SCGameStateHandler getGameStateHandler() {
+        if(SCGameStateHandler.gameStateHanlder_ != null)
+            return SCGameStateHandler.gameStateHanlder_;
         if(gameStateHanlder_ == null)
             gameStateHanlder_ = new SCGameStateHandler();
         return gameStateHanlder_;

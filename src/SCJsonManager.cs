@@ -40,6 +40,7 @@ public class SCJsonManager
 	/// </summary>
 	public void downloadJsonFile(SCDownloadHelperDelegate aDelegate, string code)
 	{
+		recoveredGameState_ = null;
 		if (string.IsNullOrEmpty(code))
 		{
 			string url = VGGameConfig.sharedInstance().getJsonDownloadLink();
@@ -143,10 +144,16 @@ public class SCJsonManager
 	/// <summary>
 	/// Makes the recovered state the saved game that loads next, stops all further saving so the
 	/// running farm can not overwrite it, and tells the player; closing that message quits the
-	/// game, and the recovered farm loads at the next start.
+	/// game, and the recovered farm loads at the next start. Without a recovered state (an empty
+	/// code downloads the server data, not a game) the code is refused as a wrong one.
 	/// </summary>
 	public void gameStateJsonDownloadSuccess()
 	{
+		if (string.IsNullOrEmpty(recoveredGameState_))
+		{
+			gameStateJsonDownloadFail();
+			return;
+		}
 		SCGameState gameState = SCGameState.sharedGameState(true);
 		gameState.SetFixingState();
 		ELFileUtil.writeStringToFile(recoveredGameState_, ELFileUtil.getDocumentDirectoryPath() + "SampleGameState.txt");

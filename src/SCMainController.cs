@@ -1991,7 +1991,7 @@ public class SCMainController : MonoBehaviour
 			SCPopUpManager popUpManager = SCGameState.sharedGameState().getPopUpManager();
 			if(popUpManager.canAdd())
 			{
-				SCOrdersPopup popup = SCOrdersPopup.sharedOrderPopup();
+				SCOrdersPopup popup = SCOrdersPopup.sharedOrderPopup(true);
 				popUpManager.addAndShowPopUp(popup);
 				SCGameState.sharedGameState().getTruckOrderManager().updateOrdersBoard();
 			}	

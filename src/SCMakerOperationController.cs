@@ -74,7 +74,7 @@ public class SCMakerOperationController:ELObject
 		// returnable_ may still hold stale data.
 		if(SCUtil.getRemainingTime(mocStartTime,mocTotalTime) <= 0)
 		{
-			uiObject.preConstruction(0);
+			uiObject.StartCoroutine(uiObject.preConstruction(0));
 			return;
 		}
 		SCVGMakerProduct mocProduct = (SCVGMakerProduct)((SCMaker)uiObject.modelObject_).getVGObject();

@@ -14,10 +14,14 @@ public class SCObject : ELObject
 	protected sc_kObjectType objectType_;
 	private sc_kObjectOrientation orientation_;
 
+	/// <summary>
+	/// An object made without a store item (the mole mine, the dock, the peddler) has no store
+	/// key: null, as the code that reads one checks.
+	/// </summary>
 	public SCObject()
 	{
 		clientId_ = "";
-		storeKey_ = "";
+		storeKey_ = null;
 		location_ = new GridPoint(-1, -1);
 		objectType_ = sc_kObjectType.sc_kObjectTypeNone;
 		orientation_ = sc_kObjectOrientation.sc_kObjectOrientationFrontLeft;
@@ -102,11 +106,12 @@ public class SCObject : ELObject
 
 	/// <summary>
 	/// The store item is looked up on every call, so a store reparsed for another language is
-	/// seen at once. Callers cast it to the product class of their object.
+	/// seen at once. Callers cast it to the product class of their object; null without a store
+	/// key.
 	/// </summary>
 	public VGObject getVGObject()
 	{
-		return VGObject.getObjectForKey(storeKey_);
+		return storeKey_ == null ? null : VGObject.getObjectForKey(storeKey_);
 	}
 
 	public GridPoint getLocation()

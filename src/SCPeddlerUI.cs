@@ -67,8 +67,8 @@ public class SCPeddlerUI : SCWalkCharacterUI {
 
 	/** @description method is use for coming to path callback.
 	*/
-	public void comingPathCallback() {
-		
+	public override IEnumerator comingPathCallback() {
+		yield return null;
 	}
 
 	private void OnMouseDown() {
@@ -429,7 +429,7 @@ public class SCPeddlerUI : SCWalkCharacterUI {
 	/**
 	* @description method use to call after going.
 	*/
-	public void characterGoing() {
+	public override void characterGoing() {
 		stopPeddlerTimeEndCallback();
 		if((modelObject_ as SCPeddlerModel).getIsSpecialOrder())
 		{
@@ -451,12 +451,12 @@ public class SCPeddlerUI : SCWalkCharacterUI {
 		} else {
 			walkBack();
 		}
-		moveOnComingPath();
+		StartCoroutine(moveOnComingPath());
 	}
 
 	/** @description method use to call on  leaving at farm.
 	*/
-	public void leavingFarmCallback() {
+	public override void leavingFarmCallback() {
 		isGoing_ = false;
 		long currentServerTime = VGGameLoader.sharedInstance().getServerTime();
 		long arrivalTime = (modelObject_ as SCPeddlerModel).getArrivalTime();

@@ -95,7 +95,7 @@ public class SCSettingLayer : SCUIObject, IMailResponceHandler
 			facebooklbl.SetActive (false);
 			facebookButton.interactable = false;
 			facebookButton.gameObject.SetActive (true);
-			facebookButton.GetComponentInChildren<Text> ().text = "You have claimed your reward";
+			facebookButton.GetComponentInChildren<Text> (true).text = "You have claimed your reward";
 		}
 
 		SCGameState.sharedGameState().getNewsPanelmanager().updateNotificationStatus();

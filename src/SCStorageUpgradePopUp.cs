@@ -308,7 +308,7 @@ public class SCStorageUpgradePopUp : SCBasePopUp {
         bool isStorageUpgrade = false;
         if (uiObj_.getObjectType () != sc_kObjectType.sc_kObjectTypeExpansion) {
             kGStorageType storageType = uiObj_.getObjectType () == sc_kObjectType.sc_kObjectTypeDecorationStorage ?
-                    kGStorageType.kGStorageTypeBarn : kGStorageType.kGStorageTypeStorage;
+                    kGStorageType.kGStorageTypeStorage : kGStorageType.kGStorageTypeBarn;
 
             // The result only decides whether the closing tap sound is played.
             isStorageUpgrade = SCMainController.sharedMainController ().upgradeStorage (uiObj_);

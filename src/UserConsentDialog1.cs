@@ -40,7 +40,7 @@ public class UserConsentDialog1 : SCBasePopUp
         SCGameState sc = SCGameState.sharedGameState(true);
         SCPopUpManager Popmgr = sc.getPopUpManager();
         Popmgr.removeCurrentPopUp();
-        PlayerPrefs.GetString("IsAgreeToPolicy", "Yes");
+        PlayerPrefs.SetString("IsAgreeToPolicy", "Yes");
     }
     
     public void PrivacyPolicy()

@@ -29,7 +29,7 @@ public class UserConsentDialog2 : SCBasePopUp
         SCPopUpManager Popmgr = sc.getPopUpManager();
         Popmgr.removeCurrentPopUp();
         
-        PlayerPrefs.GetString("IsAgreeToPolicy", "No");
+        PlayerPrefs.SetString("IsAgreeToPolicy", "No");
     }
     
     public void YesPressed()
@@ -38,6 +38,6 @@ public class UserConsentDialog2 : SCBasePopUp
         SCPopUpManager Popmgr = sc.getPopUpManager();
         Popmgr.removeCurrentPopUp();
         
-        PlayerPrefs.GetString("IsAgreeToPolicy", "Yes");
+        PlayerPrefs.SetString("IsAgreeToPolicy", "Yes");
     }
 }

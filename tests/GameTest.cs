@@ -35,6 +35,32 @@ public abstract class GameTest : IDisposable
         return JsonMapper.ToObject(File.ReadAllText(Path.Combine(SaveDir, "SampleGameState.txt")))["data"];
     }
 
+    // The save written last: the game writes the file and its backup in turn and loads the one
+    // that the preference CurrentGameState names (2: the backup).
+    protected JsonData LastSave()
+    {
+        string file = UnityEngine.PlayerPrefs.GetInt("CurrentGameState", 1) == 2 ? "SampleGameStateBackup.txt" : "SampleGameState.txt";
+        return JsonMapper.ToObject(File.ReadAllText(Path.Combine(SaveDir, file)))["data"];
+    }
+
+    // As the player does at the start of a ready farm: closes the first-time language choice and
+    // taps through the notes that the tutorial shows, so that the HUD takes taps again.
+    protected void AnswerStartNotes()
+    {
+        Do("wait 1", "click SCSelectLanguagePopUp.closeButtonPressed", "wait 0.5");
+        for (int i = 0; i < 5 && Do("screen").Contains("SCTutorialMessageLayer/popUp/"); i++)
+        {
+            Do("click SCTutorialMessageLayer.confirmButtonPressed", "wait 0.6");
+        }
+    }
+
+    // The player types into the input field that the open popup shows (the host's
+    // `click InputField.set_text <text>`).
+    protected void TypeInto(string text)
+    {
+        UnityEngine.Object.FindObjectOfType<UnityEngine.UI.InputField>().text = text;
+    }
+
     public void Dispose()
     {
         try { Directory.Delete(SaveDir, true); } catch (IOException) { }

@@ -8,7 +8,7 @@ public class StartTests : GameTest
         StartFarm(readySave: false);
         Assert.Contains("coinsCountLabel: 150", Do("screen"));
         Assert.Equal(6, Save()["grid_objs"]["patches"].Count);
-        Assert.Equal(1, Save()["grid_objs"]["makers"].Count);
+        Assert.Equal(1, Save()["grid_objs"]["habitats"].Count);
 
         Do("quit");
         GameHost.Start(SaveDir);

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's asset types (core module): Sprite, Texture, Texture2D,
 // Material, AudioClip, TextAsset, AnimationClip, RuntimeAnimatorController, ScriptableObject.
-// Art and sound are blank placeholders that keep their values.
+// Art and sound are blank placeholders that keep their values; clips keep their animation events.
 using System;
 using System.Text;
 
@@ -156,14 +156,40 @@ namespace UnityEngine
         public override string ToString() { return text; }
     }
 
+    // A clip keeps its animation events: when it plays, each calls its function on the scripts
+    // of the playing object at its time.
     public sealed class AnimationClip : Object
     {
+        readonly System.Collections.Generic.List<AnimationEvent> m_Events = new System.Collections.Generic.List<AnimationEvent>();
+
         public float length { get; set; } = 1f;
         public bool legacy { get; set; } = true;
+        public AnimationEvent[] events { get { return m_Events.ToArray(); } }
+
+        public void AddEvent(AnimationEvent evt) { if (evt != null) m_Events.Add(evt); }
     }
 
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public string stringParameter { get; set; }
+        public int intParameter { get; set; }
+        public float time { get; set; }
+    }
+
+    // An animator controller asset: of its states, those whose clip carries animation events,
+    // each entered when an int parameter takes a value (the rest are art). The host describes the
+    // controllers that the game loads.
     public class RuntimeAnimatorController : Object
     {
+        public readonly System.Collections.Generic.List<AnimatorState> states = new System.Collections.Generic.List<AnimatorState>();
+    }
+
+    public sealed class AnimatorState
+    {
+        public string parameter;
+        public int value;
+        public AnimationClip clip;
     }
 
     public class ScriptableObject : Object

@@ -173,7 +173,17 @@ namespace UnityEngine
         public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 
         public void SetBool(string name, bool value) { m_Parameters[name] = value; }
-        public void SetInteger(string name, int value) { m_Parameters[name] = value; }
+        // A new value enters the controller's state for it: a clip with an animation event fires
+        // it when it has played.
+        public void SetInteger(string name, int value)
+        {
+            bool changed = GetInteger(name) != value || !m_Parameters.ContainsKey(name);
+            m_Parameters[name] = value;
+            if (!changed || runtimeAnimatorController == null) return;
+            foreach (AnimatorState state in runtimeAnimatorController.states)
+                if (state.parameter == name && state.value == value && state.clip != null)
+                    foreach (AnimationEvent e in state.clip.events) EngineRuntime.AddAnimationEvent(this, e);
+        }
         public void SetFloat(string name, float value) { m_Parameters[name] = value; }
         public void SetTrigger(string name) { m_Triggers.Add(name); }
         public void ResetTrigger(string name) { m_Triggers.Remove(name); }
@@ -205,10 +215,12 @@ namespace UnityEngine
         public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
-    // Legacy animation: clips are named placeholders, kept once asked for.
+    // Legacy animation: clips are named placeholders, kept once asked for; playing one fires its
+    // animation events.
     public sealed class Animation : Behaviour
     {
-        readonly Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
+        // A list, so that Instantiate copies the clips with the component, as the engine does.
+        List<AnimationClip> m_Clips = new List<AnimationClip>();
 
         public AnimationClip clip { get; set; }
         public bool isPlaying { get; private set; }
@@ -217,21 +229,29 @@ namespace UnityEngine
         public AnimationClip GetClip(string name)
         {
             if (name == null) return null;
-            AnimationClip c;
-            if (!m_Clips.TryGetValue(name, out c))
+            AnimationClip c = m_Clips.Find(k => k.name == name);
+            if (c == null)
             {
                 c = new AnimationClip();
                 c.name = name;
-                m_Clips[name] = c;
+                m_Clips.Add(c);
             }
             return c;
         }
 
-        public void AddClip(AnimationClip clip, string newName) { if (clip != null) m_Clips[newName] = clip; }
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            if (clip == null) return;
+            m_Clips.RemoveAll(k => k.name == newName);
+            clip.name = newName;
+            m_Clips.Add(clip);
+        }
 
         public bool Play()
         {
             isPlaying = clip != null;
+            if (isPlaying)
+                foreach (AnimationEvent e in clip.events) EngineRuntime.AddAnimationEvent(this, e);
             return isPlaying;
         }
 
@@ -280,10 +300,12 @@ namespace UnityEngine
 
         internal virtual Vector2 LocalSize() { return Vector2.zero; }
 
+        // Empty, as the engine's, while the collider is disabled or its object inactive.
         public Bounds bounds
         {
             get
             {
+                if (!enabled || !gameObject.activeInHierarchy) return new Bounds(Vector3.zero, Vector3.zero);
                 Transform t = transform;
                 Vector3 scale = t.lossyScale;
                 Vector2 s = LocalSize();

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's native runtime (core module): the object registry, the
-// MonoBehaviour life cycle and its messages, coroutines, Invoke timers, the destroy queue,
-// Instantiate and the filling of serialized references at scene load. EngineHost drives it.
+// MonoBehaviour life cycle and its messages, coroutines, Invoke timers, animation events, the
+// destroy queue, Instantiate and the filling of serialized references at scene load. EngineHost
+// drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,6 +30,13 @@ namespace UnityEngine
             internal bool Cancelled;
         }
 
+        sealed class AnimationEventEntry
+        {
+            internal Behaviour Player;
+            internal AnimationEvent Event;
+            internal double Time;
+        }
+
         sealed class PendingDestroy
         {
             internal Object Target;
@@ -45,6 +53,7 @@ namespace UnityEngine
         static readonly List<Component> s_NewComponents = new List<Component>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
+        static readonly List<AnimationEventEntry> s_AnimationEvents = new List<AnimationEventEntry>();
         static readonly List<PendingDestroy> s_DestroyQueue = new List<PendingDestroy>();
         static readonly List<AsyncOperation> s_SceneOps = new List<AsyncOperation>();
         static readonly Dictionary<(Type, string, int, Type), MethodInfo> s_MethodCache = new Dictionary<(Type, string, int, Type), MethodInfo>();
@@ -651,6 +660,35 @@ namespace UnityEngine
             s_Invokes.RemoveAll(e => e.Cancelled);
         }
 
+        // ---- animation events ----
+
+        internal static void AddAnimationEvent(Behaviour player, AnimationEvent e)
+        {
+            AnimationEventEntry entry = new AnimationEventEntry();
+            entry.Player = player;
+            entry.Event = e;
+            entry.Time = Time.timeAsDouble + e.time;
+            s_AnimationEvents.Add(entry);
+        }
+
+        // As the animation update does: an event whose time has come calls its function on the
+        // scripts of the playing object, while the player is alive, enabled and active.
+        static void RunAnimationEvents()
+        {
+            foreach (AnimationEventEntry entry in s_AnimationEvents.ToArray())
+            {
+                if (Time.timeAsDouble < entry.Time - 1e-6) continue;
+                s_AnimationEvents.Remove(entry);
+                Behaviour player = entry.Player;
+                if (!player.IsAlive() || !player.enabled || !player.gameObject.activeInHierarchy) continue;
+                object parameter = entry.Event.stringParameter != null ? (object)entry.Event.stringParameter : entry.Event.intParameter;
+                bool received = false;
+                foreach (MonoBehaviour mb in player.gameObject.GetComponents<MonoBehaviour>())
+                    if (SendMessageTo(mb, entry.Event.functionName, parameter)) received = true;
+                if (!received) Debug.LogError("AnimationEvent '" + entry.Event.functionName + "' has no receiver!");
+            }
+        }
+
         // ---- destroy ----
 
         internal static void QueueDestroy(Object obj, float t)
@@ -768,6 +806,7 @@ namespace UnityEngine
                         Send(mb, "Update");
                 }
                 RunCoroutines(false);
+                RunAnimationEvents();
                 foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 {
                     if (mb.m_Started && mb.IsAlive() && mb.m_Enabled && mb.m_EnableSent && mb.m_GameObject.activeInHierarchy)
@@ -1136,6 +1175,7 @@ namespace UnityEngine
             s_NewComponents.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
+            s_AnimationEvents.Clear();
             s_DestroyQueue.Clear();
             s_SceneOps.Clear();
             s_PendingScene = null;

@@ -1,7 +1,8 @@
 // Stand-in for the engine's in-app purchasing module (UnityEngine.Purchasing). The store knows
 // the products the game registers and answers unpaid: a purchase fails as declined and no
 // product holds a receipt. Only a test's own call to UnityPurchasing.SetPaid marks a product as
-// paid for; from then on it holds a receipt and buying it goes through.
+// paid for; from then on it holds a receipt and buying it goes through. As on the platform store,
+// a consumable's payment is used up once the game completes its purchase.
 using System;
 using System.Collections.Generic;
 
@@ -75,11 +76,13 @@ namespace UnityEngine.Purchasing
     {
         private readonly ProductDefinition definition_;
         private readonly ProductMetadata metadata_;
+        internal readonly ProductType type;
 
-        internal Product(string id)
+        internal Product(string id, ProductType type)
         {
             definition_ = new ProductDefinition(id);
             metadata_ = new ProductMetadata(id);
+            this.type = type;
         }
 
         public ProductDefinition definition
@@ -195,6 +198,7 @@ namespace UnityEngine.Purchasing
     public class ConfigurationBuilder
     {
         internal readonly List<string> productIds = new List<string>();
+        internal readonly Dictionary<string, ProductType> productTypes = new Dictionary<string, ProductType>();
 
         public static ConfigurationBuilder Instance(StandardPurchasingModule module)
         {
@@ -206,6 +210,7 @@ namespace UnityEngine.Purchasing
             if (!productIds.Contains(id))
             {
                 productIds.Add(id);
+                productTypes[id] = type;
             }
             return this;
         }
@@ -223,7 +228,7 @@ namespace UnityEngine.Purchasing
             StandInStore store = new StandInStore(listener);
             foreach (string id in builder.productIds)
             {
-                store.products.Add(new Product(id));
+                store.products.Add(new Product(id, builder.productTypes[id]));
             }
             listener.OnInitialized(store, store);
         }
@@ -271,12 +276,17 @@ namespace UnityEngine.Purchasing
                 get { return products_; }
             }
 
-            // A product paid for is delivered to the listener; any other purchase is declined.
+            // A product paid for is delivered to the listener; any other purchase is declined. A
+            // consumable whose purchase the listener completes is consumed: its payment is gone.
             public void InitiatePurchase(Product product)
             {
                 if (product.hasReceipt)
                 {
-                    listener_.ProcessPurchase(new PurchaseEventArgs(product));
+                    PurchaseProcessingResult result = listener_.ProcessPurchase(new PurchaseEventArgs(product));
+                    if (result == PurchaseProcessingResult.Complete && product.type == ProductType.Consumable)
+                    {
+                        SetPaid(product.definition.id, false);
+                    }
                 }
                 else
                 {

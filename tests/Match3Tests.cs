@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+// Issue 28: the match-three mini-game's entry (it unlocks at level 8).
+public class Match3Tests : GameTest
+{
+    private void StartLevel8Farm()
+    {
+        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
+        save["data"]["user"]["level"] = 8;
+        Directory.CreateDirectory(SaveDir);
+        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
+        GameHost.Start(SaveDir);
+        Do("click LoadingHandler.PlayGameButtonAction", "wait 1.5");
+        AnswerStartNotes();
+    }
+
+    [Fact]
+    public void TheMiniGameIsDownloadedPlayedAndAWinPaysItsLevelRewards()
+    {
+        StartLevel8Farm();
+        Assert.Contains("InternetPopUp/Match3DialogText: The puzzle game needs an internet connection.", Do("click SCControlLayer.ShowMatchTreeScene", "screen"));
+        Do("click SCMainController.onCloseInternetPopUp");
+
+        EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Assert.Contains("MatchThreeDownloadPopUp/Match3DownloadText", Do("click SCControlLayer.ShowMatchTreeScene", "screen"));
+        Do("click SCMainController.OnNoPressed");
+        Assert.DoesNotContain("MatchThreeDownloadPopUp", Do("screen"));
+        Assert.False(Match3AssetsBundleDownload.instance.ifAssetsBundleDownloaded());
+
+        Do("click SCControlLayer.ShowMatchTreeScene", "click SCMainController.OnYesPressed", "wait 0.2");
+        Assert.True(Match3AssetsBundleDownload.instance.ifAssetsBundleDownloaded());
+        Assert.Equal(1, PlayerPrefs.GetInt(Constants.ASSETS_BUNDLE_DOWNLOADED));
+
+        Do("click SCControlLayer.ShowMatchTreeScene");
+        Assert.True(SCGameQuit.sharedInstance.PlayingMatchThree);
+        Assert.False(MobileTouchCameraActive());
+
+        Do("click Match3Game.Win", "wait 1.2");
+        Assert.False(SCGameQuit.sharedInstance.PlayingMatchThree);
+        Assert.True(MobileTouchCameraActive());
+        // The first level pays 50 coins and 2 gems, one a second.
+        Do("click SCControlLayer.ClaimButtonPressed", "wait 2.5");
+        Assert.Equal(550, SCGameState.sharedGameState().getUser().getCoins());
+        Assert.Equal(52, SCGameState.sharedGameState().getUser().getBucks());
+        Assert.Equal(2, PlayerPrefs.GetInt("Match3Level"));
+
+        // The mini-game stays on the device: the next start opens it without a download.
+        Do("quit");
+        GameHost.Start(SaveDir);
+        Do("click LoadingHandler.PlayGameButtonAction", "wait 1");
+        Assert.True(Match3AssetsBundleDownload.instance.ifAssetsBundleDownloaded());
+    }
+
+    [Fact]
+    public void BelowLevel8TheMiniGameStaysLocked()
+    {
+        StartFarm();
+        AnswerStartNotes();
+        EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        string screen = Do("click SCControlLayer.ShowMatchTreeScene", "screen");
+        Assert.Contains("Unlocks at Level 8", screen);
+        Assert.DoesNotContain("MatchThreeDownloadPopUp", screen);
+    }
+
+    private static bool MobileTouchCameraActive()
+    {
+        return BitBenderGames.MobileTouchCamera.Instance != null && BitBenderGames.MobileTouchCamera.Instance.gameObject.activeInHierarchy;
+    }
+}
