@@ -5,6 +5,7 @@ public class SCConfigObject : VGConfigObject {
 			// Constants are loaded before the daily login manager reads its meta model.
 			SCGameConstants.sharedGameConstants (true).populateCustomObj (aMap);
 			SCGameState.sharedGameState (true).getDailyLoginManager ().loadMetaModelFromServerJson ();
+			SCGameState.sharedGameState (true).getCustomOfferManager ().loadMetaModelFromServerJson ();
 		}		
 	}
 

@@ -123,6 +123,7 @@ public class SCGameConstants
             starterPackMap_ = (ELMap)customConfig.getValueForKey("starter_pack");
             dailyLoginMap_ = (ELMap)customConfig.getValueForKey(Constants.DAILY_LOGIN_PKG);
             mulitplierOfferMap_ = (ELMap)customConfig.getValueForKey("muliplier_pack");
+            megaSalePackMap_ = (ELMap)customConfig.getValueForKey(Constants.KEY_MEGA_SALE_PACK);
             inventoryLimit_ = customConfig.getIntValueForKey("inventory_limit", 99);
             cropsListStaticImagesTouch_ = (ELArray)customConfig.getValueForKey("static_images_crops_list");
             if (cropsListStaticImagesTouch_ == null)

@@ -365,6 +365,8 @@ public class SCGameState {
                 multiplicationManager_.loadMultiPackModelFromServer(mulitplierPackMap);
             }
 
+            customOfferManager_.loadModelFromServer((ELMap)dataMap.getValueForKey(Constants.KEY_MEGA_SALE_PACK));
+
             if(gameMode_ != sc_kGameMode.sc_kGameModeVisitingNeighbor) {
 
                 // Storage is emptied before loading, so a load without barn_items or silo_items

@@ -34,6 +34,7 @@ public class SCMegaSaleMeta : ELObject
 			numberOfGems_ = pMap.getIntValueForKey (Constants.KEY_GEMS, -1);
 			numberOfCoins_ = pMap.getIntValueForKey(Constants.KEY_COINS, -1);
 			offerType_ = pMap.getIntValueForKey(Constants.KEY_OFFER_TYPE, -1);
+			isEnable_ = pMap.getBoolValueForKey(Constants.KEY_IS_ENABLED);
 			packagePrice_ = pMap.getFloatValueForKey(Constants.KEY_PRICE, -1f);
 			levelRequired_ = pMap.getIntValueForKey(Constants.OFFER_PACK_KEY_LEVEL_REQUIRED, 4);
 			//getting the items

@@ -105,6 +105,42 @@ public class SCVGDailyLoginBonus : VGItem {
 		}
 	}
 	
+	public int getGoodsItemsCount(){
+		return goodsItemsCount_;
+	}
+
+	public int getToolsItemsCount(){
+		return toolsItemsCount_;
+	}
+
+	public int getExpansionItemsCount(){
+		return expItemsCount_;
+	}
+
+	public int getGoodsItemsProb(){
+		return goodsItemsProb_;
+	}
+
+	public int getToolsItemsProb(){
+		return toolsItemsProb_;
+	}
+
+	public int getExpansionItemsProb(){
+		return expItemsProb_;
+	}
+
+	public int getGemsItemsProb(){
+		return gemsItemsProb_;
+	}
+
+	public int getCoinsItemsProb(){
+		return coinssItemsProb_;
+	}
+
+	public ELArray getGemsAmountAtLevel(){
+		return gemsAmountAtLevel_;
+	}
+
 	public int getCoinsBaseAmount(){
 		return coinsBaseAmount_;
 	}

@@ -22,31 +22,49 @@ public class DailyNewsTests : GameTest
         AnswerStartNotes();
     }
 
+    // Free places in the barn and the silo together: a won item takes one per unit.
+    private static int FreeStorage()
+    {
+        return SCBarnManager.sharedBarnManager().getAvailableStorageCount() + SCStorageManager.sharedStorageManager().getAvailableStorageCount();
+    }
+
     [Fact]
-    public void TheRacoonSpinsTheWheelOncePaysCoinsAndIsGoneUntilTheNextDay()
+    public void TheRacoonSpinsTheWheelOncePaysThePrizeItShowsAndIsGoneUntilTheNextDay()
     {
         StartPastTrainIntro();
         Assert.Contains("DailyLoginBonusRacoon/SCRacoon/Description: Spin the wheel for a free daily bonus!", Do("screen"));
         Do("tap 27 20", "wait 0.5");
         Assert.Contains("SCDailyLoginSpin/PopupGUI/titleLabel_: Daily bonus", Do("screen"));
 
-        // The prize: the base 20 coins times a factor from 0.5 to 1.5.
+        // The prize kind is drawn by the row's weights: 2 goods, 2 tools, 1 expansion item,
+        // 2 gems at level 4, or the base 20 coins times a factor from 0.5 to 1.5.
+        int free = FreeStorage();
         Do("click SCDailyLoginSpin.spinButtonPressed", "wait 3.5");
-        long prize = User().getCoins() - 500;
-        Assert.InRange(prize, 10, 30);
         string screen = Do("screen");
-        Assert.Contains("resultLabel_: You won " + prize + "!", screen);
+        string won = screen.Substring(screen.IndexOf("resultLabel_: ") + 14).Split('\n')[0];
+        long coins = User().getCoins() - 500, gems = User().getBucks() - 50;
+        int items = free - FreeStorage();
+        if (won == "You got 2 gems!")
+            Assert.Equal((0L, 2L, 0), (coins, gems, items));
+        else if (won == "You won " + coins + "!")
+            Assert.True(coins >= 10 && coins <= 30 && gems == 0 && items == 0, won);
+        else
+        {
+            Assert.Equal((0L, 0L), (coins, gems));
+            Assert.Matches("^You won " + items + " [A-Z][a-z ]+!$", won);
+            Assert.InRange(items, 1, 2);
+        }
         Assert.DoesNotContain("DailyLoginBonusRacoon", screen);
 
         // No second spin; the double spin is a purchase, and the store leaves it unpaid.
         Do("click SCDailyLoginSpin.spinButtonPressed", "click SCDailyLoginSpin.doubleSpinButtonPressed", "wait 0.5", "click SCDailyLoginSpin.spinButtonPressed", "wait 3.5");
-        Assert.Equal(500 + prize, User().getCoins());
+        Assert.Equal((500 + coins, 50 + gems, free - items), (User().getCoins(), User().getBucks(), FreeStorage()));
         Do("click SCDailyLoginSpin.closeButtonPressed", "quit");
 
         GameHost.Start(SaveDir);
         Do("click LoadingHandler.PlayGameButtonAction", "wait 1.5");
         Assert.DoesNotContain("DailyLoginBonusRacoon", Do("screen"));
-        Assert.Equal(500 + prize, User().getCoins());
+        Assert.Equal((500 + coins, 50 + gems, free - items), (User().getCoins(), User().getBucks(), FreeStorage()));
     }
 
     [Fact]

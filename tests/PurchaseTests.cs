@@ -134,6 +134,37 @@ public class PurchaseTests : GameTest
     }
 
     [Fact]
+    public void TheMegaSaleIsMadeFromTheConfigAndItsOfferCanBeTapped()
+    {
+        Ready();
+        JsonData sale = LastSave()["mega_sale_pack"];
+        Assert.Equal("farm.megasale", (string)sale["bundle_id"]);
+        Assert.Equal(2, (int)sale["offer_type"]);
+        Assert.Equal(100, (int)sale["gems"]);
+
+        // A type-2 offer from the offer list opens the mega sale, which needs that sale loaded.
+        Do("click SCControlLayer.newsPanelBtnClicked");
+        Assert.Contains("descLabel_: The mega sale: 100 gems and 1000 coins.", Do("screen"));
+        Do("click SCCustomOfferCell[2].buyButtonPressed", "wait 0.5");
+        Assert.Equal(500, (int)User()["coins"]);
+    }
+
+    [Fact]
+    public void AMegaSaleInTheSaveIsLoadedNotMadeAnew()
+    {
+        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
+        save["data"]["mega_sale_pack"] = JsonMapper.ToObject("{\"offer_starts\":1000,\"gems\":7,\"coins\":8,\"price\":1.5,\"offer_type\":2,\"bundle_id\":\"farm.megasale\",\"offer_duration\":60}");
+        Directory.CreateDirectory(SaveDir);
+        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
+        StartFarm(readySave: false);
+        AnswerStartNotes();
+        Do("click SCControlLayer.newsPanelBtnClicked", "click SCCustomOfferCell[2].buyButtonPressed", "wait 1.1");
+        JsonData sale = LastSave()["mega_sale_pack"];
+        Assert.Equal(1000L, (long)sale["offer_starts"]);
+        Assert.Equal(7, (int)sale["gems"]);
+    }
+
+    [Fact]
     public void TicketsCostGemsAndWithoutThemTheShortfallIsShown()
     {
         Ready();
