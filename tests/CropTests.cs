@@ -17,17 +17,12 @@ public class CropTests : GameTest
     // changed first by edit; the notes it shows at the start are answered.
     private void StartReady(Action<JsonData> edit = null)
     {
-        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
-        save["data"]["user"]["tutorial_step"] = 48;
-        save["data"]["user"]["tutorial_completion_flag2"] = 393215;
-        if (edit != null)
+        Play(data =>
         {
-            edit(save["data"]);
-        }
-        Directory.CreateDirectory(SaveDir);
-        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
-        StartFarm(readySave: false);
-        AnswerStartNotes();
+            data["user"]["tutorial_step"] = 48;
+            data["user"]["tutorial_completion_flag2"] = 393215;
+            edit?.Invoke(data);
+        });
     }
 
     // A finger takes the palette cell and drags it over the given patches.

@@ -11,33 +11,6 @@ public abstract class FarmEdgeTest : GameTest
     protected const string Dock = "tap 84 42";
     protected const string Mine = "tap -18 8";
 
-    protected void Play(Action<JsonData> edit = null)
-    {
-        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
-        edit?.Invoke(save["data"]);
-        Directory.CreateDirectory(SaveDir);
-        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
-        GameHost.Start(SaveDir);
-        Do("click LoadingHandler.PlayGameButtonAction", "wait 0.5");
-        AnswerStartNotes();
-    }
-
-    protected static void SetStored(JsonData data, string list, string key, int count)
-    {
-        foreach (JsonData item in data[list])
-        {
-            if ((string)item["meta_id"] == key)
-            {
-                item["count"] = count;
-            }
-        }
-    }
-
-    protected static int Stored(string key)
-    {
-        return SCCentralStorageWrapper.sharedStorageWrapper().getCountForKey(key);
-    }
-
     protected static SCUser User()
     {
         return SCGameState.sharedGameState().getUser();

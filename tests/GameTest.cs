@@ -20,6 +20,36 @@ public abstract class GameTest : IDisposable
         Do("click LoadingHandler.PlayGameButtonAction", "wait 1.5");
     }
 
+    // The ready farm, its save changed first by edit, started as the player starts it, with the
+    // notes it shows at the start answered.
+    protected void Play(Action<JsonData> edit = null)
+    {
+        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
+        edit?.Invoke(save["data"]);
+        Directory.CreateDirectory(SaveDir);
+        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
+        GameHost.Start(SaveDir);
+        Do("click LoadingHandler.PlayGameButtonAction", "wait 0.5");
+        AnswerStartNotes();
+    }
+
+    // The count of a stored item in the save's barn or silo list.
+    protected static void SetStored(JsonData data, string list, string key, int count)
+    {
+        foreach (JsonData item in data[list])
+        {
+            if ((string)item["meta_id"] == key)
+            {
+                item["count"] = count;
+            }
+        }
+    }
+
+    protected static int Stored(string key)
+    {
+        return SCCentralStorageWrapper.sharedStorageWrapper().getCountForKey(key);
+    }
+
     protected string Do(params string[] commands)
     {
         string output = "";

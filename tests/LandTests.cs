@@ -15,28 +15,12 @@ public class LandTests : GameTest
     // notes it shows at the start are answered.
     private void StartReady(Action<JsonData> edit = null)
     {
-        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
-        save["data"]["user"]["tutorial_step"] = 48;
-        save["data"]["user"]["tutorial_completion_flag2"] = 393215;
-        if (edit != null)
+        Play(data =>
         {
-            edit(save["data"]);
-        }
-        Directory.CreateDirectory(SaveDir);
-        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
-        StartFarm(readySave: false);
-        AnswerStartNotes();
-    }
-
-    private static void SetBarnCount(JsonData save, string key, int count)
-    {
-        foreach (JsonData item in save["barn_items"])
-        {
-            if ((string)item["meta_id"] == key)
-            {
-                item["count"] = count;
-            }
-        }
+            data["user"]["tutorial_step"] = 48;
+            data["user"]["tutorial_completion_flag2"] = 393215;
+            edit?.Invoke(data);
+        });
     }
 
     // Taps at tapX tapY and drags the tool of the palette that opens onto x y.
@@ -97,7 +81,7 @@ public class LandTests : GameTest
 
         Do("quit");
         Directory.Delete(SaveDir, true);
-        StartReady(save => SetBarnCount(save, "3_5_10", 0));
+        StartReady(save => SetStored(save, "barn_items", "3_5_10", 0));
         Do("tap 10 14");
         Assert.Contains("titleLabel_: Expand land", Do("screen"));
         Assert.False(GameObject.Find("confirmButton").GetComponent<Button>().interactable);
@@ -126,7 +110,7 @@ public class LandTests : GameTest
     [Fact]
     public void WithoutTheToolTheObstacleStaysAndAsksForIt()
     {
-        StartReady(save => SetBarnCount(save, "3_5_2", 0));
+        StartReady(save => SetStored(save, "barn_items", "3_5_2", 0));
         UseTool("SCObstacleOperation", 14, 20, 14, 24);
         Assert.Contains("SCResourceNeedPopUpLayer/PopupGUI", Do("screen"));
         Do("wait 3.5");

@@ -12,30 +12,6 @@ public abstract class FarmJobTest : GameTest
     // Taps that land on the feed mill, the bakery, the barn and the silo of the ready farm.
     protected const string FeedMill = "33 13", Bakery = "39 15", Barn = "23 13", Silo = "28 14";
 
-    protected void Play(Action<JsonData> edit = null)
-    {
-        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
-        edit?.Invoke(save["data"]);
-        Directory.CreateDirectory(SaveDir);
-        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
-        GameHost.Start(SaveDir);
-        Do("click LoadingHandler.PlayGameButtonAction", "wait 0.5");
-        AnswerStartNotes();
-    }
-
-    // The count of a stored item in the save's barn or silo list.
-    protected static void SetStored(JsonData data, string list, string key, int count)
-    {
-        foreach (JsonData item in data[list])
-        {
-            if ((string)item["meta_id"] == key)
-            {
-                item["count"] = count;
-            }
-        }
-    }
-
-    protected static int Stored(string key) => SCCentralStorageWrapper.sharedStorageWrapper().getCountForKey(key);
     protected static SCUser User => SCGameState.sharedGameState().getUser();
 
     // A palette cell taken by the finger and dropped on the farm at the tap point.

@@ -9,13 +9,7 @@ public class Match3Tests : GameTest
 {
     private void StartLevel8Farm()
     {
-        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
-        save["data"]["user"]["level"] = 8;
-        Directory.CreateDirectory(SaveDir);
-        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
-        GameHost.Start(SaveDir);
-        Do("click LoadingHandler.PlayGameButtonAction", "wait 1.5");
-        AnswerStartNotes();
+        Play(data => data["user"]["level"] = 8);
     }
 
     [Fact]

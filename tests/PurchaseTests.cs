@@ -11,12 +11,7 @@ public class PurchaseTests : GameTest
 {
     private void Ready(int level = 4)
     {
-        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
-        save["data"]["user"]["level"] = level;
-        Directory.CreateDirectory(SaveDir);
-        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
-        StartFarm(readySave: false);
-        AnswerStartNotes();
+        Play(data => data["user"]["level"] = level);
     }
 
     private JsonData User()

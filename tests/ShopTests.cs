@@ -10,13 +10,11 @@ public class ShopTests : GameTest
     // The level-4 farm with the player's purse set, answered past its start notes.
     private void StartWithPurse(int coins, int gems)
     {
-        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
-        save["data"]["user"]["coins"] = coins;
-        save["data"]["user"]["bucks"] = gems;
-        Directory.CreateDirectory(SaveDir);
-        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
-        StartFarm(readySave: false);
-        AnswerStartNotes();
+        Play(data =>
+        {
+            data["user"]["coins"] = coins;
+            data["user"]["bucks"] = gems;
+        });
     }
 
     private void Ready()

@@ -14,12 +14,7 @@ public class TrainTests : GameTest
     // The ready farm, its save changed first by edit; the start notes closed.
     private void StartFarmWith(Action<JsonData> edit)
     {
-        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
-        edit(save["data"]);
-        Directory.CreateDirectory(SaveDir);
-        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
-        StartFarm(readySave: false);
-        AnswerStartNotes();
+        Play(edit);
     }
 
     // 20 of each good: feed, bread and animal goods in the barn, crops and fruit in the silo.

@@ -14,16 +14,11 @@ public class TruckOrderTests : GameTest
     // The ready farm at the given level, its save changed first by edit; the start notes closed.
     private void StartAtLevel(int level, Action<JsonData> edit = null)
     {
-        JsonData save = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/Server/recovery/FARM2024.txt")));
-        save["data"]["user"]["level"] = level;
-        if (edit != null)
+        Play(data =>
         {
-            edit(save["data"]);
-        }
-        Directory.CreateDirectory(SaveDir);
-        File.WriteAllText(Path.Combine(SaveDir, "SampleGameState.txt"), save.ToJson());
-        StartFarm(readySave: false);
-        AnswerStartNotes();
+            data["user"]["level"] = level;
+            edit?.Invoke(data);
+        });
     }
 
     // Opens the board and selects the order in the slot.
