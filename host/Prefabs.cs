@@ -434,29 +434,7 @@ public static class Prefabs
     private static Dictionary<int, int[]> Footprints(int store, string table)
     {
         Dictionary<int, int[]> footprints = new Dictionary<int, int[]>();
-        string file = Path.Combine(EngineHost.StreamingAssetsPath, store + ".sqlite");
-        if (!File.Exists(file))
-        {
-            return footprints;
-        }
-        SqliteConnectionStringBuilder cs = new SqliteConnectionStringBuilder();
-        cs.DataSource = file;
-        cs.Mode = SqliteOpenMode.ReadOnly;
-        using (SqliteConnection connection = new SqliteConnection(cs.ToString()))
-        {
-            connection.Open();
-            using (SqliteCommand command = connection.CreateCommand())
-            {
-                command.CommandText = "select _id, width, height from " + table;
-                using (SqliteDataReader reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        footprints[reader.GetInt32(0)] = new int[] { reader.GetInt32(1), reader.GetInt32(2) };
-                    }
-                }
-            }
-        }
+        ReadRows(store, "select _id, width, height from " + table, reader => footprints[reader.GetInt32(0)] = new int[] { reader.GetInt32(1), reader.GetInt32(2) });
         return footprints;
     }
 
@@ -464,10 +442,17 @@ public static class Prefabs
     private static List<int> ItemIds(int store, string table)
     {
         List<int> ids = new List<int>();
+        ReadRows(store, "select _id from " + table, reader => ids.Add(reader.GetInt32(0)));
+        return ids;
+    }
+
+    // Hands each row of a query on a shipped store database to row; nothing when it isn't there.
+    private static void ReadRows(int store, string query, Action<SqliteDataReader> row)
+    {
         string file = Path.Combine(EngineHost.StreamingAssetsPath, store + ".sqlite");
         if (!File.Exists(file))
         {
-            return ids;
+            return;
         }
         SqliteConnectionStringBuilder cs = new SqliteConnectionStringBuilder();
         cs.DataSource = file;
@@ -477,17 +462,16 @@ public static class Prefabs
             connection.Open();
             using (SqliteCommand command = connection.CreateCommand())
             {
-                command.CommandText = "select _id from " + table;
+                command.CommandText = query;
                 using (SqliteDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
                     {
-                        ids.Add(reader.GetInt32(0));
+                        row(reader);
                     }
                 }
             }
         }
-        return ids;
     }
 
     // A maker's look in each state of its construction and work.
