@@ -3,8 +3,8 @@ public class SCHabitant : SCObject
 {
     string folderPath_;
     /// <summary>
-    /// No constructor or populate sets this, so it holds the enum's zero value until setOrientation
-    /// is called.
+    /// No constructor sets this, so it holds the enum's zero value until populate or setOrientation
+    /// sets it.
     /// </summary>
     public sc_kObjectOrientation orientation_;
 
@@ -33,6 +33,7 @@ public class SCHabitant : SCObject
     {
         // Sets the habitat type first, then defers to the base parse and returns its result.
         objectType_ = sc_kObjectType.sc_kObjectTypeHabitant;
+        orientation_ = (sc_kObjectOrientation)aMap.getIntValueForKey("orientation", 0);
         return base.populate(aMap);
     }
 
@@ -114,7 +115,9 @@ public class SCHabitant : SCObject
 
     public ELMap getMapR()
     {
-        return base.getMapR();
+        ELMap map = base.getMapR();
+        map.setKeyValue("orientation", new ELInt((int)orientation_));
+        return map;
     }
 
     public override string getAsJSON()

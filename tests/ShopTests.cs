@@ -79,6 +79,12 @@ public class ShopTests : GameTest
         Assert.NotNull(bench);
         Assert.Equal((int)sc_kObjectOrientation.sc_kObjectOrientationRearLeft, (int)bench["orientation"]);
         Assert.Null(At(LastSave()["grid_objs"]["decorations"], "1_2_1", 44, 33));
+
+        // A habitat's window holds only the rotate slot; the coop faces so after a restart too.
+        Do("longtap 30 24", "pointer down SCManipulationOperation[0]", "pointer up SCManipulationOperation[0]", "tap 60 50", "quit");
+        StartFarm(false);
+        SCHabitant coop = (SCHabitant)SCGameState.sharedGameState().getFarmManager().getCurrentFarm().getHabitatsR().getValueAtIndex(0);
+        Assert.Equal(sc_kObjectOrientation.sc_kObjectOrientationRearLeft, coop.getOrientation());
     }
 
     [Fact]
