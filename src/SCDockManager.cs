@@ -270,17 +270,18 @@ public class SCDockManager
     }
 
     /// <summary>
-    /// Spends DockSpeedUpCost gems to finish the repair. Nothing changes if the gems cannot be
-    /// paid.
+    /// Spends DockSpeedUpCost gems to finish the repair early; once its time is up it finishes
+    /// free. Nothing changes if the gems cannot be paid.
     /// </summary>
     public void performDockRepairTask()
     {
         SCResourceChecker rCheck = new SCResourceChecker();
+        int price = modelObject_.getDockRepairStartTime() + Constants.DockRepairTime > VGGameLoader.sharedInstance().getServerTime() ? Constants.DockSpeedUpCost : 0;
 
-        if (rCheck.canPurchaseItemWithPrice(Constants.DockSpeedUpCost, kGPremiumItemType.kItemGem, true))
+        if (rCheck.canPurchaseItemWithPrice(price, kGPremiumItemType.kItemGem, true))
         {
             SCMainController.sharedMainController().removeTimerWindow();
-            rCheck.performPurchaseActionWithPrice("", Constants.DockSpeedUpCost, kGPremiumItemType.kItemGem, "DockSpeedUpCost");
+            rCheck.performPurchaseActionWithPrice("", price, kGPremiumItemType.kItemGem, "DockSpeedUpCost");
 
             modelObject_.setDockRepairStatus(kGDockRepairModeType.kgTrainRepaired);
 

@@ -66,6 +66,20 @@ public class DockMineTests : FarmEdgeTest
     }
 
     [Fact]
+    public void ARepairWhoseTimeIsUpEndsWithoutGems()
+    {
+        Play(data => { data["user"]["level"] = 6; data["user"]["bucks"] = 0; });
+        Do(Dock, "wait 0.3", "click SCDockRepairPopUp.repairButtonPressed", "wait 0.6");
+        // The player comes back once the repair's time has run out; the timer ends it.
+        SCDockModel dock = SCGameState.sharedGameState().GetDockManager().getDockModelObject();
+        dock.setDockRepairStartTime(dock.getDockRepairStartTime() - Constants.DockRepairTime - 1);
+        Do(Dock, "wait 0.8");
+        Assert.Equal(kGDockRepairModeType.kgTrainRepaired, dock.getDockRepairStatus());
+        Assert.Equal(7, Stored("3_5_13"));
+        Assert.Equal(0, User().getBucks());
+    }
+
+    [Fact]
     public void MoleMineTakesTheChosenDynamiteAndGivesTheRewardsItDrew()
     {
         Play(data => data["user"]["level"] = 5);
