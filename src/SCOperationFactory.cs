@@ -106,11 +106,9 @@ public class SCOperationFactory : MonoBehaviour
         {
             case sc_kObjectType.sc_kObjectTypePatch:
                 {
-                    // A cell keeps only one SCOperation. Destroy is deferred, so the old component
-                    // still exists during this frame.
-                    SCOperation oldComponent = BigWindowImages[GetCurrentIndex()].GetComponent<SCOperation>();
-
-                    if (oldComponent != null)
+                    // A cell keeps only one SCOperation. Destroy is deferred, so a cell filled twice
+                    // in one frame still holds the earlier ones: every one of them goes.
+                    foreach (SCOperation oldComponent in BigWindowImages[GetCurrentIndex()].GetComponents<SCOperation>())
                     {
                         GameObject.Destroy(oldComponent);
                     }
@@ -139,9 +137,7 @@ public class SCOperationFactory : MonoBehaviour
                 }
             case sc_kObjectType.sc_kObjectTypeTree:
                 {
-                    SCOperation oldComponent = BigWindowImages[GetCurrentIndex()].GetComponent<SCOperation>();
-
-                    if (oldComponent != null)
+                    foreach (SCOperation oldComponent in BigWindowImages[GetCurrentIndex()].GetComponents<SCOperation>())
                     {
                         GameObject.Destroy(oldComponent);
                     }
@@ -158,9 +154,7 @@ public class SCOperationFactory : MonoBehaviour
                 }
             case sc_kObjectType.sc_kObjectTypeHabitant:
                 {
-                    SCOperation oldComponent = BigWindowImages[GetCurrentIndex()].GetComponent<SCOperation>();
-
-                    if (oldComponent != null)
+                    foreach (SCOperation oldComponent in BigWindowImages[GetCurrentIndex()].GetComponents<SCOperation>())
                     {
                         GameObject.Destroy(oldComponent);
                     }
@@ -177,9 +171,7 @@ public class SCOperationFactory : MonoBehaviour
                 }
             case sc_kObjectType.sc_kObjectTypePetHouse:
                 {
-                    SCOperation oldComponent = BigWindowImages[GetCurrentIndex()].GetComponent<SCOperation>();
-
-                    if (oldComponent != null)
+                    foreach (SCOperation oldComponent in BigWindowImages[GetCurrentIndex()].GetComponents<SCOperation>())
                     {
                         GameObject.Destroy(oldComponent);
                     }
@@ -196,9 +188,7 @@ public class SCOperationFactory : MonoBehaviour
                 }
             case sc_kObjectType.sc_kObjectTypeMaker:
                 {
-                    SCOperation oldComponent = BigWindowImages[GetCurrentIndex()].GetComponent<SCOperation>();
-
-                    if (oldComponent != null)
+                    foreach (SCOperation oldComponent in BigWindowImages[GetCurrentIndex()].GetComponents<SCOperation>())
                     {
                         GameObject.Destroy(oldComponent);
                     }
@@ -214,9 +204,7 @@ public class SCOperationFactory : MonoBehaviour
                 }
             case sc_kObjectType.sc_kObjectTypeObstacle:
                 {
-                    SCOperation oldComponent = BigWindowImages[GetCurrentIndex()].GetComponent<SCOperation>();
-
-                    if(oldComponent != null)
+                    foreach (SCOperation oldComponent in BigWindowImages[GetCurrentIndex()].GetComponents<SCOperation>())
                     {
                         GameObject.Destroy(oldComponent);
                     }

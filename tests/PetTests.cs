@@ -81,6 +81,22 @@ public class PetTests : AnimalFarmTest
     }
 
     [Fact]
+    public void WithTwoPetsEachDropOfFoodFillsOneBowl()
+    {
+        Play(data => data["user"]["tickets"][RedTicket] = 4);
+        Do("tap " + House, "wait 0.5");
+        BuyFromShop("Puppy", 22, 40);
+        Do("click SCControlLayer.shopClicked", "wait 0.5", "click SCShopScene.animalTabPressed", "wait 0.5");
+        BuyFromShop("Puppy", 20, 42);
+        Do("tap " + House, "wait 0.5");
+        DropOver(Cell<SCPetOperation>(DogFood), 22, 34);
+        DropOver(Cell<SCPetOperation>(DogFood), 22, 34);
+        Assert.Equal(1, Stored(DogFood));
+        Assert.All(Bowls("ph1"), b => Assert.Equal(sc_kPetBowlStatus.sc_kPetBowlStatusFilled, b.getState()));
+        Assert.DoesNotContain("SCResourceNeedPopUpLayer/PopupGUI", Do("screen"));
+    }
+
+    [Fact]
     public void WithoutTicketsThePetIsRefusedAndWithoutFoodTheBowlStaysEmpty()
     {
         Play(data => SetStored(data, "barn_items", DogFood, 0));
