@@ -129,6 +129,14 @@ public static class Scenes
         {
             Rewards(Reward(VideoRewards.COINS, "", 50), Reward(VideoRewards.GEMS, "", 2)),
             Rewards(Reward(VideoRewards.ITEMS, "3_2_1", 3), Reward(VideoRewards.COINS, "", 100)),
+            Rewards(Reward(VideoRewards.COINS, "", 150), Reward(VideoRewards.ITEMS, "3_2_2", 3)),
+            Rewards(Reward(VideoRewards.GEMS, "", 3), Reward(VideoRewards.ITEMS, "3_5_3", 1)),
+            Rewards(Reward(VideoRewards.COINS, "", 200), Reward(VideoRewards.ITEMS, "3_5_4", 1)),
+            Rewards(Reward(VideoRewards.ITEMS, "3_5_5", 1), Reward(VideoRewards.GEMS, "", 4)),
+            Rewards(Reward(VideoRewards.COINS, "", 250), Reward(VideoRewards.ITEMS, "3_5_2", 1)),
+            Rewards(Reward(VideoRewards.ITEMS, "3_5_1", 1), Reward(VideoRewards.GEMS, "", 5)),
+            Rewards(Reward(VideoRewards.COINS, "", 300), Reward(VideoRewards.ITEMS, "3_5_9", 1)),
+            Rewards(Reward(VideoRewards.COINS, "", 500), Reward(VideoRewards.GEMS, "", 10)),
         };
         hud.MatchThreeRewardPopUp.SetActive(false);
 

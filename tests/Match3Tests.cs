@@ -50,6 +50,19 @@ public class Match3Tests : GameTest
     }
 
     [Fact]
+    public void TheSeasonsLastLevelPaysItsRewardsAndTheFarmTakesTapsAfter()
+    {
+        StartLevel8Farm();
+        EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        PlayerPrefs.SetInt("Match3Level", Constants.MatchThreeLevels);
+        Do("click SCControlLayer.ShowMatchTreeScene", "click SCMainController.OnYesPressed", "wait 0.2", "click SCControlLayer.ShowMatchTreeScene");
+        Do("click Match3Game.Win", "wait 1.2", "click SCControlLayer.ClaimButtonPressed", "wait 2.5");
+        Assert.Equal(1000, SCGameState.sharedGameState().getUser().getCoins());
+        Assert.Equal(60, SCGameState.sharedGameState().getUser().getBucks());
+        Assert.Contains("SCStoragePopUp/PopupGUI/titleLabel: Silo", Do("tap 28 14", "wait 0.5", "screen"));
+    }
+
+    [Fact]
     public void BelowLevel8TheMiniGameStaysLocked()
     {
         StartFarm();
