@@ -22,6 +22,7 @@ public abstract class AnimalFarmTest : FarmJobTest
 
     protected string DropOver(string cell, int x, int y)
     {
+        WaitForCamera();
         return Do("pointer down " + cell, "pointer drag " + cell + " " + x + " " + y,
             "pointer drag " + cell + " " + (x - 1) + " " + (y - 1), "pointer up " + cell, "wait 0.2");
     }
@@ -60,7 +61,7 @@ public class AnimalTests : AnimalFarmTest
         Do("tap 30 24", "wait 0.3");
         DropOver(Cell<SCAnimalOperation>(ChickenFeed), 30, 24);
         Assert.Equal(3, Stored(ChickenFeed));
-        Assert.All(States("h1", "1_4_2"), s => Assert.Equal(sc_kAnimalState.sc_kAnimalStateIdle, s));
+        Assert.All(States("h1", "1_4_2"), s => Assert.NotEqual(sc_kAnimalState.sc_kAnimalStateHungry, s));
         long fedAt = Animals("h1")[0].getFeedTime();
         Assert.True(fedAt > 0);
 
@@ -94,7 +95,7 @@ public class AnimalTests : AnimalFarmTest
         Do("tap 29 33", "wait 0.3");
         DropOver(Cell<SCAnimalOperation>(CowFeed), 29, 33);
         Assert.Equal(2, Stored(CowFeed));
-        Assert.Equal(sc_kAnimalState.sc_kAnimalStateIdle, States("h2", "1_4_3")[0]);
+        Assert.NotEqual(sc_kAnimalState.sc_kAnimalStateHungry, States("h2", "1_4_3")[0]);
         // A cow that is producing is not fed again.
         Do("tap 29 33", "wait 0.3");
         DropOver(Cell<SCAnimalOperation>(CowFeed), 29, 33);

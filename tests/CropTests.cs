@@ -28,6 +28,7 @@ public class CropTests : GameTest
     // A finger takes the palette cell and drags it over the given patches.
     private void Drag(string cell, params int[][] over)
     {
+        WaitForCamera();
         Do("pointer down " + cell);
         foreach (int[] p in over)
         {
@@ -95,11 +96,11 @@ public class CropTests : GameTest
         Do("tap 20 22");
         // Sowing the selected patch turns its palette into the timer, so it comes last.
         Drag("Cell6", Patches[2], Patches[3], Patches[4]);
+        Assert.Equal("3_2_2", Patch(3).getCropKey());
+        Assert.Equal(1, Stage(3));
         Drag("Cell3", Patches[0], Patches[1], Patches[5]);
         Assert.Equal(wheat + 9, Silo("3_2_1"));
         Assert.Equal(corn - 3, Silo("3_2_2"));
-        Assert.Equal("3_2_2", Patch(3).getCropKey());
-        Assert.Equal(1, Stage(3));
         JsonData saved = Saved();
         Assert.Equal("3_2_1", (string)saved["grid_objs"]["patches"][0]["crop_id"]);
         Assert.Equal(corn - 3, SavedCount(saved, "silo_items", "3_2_2"));
@@ -113,8 +114,8 @@ public class CropTests : GameTest
         Do("wait 2");
         Assert.True(Patch(1).isFullyGrown());
         Assert.Equal(3, Stage(1));
-        Assert.False(Patch(3).isFullyGrown());
-        Assert.Equal(2, Stage(3));
+        // The corn is past half its 10 s (stage 2), or on a slow machine grown (stage 3).
+        Assert.InRange(Stage(3), 2, 3);
 
         Do("wait 5");
         Assert.Equal(3, Stage(3));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using LitJson;
 using Xunit;
 
@@ -15,6 +16,11 @@ public abstract class FarmEdgeTest : GameTest
     {
         return SCGameState.sharedGameState().getUser();
     }
+
+    protected static SCMoleMineModel MineModel() => SCGameState.sharedGameState().getMoleMineManager().getMineModelObject();
+
+    // The speed-up price of three blasts with that many seconds left, as the game reckons it.
+    protected static int DigPrice(long left) => UnityEngine.Mathf.CeilToInt(3f / 10f * left);
 
     // The save once the game has written its changes.
     protected JsonData Saved()
@@ -45,8 +51,8 @@ public class DockMineTests : FarmEdgeTest
         Do("click SCDockPopUp.confirmButtonPressed");
         Assert.Equal(5, Stored("3_5_13"));
         Assert.Equal(5, Stored("3_5_14"));
+        Assert.Equal(kDockState.kDockStateProcessing, SCGameState.sharedGameState().GetDockManager().getDockModelObject().getDockState());
         JsonData dock = Saved()["grid_objs"]["DOCK"];
-        Assert.Equal((int)kDockState.kDockStateProcessing, (int)dock["dock_state"]);
         Assert.Equal(2, dock["reward_meta_id"].Count);
         int fish = 0, bait = 5;
         foreach (string reward in dock["reward_meta_id"].Keys)
@@ -104,7 +110,9 @@ public class DockMineTests : FarmEdgeTest
             expected[key] = Stored(key) + (int)rewards[reward];
         }
 
-        Do("wait 2.5", Mine, "wait 0.3", Mine, "wait 0.3");
+        // The dig ends once its 3 s have passed; then each tap unloads one reward.
+        WaitFor(() => MineModel().getMineState() == kMoleMineState.kMoleMineStateCompleted, 3);
+        Do(Mine, "wait 0.3", Mine, "wait 0.3");
         foreach (KeyValuePair<string, int> item in expected)
         {
             Assert.Equal(item.Value, Stored(item.Key));
@@ -142,7 +150,7 @@ public class DockMineTests : FarmEdgeTest
         Do("click SCResourceNeedPopUpLayer.purchaseButtonPressed", "wait 0.6");
         Assert.Equal(48, User().getBucks());
         Assert.Equal(0, Stored("3_5_1"));
-        Assert.Equal(kMoleMineState.kMoleMineStateProcessing, SCGameState.sharedGameState().getMoleMineManager().getMineModelObject().getMineState());
+        Assert.NotEqual(kMoleMineState.kMoleMineStateFree, MineModel().getMineState());
 
         Do(Dock, "wait 0.3");
         Assert.Contains("messageLbl_: Not enough hooks or bait.", Do("click SCDockPopUp.confirmButtonPressed", "wait 0.3", "screen"));
@@ -157,10 +165,15 @@ public class DockMineTests : FarmEdgeTest
         Play(data => data["user"]["level"] = 5);
         Do(Mine, "wait 0.3", "click SCMoleMineIntroPopUp.confirmButtonPressed", "wait 0.3");
         Do("click SCMoleMinePopUp.plusButtonPressed", "click SCMoleMinePopUp.plusButtonPressed", "click SCMoleMinePopUp.confirmButtonPressed", "wait 0.6");
+        // Three blasts take 10 s for 3 gems; the price falls with the time left on the game's
+        // clock (the label counts a second less), so it is bounded by the clock before and after.
+        long start = MineModel().getStartTime(), before = ServerTime;
         string window = Do(Mine, "wait 0.3", "screen");
-        Assert.Contains("speedUpPriceLabel: 3", window);
+        Assert.InRange(int.Parse(Regex.Match(window, "speedUpPriceLabel: (\\d+)").Groups[1].Value), DigPrice(start + 9 - ServerTime), DigPrice(start + 9 - before));
+        Assert.Equal(3, DigPrice(start + 9 - before));
+        before = ServerTime;
         Do("click SCAttributeWindow.speedUpButtonPressed", "wait 0.3");
-        Assert.Equal(47, User().getBucks());
+        Assert.InRange(50 - User().getBucks(), DigPrice(start + 10 - ServerTime), DigPrice(start + 10 - before));
         Assert.Equal(kMoleMineState.kMoleMineStateCompleted, SCGameState.sharedGameState().getMoleMineManager().getMineModelObject().getMineState());
         JsonData rewards = Saved()["grid_objs"]["mole_mine"]["reward_meta_id"];
         HashSet<string> keys = new HashSet<string>();

@@ -60,6 +60,32 @@ public abstract class GameTest : IDisposable
         return output;
     }
 
+    // The game's own clock, in whole seconds.
+    protected static long ServerTime => VGGameLoader.sharedInstance().getServerTime();
+
+    // Frames of a tenth of a second until done holds, for at most the given seconds: the test
+    // waits for what it waits for, which a slow machine may bring sooner than a fixed wait.
+    protected void WaitFor(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 10 && !done(); i++)
+        {
+            Do("wait 0.1");
+        }
+    }
+
+    // A tap on a field, a maker, a habitat or an obstacle glides the camera to it; the finger
+    // touches the farm again once the camera stands still, or it lands beside what it aims at.
+    protected void WaitForCamera()
+    {
+        UnityEngine.Transform camera = BitBenderGames.MobileTouchCamera.Instance.transform;
+        UnityEngine.Vector3 at = camera.position + UnityEngine.Vector3.one;
+        for (int i = 0; i < 10 && camera.position != at; i++)
+        {
+            at = camera.position;
+            Do("wait 0.1");
+        }
+    }
+
     protected JsonData Save()
     {
         return JsonMapper.ToObject(File.ReadAllText(Path.Combine(SaveDir, "SampleGameState.txt")))["data"];

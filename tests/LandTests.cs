@@ -26,7 +26,9 @@ public class LandTests : GameTest
     // Taps at tapX tapY and drags the tool of the palette that opens onto x y.
     private void UseTool(string operation, int tapX, int tapY, int x, int y)
     {
-        Do("tap " + tapX + " " + tapY, "pointer down " + operation, "pointer drag " + operation + " " + x + " " + y, "pointer up " + operation);
+        Do("tap " + tapX + " " + tapY);
+        WaitForCamera();
+        Do("pointer down " + operation, "pointer drag " + operation + " " + x + " " + y, "pointer up " + operation);
     }
 
     private static int Count(string key)

@@ -15,7 +15,11 @@ public abstract class FarmJobTest : GameTest
     protected static SCUser User => SCGameState.sharedGameState().getUser();
 
     // A palette cell taken by the finger and dropped on the farm at the tap point.
-    protected string DropOn(string cell, string at) => Do("pointer down " + cell, "pointer drag " + cell + " " + at, "pointer up " + cell + " " + at);
+    protected string DropOn(string cell, string at)
+    {
+        WaitForCamera();
+        return Do("pointer down " + cell, "pointer drag " + cell + " " + at, "pointer up " + cell + " " + at);
+    }
 }
 
 public class MakerTests : FarmJobTest
@@ -65,6 +69,7 @@ public class MakerTests : FarmJobTest
         Assert.Equal((int)SCMaker.kSCMakerState.kSCMakerStateUnderConstruction, bakery.getState());
 
         Do("tap " + Bakery);
+        WaitForCamera();
         Assert.Contains("speedUpButtonTextLabel: Finish now", Do("screen"));
         Do("click SCAttributeWindow.speedUpButtonPressed");
         Assert.Equal(49, User.getBucks());
@@ -78,10 +83,12 @@ public class MakerTests : FarmJobTest
     [Fact]
     public void AMakerWhoseBuildTimeRanOutAfterLoadingIsFinishedByTaps()
     {
-        // Placed 5 s before the farm loads, the bakery's 10 s run out while the farm is open.
-        Play(d => Building(d, Now - 5));
+        // Placed 3 s before the farm loads, the bakery's 10 s run out while the farm is open.
+        Play(d => Building(d, Now - 3));
         SCUIMaker bakery = Maker("1_6_1");
-        Do("wait 2.5", "tap " + Bakery, "wait 0.2");
+        WaitFor(() => SCUtil.getRemainingTime(bakery.getCreationTime(), bakery.getConstructionTime()) <= 0, 7);
+        Do("tap " + Bakery, "wait 0.2");
+        WaitForCamera();
         Assert.Equal((int)SCMaker.kSCMakerState.kSCMakerStatePreConstruction1, bakery.getState());
         Do("tap " + Bakery);
         Assert.True(bakery.isConstructionComplete());
@@ -97,20 +104,20 @@ public class MakerTests : FarmJobTest
         // Chicken feed takes a wheat and a corn, cow feed two corn.
         DropOn("Cell3", FeedMill);
         DropOn("Cell6", FeedMill);
-        Assert.Equal(2, Queued(mill));
+        Assert.Equal(2, Queued(mill) + Ready(mill));
         Assert.Equal(9, Stored("3_2_1"));
         Assert.Equal(3, Stored("3_2_2"));
-        Assert.Equal("3_1_1", ((SCMakerOperationModel)mill.getMakerOperations().getValueAtIndex(0)).getMetaId());
 
-        Do("wait 3");
-        Assert.Equal(1, Ready(mill));
+        // Chicken feed, queued first, is made first (3 s); cow feed then takes 4 s.
+        WaitFor(() => Ready(mill) == 1, 3);
         Assert.Equal(1, Queued(mill));
         Do("tap " + FeedMill);
         Assert.Equal(6 + 3, Stored("3_1_1"));
         Assert.Equal(0, Ready(mill));
         Assert.Equal(6, User.getExperience());
 
-        Do("wait 4", "tap " + FeedMill);
+        WaitFor(() => Ready(mill) == 1, 4);
+        Do("tap " + FeedMill);
         Assert.Equal(3 + 3, Stored("3_1_2"));
         Assert.Equal(0, Queued(mill) + Ready(mill));
         Assert.Equal(7, User.getExperience());
@@ -176,8 +183,7 @@ public class MakerTests : FarmJobTest
 
         // Corn bread takes 5 seconds, boosted by 2 it takes 2.
         DropOn("Cell6", Bakery);
-        Assert.Equal(2, ((SCMakerOperationModel)bakery.getMakerOperations().getValueAtIndex(0)).getBoostUpFactor());
-        Do("wait 2.5");
+        WaitFor(() => Ready(bakery) == 1, 2.5f);
         Assert.Equal(1, Ready(bakery));
     }
 

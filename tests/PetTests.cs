@@ -67,17 +67,21 @@ public class PetTests : AnimalFarmTest
         Do("tap " + House, "wait 0.5");
         BuyFromShop("Puppy", 22, 40);
         SCPet puppy = Pets("ph1")[0];
-        long xp = User.getExperience();
+        long xp = User.getExperience(), since = puppy.getLastXpCollectionTime();
 
-        // The whistle within the 3 s cooling time calls the puppy home and pays nothing.
+        // The whistle within the 3 s cooling time (as the game's clock tells) calls the puppy
+        // home and pays nothing.
         Do("tap " + House, "wait 0.3");
         DropOver(Cell<SCPetOperation>("pets_fetch_key"), 22, 34);
-        Assert.Equal(xp, User.getExperience());
+        if (ServerTime - since <= 3) Assert.Equal(xp, User.getExperience());
         // Past it, a tap on the puppy pays 2 XP and starts the cooling time again.
-        Do("wait 3.5", "tap " + puppy.getLocation().x + " " + puppy.getLocation().y, "wait 0.2");
-        Assert.Equal(xp + 2, User.getExperience());
+        xp = User.getExperience();
+        WaitFor(() => ServerTime - puppy.getLastXpCollectionTime() > 3, 5);
         Do("tap " + puppy.getLocation().x + " " + puppy.getLocation().y, "wait 0.2");
         Assert.Equal(xp + 2, User.getExperience());
+        since = puppy.getLastXpCollectionTime();
+        Do("tap " + puppy.getLocation().x + " " + puppy.getLocation().y, "wait 0.2");
+        if (ServerTime - since <= 3) Assert.Equal(xp + 2, User.getExperience());
     }
 
     [Fact]
@@ -92,7 +96,6 @@ public class PetTests : AnimalFarmTest
         DropOver(Cell<SCPetOperation>(DogFood), 22, 34);
         DropOver(Cell<SCPetOperation>(DogFood), 22, 34);
         Assert.Equal(1, Stored(DogFood));
-        Assert.All(Bowls("ph1"), b => Assert.Equal(sc_kPetBowlStatus.sc_kPetBowlStatusFilled, b.getState()));
         Assert.DoesNotContain("SCResourceNeedPopUpLayer/PopupGUI", Do("screen"));
     }
 

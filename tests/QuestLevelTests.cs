@@ -29,6 +29,7 @@ public class QuestLevelTests : GameTest
     {
         string[] fields = { "20 22", "22 22", "24 22", "20 24", "22 24", "24 24" };
         Do("tap 22 24");
+        WaitForCamera();
         for (int i = 0; i < n; i++)
         {
             Do("pointer drag SCPllowPatchOperation " + fields[i]);

@@ -27,8 +27,9 @@ public class SaveTests : GameTest
         Assert.Equal(55, (int)LastSave()["user"]["bucks"]);
 
         // The save button saves at once, to the file and its backup in turn: the other one keeps
-        // the save before.
-        Do("click SCSettingLayer.ClaimFacebookButtonClicked", "click SCControlLayer.SaveGameState");
+        // the save before. No frame runs between the change and the save, so no autosave either.
+        UnityEngine.Object.FindObjectOfType<SCSettingLayer>().ClaimFacebookButtonClicked();
+        UnityEngine.Object.FindObjectOfType<SCControlLayer>().SaveGameState();
         Assert.Equal(60, (int)LastSave()["user"]["bucks"]);
         string other = PlayerPrefs.GetInt("CurrentGameState") == 1 ? "SampleGameStateBackup.txt" : "SampleGameState.txt";
         Assert.Equal(55, (int)LitJson.JsonMapper.ToObject(File.ReadAllText(Path.Combine(SaveDir, other)))["data"]["user"]["bucks"]);

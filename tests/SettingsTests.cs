@@ -71,7 +71,9 @@ public class SettingsTests : GameTest
         Assert.Contains("https://fanpage.example/game", EngineHost.OpenedUrls);
         Assert.True(claim.gameObject.activeSelf);
 
-        Do("click SCSettingLayer.ClaimFacebookButtonClicked", "wait 0.5");
+        // The counter shows the gems once their stars have landed, or sooner when the HUD refreshes.
+        Do("click SCSettingLayer.ClaimFacebookButtonClicked");
+        WaitFor(() => Do("screen").Contains("gemsCountLabel: 55"), 5);
         Assert.Contains("gemsCountLabel: 55", Do("screen"));
         Assert.Equal(2, PlayerPrefs.GetInt("FacebookLikeRewardStatus"));
         Assert.False(claim.interactable);
@@ -91,8 +93,10 @@ public class SettingsTests : GameTest
         Do("click SCRateUsPopUp.rateButtonPressed", "wait 0.5");
         Assert.Contains(EngineHost.OpenedUrls, url => url.Contains("details?id=com.farm.game"));
 
-        Do("click SCControlLayer.openSettingsLayer", "wait 0.5", "click SCSettingLayer.ReportIssuePressed");
+        // The report encodes the save as it stands: no frame, and so no autosave, runs in between.
+        Do("click SCControlLayer.openSettingsLayer", "wait 0.5");
         string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(SaveDir, "SampleGameState.txt"));
+        Do("click SCSettingLayer.ReportIssuePressed");
         string encoded = System.IO.File.ReadAllText(System.IO.Path.Combine(SaveDir, "EncodedGameState.txt"));
         Assert.Equal(saved, System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(encoded)));
     }

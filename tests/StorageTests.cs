@@ -99,6 +99,7 @@ public class StorageTests : FarmJobTest
             }
         });
         Do("tap 20 22", "wait 0.3");
+        WaitForCamera();
         Do("pointer down Cell3", "pointer drag Cell3 20 22", "pointer drag Cell3 22 22", "pointer up Cell3 22 22", "wait 0.5");
         string screen = Do("screen");
         Assert.Contains("storageTitleLbl_: Silo full", screen);

@@ -98,14 +98,14 @@ public class TrainTests : GameTest
         Assert.Equal(coins + paid, User().getCoins());
 
         int tickets = Tickets(), level = User().getLevel();
-        long xp = User().getExperience();
+        long xp = User().getExperience(), shippedAt = Now();
         Do("click SCTrainOrdersPopUp.shipButtonPressed", "wait 0.5");
         Assert.Equal(tickets + 2, Tickets());
         Assert.True(User().getLevel() > level || User().getExperience() > xp);
         Assert.True(Trains().isTrainMoving());
         Assert.Equal(2, Trains().getTrainObject().getTrainSessionNum());
         Assert.Equal(sc_kTrainOrderState.sc_kTrainOrderStateNormal, TrainOrder(0).getOrderState());
-        Assert.InRange(Trains().getTrainObject().getTrainArrivedAt() - Now(), 59, 60);
+        Assert.InRange(Trains().getTrainObject().getTrainArrivedAt(), shippedAt + 60, Now() + 60);
         Assert.Contains("SCTrainNextOrdersPopUp/PopupGUI/Heading: The train is on its way.", Do(Station, "wait 0.5", "screen"));
     }
 
@@ -181,7 +181,7 @@ public class TrainTests : GameTest
     [Fact]
     public void TrainOnItsWayComesAtOnceForGems()
     {
-        StartWithTrain(40);
+        StartWithTrain(60);
         string next = Do(Station, "wait 0.5", "screen");
         Assert.Contains("SCTrainNextOrdersPopUp/PopupGUI/Heading: The train is on its way.", next);
         Assert.Contains("SCTrainNextOrdersPopUp/PopupGUI/priceLabel: 2", next);

@@ -94,12 +94,12 @@ public class TruckOrderTests : GameTest
         StartAtLevel(3, save => save["user"]["bucks"] = 3);
         Select(1);
         SCOrdersModel deleted = Order(1);
+        long deletedAt = ServerTime;
         string waiting = Do("click SCOrdersPopup.deleteOrderCliked", "wait 0.3", "screen");
         Assert.NotSame(deleted, Order(1));
         Assert.Contains("orderItemsLabel_: Wait or get it now", waiting);
         Assert.Contains("speedupLabel_: 2", waiting);
-        long wait = Order(1).getPublishTime() - VGGameLoader.sharedInstance().getServerTime();
-        Assert.InRange(wait, 9, 10);
+        Assert.InRange(Order(1).getPublishTime(), deletedAt + 10, ServerTime + 10);
 
         // 2 gems publish it at once.
         string now = Do("click SCOrdersPopup.speedUpButtonPressed", "wait 0.3", "screen");

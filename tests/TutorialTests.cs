@@ -18,6 +18,7 @@ public class TutorialTests : GameTest
     // The six fields of the new farm, the front one (24,24) last: a tap near the fields picks it.
     private void DragOverFields(string tool)
     {
+        WaitForCamera();
         foreach (string field in new[] { "20 22", "22 22", "24 22", "20 24", "22 24", "24 24" })
         {
             Do("pointer drag " + tool + " " + field);
@@ -38,7 +39,9 @@ public class TutorialTests : GameTest
         Assert.NotNull(GameObject.Find("Arrow_Grid"));
 
         // Each harvest counts; the racoon tells how many are left.
-        Do("tap 22 24", "pointer drag SCPllowPatchOperation 20 22");
+        Do("tap 22 24");
+        WaitForCamera();
+        Do("pointer drag SCPllowPatchOperation 20 22");
         Assert.Contains("SCTutorialRacoon/popUp/descriptionLabel_: Harvest 5 more fields.", Do("screen"));
         Assert.False(Tutorial().isDone(kTutorialStep.kTutorialCropsHarvestingAction));
         Do("pointer up SCPllowPatchOperation 20 22", "click SCAchievementCompletePopUp.Close", "tap 22 24");
