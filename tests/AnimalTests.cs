@@ -12,7 +12,8 @@ public abstract class AnimalFarmTest : FarmJobTest
     {
         Do("quit");
         GameHost.Start(SaveDir);
-        Do("click LoadingHandler.PlayGameButtonAction", "wait 1.5");
+        Do("click LoadingHandler.PlayGameButtonAction", "wait 0.5");
+        AnswerStartNotes();
     }
 
     protected static string Cell<T>(string key) where T : SCOperation
