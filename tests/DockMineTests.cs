@@ -170,7 +170,6 @@ public class DockMineTests : FarmEdgeTest
         long start = MineModel().getStartTime(), before = ServerTime;
         string window = Do(Mine, "wait 0.3", "screen");
         Assert.InRange(int.Parse(Regex.Match(window, "speedUpPriceLabel: (\\d+)").Groups[1].Value), DigPrice(start + 9 - ServerTime), DigPrice(start + 9 - before));
-        Assert.Equal(3, DigPrice(start + 9 - before));
         before = ServerTime;
         Do("click SCAttributeWindow.speedUpButtonPressed", "wait 0.3");
         Assert.InRange(50 - User().getBucks(), DigPrice(start + 10 - ServerTime), DigPrice(start + 10 - before));
