@@ -146,7 +146,7 @@ public class DockMineTests : FarmEdgeTest
         string offer = Do("click SCMoleMinePopUp.confirmButtonPressed", "wait 0.3", "screen");
         Assert.Contains("messageLbl_: You need dynamite.", offer);
         Assert.Contains("priceLabel1: 2", offer);
-        Assert.Equal(kMoleMineState.kMoleMineStateFree, SCGameState.sharedGameState().getMoleMineManager().getMineModelObject().getMineState());
+        Assert.Equal(kMoleMineState.kMoleMineStateFree, MineModel().getMineState());
         Do("click SCResourceNeedPopUpLayer.purchaseButtonPressed", "wait 0.6");
         Assert.Equal(48, User().getBucks());
         Assert.Equal(0, Stored("3_5_1"));
@@ -173,7 +173,7 @@ public class DockMineTests : FarmEdgeTest
         before = ServerTime;
         Do("click SCAttributeWindow.speedUpButtonPressed", "wait 0.3");
         Assert.InRange(50 - User().getBucks(), DigPrice(start + 10 - ServerTime), DigPrice(start + 10 - before));
-        Assert.Equal(kMoleMineState.kMoleMineStateCompleted, SCGameState.sharedGameState().getMoleMineManager().getMineModelObject().getMineState());
+        Assert.Equal(kMoleMineState.kMoleMineStateCompleted, MineModel().getMineState());
         JsonData rewards = Saved()["grid_objs"]["mole_mine"]["reward_meta_id"];
         HashSet<string> keys = new HashSet<string>();
         foreach (string reward in rewards.Keys)
@@ -182,6 +182,6 @@ public class DockMineTests : FarmEdgeTest
         }
         Assert.Equal(3, keys.Count);
         Do(Mine, "wait 0.3", Mine, "wait 0.3", Mine, "wait 0.3");
-        Assert.Equal(kMoleMineState.kMoleMineStateFree, SCGameState.sharedGameState().getMoleMineManager().getMineModelObject().getMineState());
+        Assert.Equal(kMoleMineState.kMoleMineStateFree, MineModel().getMineState());
     }
 }

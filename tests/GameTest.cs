@@ -60,8 +60,8 @@ public abstract class GameTest : IDisposable
         return output;
     }
 
-    // The game's own clock, in whole seconds.
-    protected static long ServerTime => VGGameLoader.sharedInstance().getServerTime();
+    // The game's own clock, in whole seconds, as VGGameLoader.getServerTime reckons it.
+    protected static long ServerTime => DateTime.Now.Ticks / 10000000;
 
     // Frames of a tenth of a second until done holds, for at most the given seconds: the test
     // waits for what it waits for, which a slow machine may bring sooner than a fixed wait.

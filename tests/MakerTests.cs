@@ -41,8 +41,6 @@ public class MakerTests : FarmJobTest
         }
     }
 
-    private static long Now => DateTime.Now.Ticks / 10000000;
-
     [Fact]
     public void ABakeryBoughtInTheShopBuildsAndGemsFinishIt()
     {
@@ -84,7 +82,7 @@ public class MakerTests : FarmJobTest
     public void AMakerWhoseBuildTimeRanOutAfterLoadingIsFinishedByTaps()
     {
         // Placed 3 s before the farm loads, the bakery's 10 s run out while the farm is open.
-        Play(d => Building(d, Now - 3));
+        Play(d => Building(d, ServerTime - 3));
         SCUIMaker bakery = Maker("1_6_1");
         WaitFor(() => SCUtil.getRemainingTime(bakery.getCreationTime(), bakery.getConstructionTime()) <= 0, 7);
         Do("tap " + Bakery, "wait 0.2");

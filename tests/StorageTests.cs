@@ -89,7 +89,7 @@ public class StorageTests : FarmJobTest
     public void AHarvestPastTheSilosCapacityOpensTheStorageFullPopup()
     {
         // The silo holds 48 of 50 and every patch is ready; a wheat patch yields 2.
-        long now = DateTime.Now.Ticks / 10000000;
+        long now = ServerTime;
         Play(d =>
         {
             SetStored(d, "silo_items", "3_2_1", 40);

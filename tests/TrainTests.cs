@@ -35,7 +35,7 @@ public class TrainTests : GameTest
         StartFarmWith(data =>
         {
             data["user"]["tutorial_completion_flag2"] = 0x7FFFF;
-            data["train"] = JsonMapper.ToObject("{\"cid\":\"1\",\"arrived_at\":" + (Now() + arrival) + ",\"departed_at\":-1,\"help_used_count\":0,\"reward_train_points\":10,\"reward_vouchers\":2,\"reward_xps\":20,\"session_num\":1,\"train_repair_start_time\":0,\"train_repair_status\":6,\"train_cars_map\":{\"0\":{\"carColor\":1,\"carType\":3},\"1\":{\"carColor\":2,\"carType\":0},\"2\":{\"carColor\":3,\"carType\":4},\"3\":{\"carColor\":0,\"carType\":5}}}");
+            data["train"] = JsonMapper.ToObject("{\"cid\":\"1\",\"arrived_at\":" + (ServerTime + arrival) + ",\"departed_at\":-1,\"help_used_count\":0,\"reward_train_points\":10,\"reward_vouchers\":2,\"reward_xps\":20,\"session_num\":1,\"train_repair_start_time\":0,\"train_repair_status\":6,\"train_cars_map\":{\"0\":{\"carColor\":1,\"carType\":3},\"1\":{\"carColor\":2,\"carType\":0},\"2\":{\"carColor\":3,\"carType\":4},\"3\":{\"carColor\":0,\"carType\":5}}}");
             string[] cars = { "\"meta_id\":\"3_2_1\",\"count\":2,\"reward_coins\":6,\"reward_xps\":2", "\"meta_id\":\"3_1_1\",\"count\":1,\"reward_coins\":4,\"reward_xps\":1", "\"meta_id\":\"3_4_2\",\"count\":4,\"reward_coins\":28,\"reward_xps\":4" };
             data["train_orders"] = new JsonData();
             data["train_orders"].SetJsonType(JsonType.Array);
@@ -45,8 +45,6 @@ public class TrainTests : GameTest
             }
         });
     }
-
-    private static long Now() { return DateTime.Now.Ticks / 10000000; }
 
     private static SCTrainOrderManager Trains() { return SCGameState.sharedGameState().getTrainOrdersManager(); }
 
@@ -98,14 +96,14 @@ public class TrainTests : GameTest
         Assert.Equal(coins + paid, User().getCoins());
 
         int tickets = Tickets(), level = User().getLevel();
-        long xp = User().getExperience(), shippedAt = Now();
+        long xp = User().getExperience(), shippedAt = ServerTime;
         Do("click SCTrainOrdersPopUp.shipButtonPressed", "wait 0.5");
         Assert.Equal(tickets + 2, Tickets());
         Assert.True(User().getLevel() > level || User().getExperience() > xp);
         Assert.True(Trains().isTrainMoving());
         Assert.Equal(2, Trains().getTrainObject().getTrainSessionNum());
         Assert.Equal(sc_kTrainOrderState.sc_kTrainOrderStateNormal, TrainOrder(0).getOrderState());
-        Assert.InRange(Trains().getTrainObject().getTrainArrivedAt(), shippedAt + 60, Now() + 60);
+        Assert.InRange(Trains().getTrainObject().getTrainArrivedAt(), shippedAt + 60, ServerTime + 60);
         Assert.Contains("SCTrainNextOrdersPopUp/PopupGUI/Heading: The train is on its way.", Do(Station, "wait 0.5", "screen"));
     }
 
@@ -188,7 +186,7 @@ public class TrainTests : GameTest
         long gems = User().getBucks();
         Do("click SCTrainNextOrdersPopUp.purchaseButtonPressed", "wait 0.3");
         Assert.Equal(gems - 2, User().getBucks());
-        Assert.True(Trains().getTrainObject().getTrainArrivedAt() - Now() <= 15);
+        Assert.True(Trains().getTrainObject().getTrainArrivedAt() - ServerTime <= 15);
     }
 
     // New orders: three cars of three like orders (ids 0 to 8), each car a different product of
@@ -204,7 +202,7 @@ public class TrainTests : GameTest
         {
             Trains().generateNewTrainOrders(0, false, true, false);
             Assert.Equal(3, Trains().getOrdersMap().count());
-            Assert.InRange(Trains().getTrainObject().getTrainArrivedAt() - Now(), 59, 60);
+            Assert.InRange(Trains().getTrainObject().getTrainArrivedAt() - ServerTime, 59, 60);
             string group = null;
             for (int id = 0; id < 9; id++)
             {

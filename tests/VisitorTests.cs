@@ -24,7 +24,7 @@ public class VisitorTests : FarmEdgeTest
     // A visitor who comes a second after the game starts, asking for eggs.
     private static void Visitor(JsonData data, int eggs, int coins, sc_kNPCVisitorsOrderType status)
     {
-        long arrival = DateTime.Now.Ticks / 10000000 + 1;
+        long arrival = ServerTime + 1;
         data["npc_visitors"] = JsonMapper.ToObject("[{\"cid\":\"1\",\"meta_id\":\"2_8_1\",\"pos_x\":38,\"pos_y\":27,\"item_meta_id\":\"3_4_2\",\"coins\":" + coins + ",\"quantity\":" + eggs + ",\"status\":" + (int)status + ",\"arrival_time\":" + arrival + "}]");
     }
 
