@@ -259,9 +259,9 @@ public class CCLayerPanZoom : MonoBehaviour
 			if(CheckInSpriteRenderer(TopBoundery, dragPosCurrent) || CheckInSpriteRenderer(BottomBoundry, dragPosCurrent) || 
 			   CheckInSpriteRenderer(LeftBoundery, dragPosCurrent) || CheckInSpriteRenderer(RightBoundery, dragPosCurrent))
 			{
-				// Checks tweens on this object while the move targets the focus object, so this
-				// check does not see that tween.
-				if(!LeanTween.isTweening(this.gameObject))
+				// Checks tweens on the focus object, which the move targets, so only one move runs
+				// at a time.
+				if(!LeanTween.isTweening(FocusCameraOnItem.Instance.gameObject))
 				{
 					LeanTween.move(FocusCameraOnItem.Instance.gameObject, UnityEngine.Camera.main.ScreenToWorldPoint(dragPosCurrent), 1f).setSpeed(200f);
 				}
