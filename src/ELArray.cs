@@ -152,7 +152,7 @@ using UnityEngine.UI;
             /// </summary>
             public void sort(bool isDescending)
             {
-                if (!isDescending)
+                if (isDescending)
                 {
                     this.vector_ = this.vector_.OrderByDescending(i => i).ToList();
 
