@@ -326,8 +326,7 @@ using UnityEngine;
             }
 
             /// <summary>
-            /// Unlike ELMap, there is no int case here, so only float, double and long values unbox
-            /// without an exception.
+            /// As in ELMap, float, double, int and long values unbox without an exception.
             /// </summary>
             public double getRealValue(int aKey, double aDefVal)
             {
@@ -344,6 +343,9 @@ using UnityEngine;
                     case 16:
                         return (double)val.getDynValue();
 
+                    case 13:
+                        return (int)val.getDynValue();
+
                     default:
                         return (long)val.getDynValue();
 
@@ -357,9 +359,12 @@ using UnityEngine;
                 {
                     return aDefVal;
                 }
-                // This has no bool or explicit long case. A long is handled by the default branch.
+                // This has no explicit long case. A long is handled by the default branch.
                 switch (val.getCID())
                 {
+                    case 11:
+                        return (((bool)(val.getDynValue())==true) ? 1 : 0);
+
                     case 15:
                         return ((long)(float)val.getDynValue());
 
