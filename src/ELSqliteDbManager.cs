@@ -250,6 +250,7 @@ public class ELSqliteDbManager : ELObject
 				return;
 			}
 			
+			pSqliteStatus = sqliteStatus_;
 			while(dataReader.Read()) {
 				
 				T anObject = new T(); 
@@ -274,6 +275,10 @@ public class ELSqliteDbManager : ELObject
 			}
 			SC.Log ("Exception is  " + e.Message);
 			return;
+		} finally {
+			if(dataReader != null) {
+				dataReader.Close();
+			}
 		}
 		
 		pSqliteStatus = sqliteStatus_;
@@ -342,6 +347,7 @@ public class ELSqliteDbManager : ELObject
 				return;
 			}
 			
+			pSqliteStatus = sqliteStatus_;
 			while(dataReader.Read()) {				
 				T anObject = new T(); 
 				anObject.GetType().InvokeMember("GetAllName", System.Reflection.BindingFlags.InvokeMethod, null, anObject, new object[]{this, dataReader, pSqliteStatus, parentObj, anEchoObj});
