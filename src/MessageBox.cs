@@ -71,7 +71,7 @@ public class MessageBox : SCBasePopUp
 				} else {
 			Debug.Log ("FDV h");
 
-						instance.ItemImage.enabled = true;
+						instance.ItemImage.enabled = false;
 			Debug.Log ("FDV i");
 				}
 
