@@ -32,6 +32,11 @@ public class SCAlertLayer : SCBasePopUp
     private bool isCreditItem1Available_;
     private bool isCreditItem2Available_;
     private bool isCreditItem3Available_;
+    private bool creditSlotPositionsSaved_;
+    private Vector3 creditItemLabel1Pos_;
+    private Vector3 creditItemImg1Pos_;
+    private Vector3 creditItemLabel3Pos_;
+    private Vector3 creditItemImg3Pos_;
 
     public static SCAlertLayer instance_;
 
@@ -100,12 +105,26 @@ public class SCAlertLayer : SCBasePopUp
     }
 
     /// <summary>
-    /// The availability flags are only ever set to true and never reset. After one credit pop-up
-    /// has shown a slot, that slot stays visible on later credit pop-ups, even when its string is
-    /// empty.
+    /// The availability flags and the moved slot positions are reset on each call, so a slot is
+    /// only visible when its string is not empty.
     /// </summary>
     private void setLabelTexts(string titleText, string messageText, string creditString1, string creditString2, string creditString3)
     {
+        isCreditItem1Available_ = false;
+        isCreditItem2Available_ = false;
+        isCreditItem3Available_ = false;
+        if (!creditSlotPositionsSaved_)
+        {
+            creditItemLabel1Pos_ = creditItemLabel1_.transform.position;
+            creditItemImg1Pos_ = creditItemImg1_.transform.position;
+            creditItemLabel3Pos_ = creditItemLabel3_.transform.position;
+            creditItemImg3Pos_ = creditItemImg3_.transform.position;
+            creditSlotPositionsSaved_ = true;
+        }
+        creditItemLabel1_.transform.position = creditItemLabel1Pos_;
+        creditItemImg1_.transform.position = creditItemImg1Pos_;
+        creditItemLabel3_.transform.position = creditItemLabel3Pos_;
+        creditItemImg3_.transform.position = creditItemImg3Pos_;
         titleLabel.text = titleText;
         messageLabel_.text = messageText;
         gemRewardMsg_.text = messageText;
