@@ -45,12 +45,17 @@ public class SCAskHelpManager : MonoBehaviour
 			return;
 		}
 		
-		// Stays -1 because the loop never matches, so nothing is deleted.
+		// Stays -1 when no item matches, so nothing is deleted.
 		int i = -1;
 		
 		for (int j = helpsArray_.count(), index = 0; index < j; index++)
 		{
 			SCHelpModel model = (SCHelpModel) helpsArray_.getValueAtIndex(index);
+			if (model == helpModel)
+			{
+				i = index;
+				break;
+			}
 		}
 		
 		if (i >= 0)
