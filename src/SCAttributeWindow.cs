@@ -1152,6 +1152,7 @@ public class SCAttributeWindow : MonoBehaviour
             {
                 int boostFactor = model.getBoostUpFactor();
                 sprite.showOutputSlotItemInfo(boostFactor);
+                return;
             }
         }
 
