@@ -834,6 +834,13 @@ public class SCControlLayer : MonoBehaviour
         
         Dictionary<string, long> RewardItems = new Dictionary<string, long>();
         int level = PlayerPrefs.GetInt("Match3Level", 1) - 1;
+        if (level >= Season1Rewards.Length)
+        {
+            SCGameState.sharedGameState().getPopUpManager().setIsShowingPopup(false);
+            SCGameState.sharedGameState().getPopUpManager().setTouchStatus();
+            SCGameQuit.sharedInstance.PlayingMatchThree = false;
+            yield break;
+        }
         int nextLevel = PlayerPrefs.GetInt("Match3Level", 1);
         // The next level is saved before any reward is granted. If the coroutine stops part-way,
         // the same level is not paid again on the next claim.
