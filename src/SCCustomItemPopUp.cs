@@ -52,15 +52,15 @@ public class SCCustomItemPopUp : SCBasePopUp
     }
 
     /// <summary>
-    /// This always returns null.
+    /// This returns this pop-up, configured with the given type, delegate and key.
     /// </summary>
     public SCCustomItemPopUp getInstance(kCustomItemPopUpType pType, SCCustomOfferDelegate pdelegate, String pKey)
     {
-        SCCustomItemPopUp instance_ = null;
+        SCCustomItemPopUp instance_ = this;
         instance_.itemKey = pKey;
         instance_.popUpType = pType;
         instance_._delegate = pdelegate;
-        return null;
+        return instance_;
     }
 
 
