@@ -87,7 +87,7 @@ public class SCDecoration : SCObject
 
     public string getAsJSON()
     {
-        return base.getAsJSON() + ",\"orientation\":" + orientation_ + "}";
+        return base.getAsJSON() + ",\"orientation\":" + (int)orientation_ + "}";
     }
 
     public sc_kFenceTexture getFenceTextureType()
