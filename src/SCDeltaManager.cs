@@ -493,14 +493,14 @@ public class SCDeltaManager
 
             if (removeObject)
             {
-                // Unlike other removals, output delete records go into the put map itself, into
-                // the same array that deleteObject searches. Its pending entry with the same cid
-                // is therefore deleted instead of a delete record being added.
-                outputs = (ELArray)putDataMap_.getValueForKey(GConstants.kG_KEY_MAKER_OUTPUTS);
+                // A removed output is recorded by cid and maker id only, under the current
+                // session counter of the delete map.
+                ELMap parentMap = getCurrentCounterMapForMap(deleteDataMap_);
+                outputs = (ELArray)parentMap.getValueForKey(GConstants.kG_KEY_MAKER_OUTPUTS);
                 if (outputs == null)
                 {
                     outputs = new ELArray();
-                    putDataMap_.setKeyValue(GConstants.kG_KEY_MAKER_OUTPUTS, outputs);
+                    parentMap.setKeyValue(GConstants.kG_KEY_MAKER_OUTPUTS, outputs);
                 }
 
                 string clientId = outputModel.getStringValueForKey(GConstants.kG_KEY_CLIENT_ID, GConstants.kG_DEFAULT_STRING_VAL);
@@ -511,6 +511,9 @@ public class SCDeltaManager
                 outputMap.setKeyValue(GConstants.kG_KEY_MAKER_ID, new ELString(makerId));
 
                 deleteObject(outputs, outputMap, clientId, GConstants.kG_KEY_MAKER_OUTPUTS);
+
+                if (outputs.count() == 0)
+                    parentMap.deleteValueForKey(GConstants.kG_KEY_MAKER_OUTPUTS);
             }
             else
             {
@@ -880,11 +883,8 @@ public class SCDeltaManager
                 ELMap objClientMap = new ELMap();
                 objClientMap.setKeyValue("cid", new ELString(clientId));
 
-                // The delete list was just fetched or created; only while it is empty is the
-                // removal processed, so at most one expansion removal is recorded per session
-                // counter.
-                if (delExpansion.count() == 0)
-                    deleteObject(delExpansion, objClientMap, clientId, GConstants.kG_KEY_EXPANSION);
+                // The removal is recorded under the current session counter of the delete map.
+                deleteObject(delExpansion, objClientMap, clientId, GConstants.kG_KEY_EXPANSION);
             }
         }
     }
