@@ -179,9 +179,11 @@ public class SCDock : MonoBehaviour
         return sc_kObjectType.sc_kObjectTypeDock;
     }
 
+    private Coroutine scheduledRoutine;
+
     public void scheduleDock(float time)
     {
-        StartCoroutine(schduler(time));
+        scheduledRoutine = StartCoroutine(schduler(time));
     }
 
     IEnumerator schduler(float time)
@@ -192,8 +194,12 @@ public class SCDock : MonoBehaviour
 
     public void unScheduleDock(float dt)
     {
-        // StopCoroutine with a new enumerator does not stop the coroutine started by scheduleDock.
-        StopCoroutine(schduler(1.0f));
+        // Stops the coroutine started by scheduleDock.
+        if (scheduledRoutine != null)
+        {
+            StopCoroutine(scheduledRoutine);
+            scheduledRoutine = null;
+        }
     }
     #endregion
 
