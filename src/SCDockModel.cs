@@ -41,8 +41,8 @@ public class SCDockModel : SCObject
         }
 
 		RepairStatus_ = (kGDockRepairModeType)aMap.getIntValueForKey("DOCK_repair_status", 1);
-		// The repair start time is read as an int but written back as a long.
-		repairingStartTime_ = aMap.getIntValueForKey ("DOCK_repair_start_time", 0);
+		// The repair start time is read and written back as a long.
+		repairingStartTime_ = aMap.getLongLongValueForKey ("DOCK_repair_start_time", 0);
 
         startTime_ = aMap.getLongLongValueForKey(GConstants.kG_KEY_MINE_START_TIME, -1);
 
