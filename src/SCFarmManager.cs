@@ -475,13 +475,12 @@ public class SCFarm : ELObject
 					    decorationsArray_.deleteValueAtIndex( index);
 				    }
                 }break;
-            // getTreesR returns a freshly built flattened array, so deleting from it does not
-            // change treesMap_.
+            // Trees are removed from the array kept in treesMap_ under the object's store key.
             case sc_kObjectType.sc_kObjectTypeTree:
                 {
-                    ELArray tempArr = getTreesR();
+                    ELArray tempArr = (treesMap_ != null) ? (ELArray)treesMap_.getValueForKey(obj.getStoreKey()) : null;
 
-                    int index = getIndexForValue(tempArr, obj);
+                    int index = (tempArr != null) ? getIndexForValue(tempArr, obj) : -1;
 
                     if( index > -1 )
                     {
