@@ -59,8 +59,10 @@ public class SCGemRewardAnim : MonoBehaviour {
 		}
 		// The gems are added even when no toast was made.
 		SCMainController.sharedMainController(true).updateAndLogCurrency("Currency Board", Constants.REWARDED_VIDEO_GEMS, kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemGem, "RewardedVideoAdBucks", "");
-		SCBezierEffectControlLayer comLayer = new GameObject ().AddComponent (typeof(SCBezierEffectControlLayer)) as SCBezierEffectControlLayer; 
-		comLayer.createBezierStars (msgBox.ItemImage.transform.position, Constants.REWARDED_VIDEO_GEMS, kBezierEffectType.kBezierEffectTypeBuck, "Common/gem_icon", 0f);
+		if (msgBox != null) {
+			SCBezierEffectControlLayer comLayer = new GameObject ().AddComponent (typeof(SCBezierEffectControlLayer)) as SCBezierEffectControlLayer; 
+			comLayer.createBezierStars (msgBox.ItemImage.transform.position, Constants.REWARDED_VIDEO_GEMS, kBezierEffectType.kBezierEffectTypeBuck, "Common/gem_icon", 0f);
+		}
 		// The flag is cleared last, so if any earlier step throws, the flag stays 1 and the reward
 		// is offered again on the next Start.
 		PlayerPrefs.SetInt (Constants.VIDEO_GEMS_REWARDED, 0);
@@ -74,8 +76,10 @@ public class SCGemRewardAnim : MonoBehaviour {
 		if (msgBox != null) {
 			SCGameState.sharedGameState(true).getPopUpManager().addAndShowPopUp(msgBox);
 		}
-		SCBezierEffectControlLayer comLayer = new GameObject ().AddComponent (typeof(SCBezierEffectControlLayer)) as SCBezierEffectControlLayer; 
-		comLayer.createBezierStars (msgBox.ItemImage.transform.position, Constants.REWARDED_VIDEO_COINS, kBezierEffectType.kBezierEffectTypeCoin, "Common/coin_icon", 0.2f);
+		if (msgBox != null) {
+			SCBezierEffectControlLayer comLayer = new GameObject ().AddComponent (typeof(SCBezierEffectControlLayer)) as SCBezierEffectControlLayer; 
+			comLayer.createBezierStars (msgBox.ItemImage.transform.position, Constants.REWARDED_VIDEO_COINS, kBezierEffectType.kBezierEffectTypeCoin, "Common/coin_icon", 0.2f);
+		}
 		PlayerPrefs.SetInt (Constants.VIDEO_COINS_REWARDED, 0);
 	}
 
