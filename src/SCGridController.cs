@@ -659,7 +659,8 @@ public class SCGridController:ELObject
 		SCUIObject objAt2 = objectGrid_[objPoint2.x,objPoint2.y];
 		bool blockDiagonal = true;
 		if( (objAt1 != null && !isIgnoredObjectType(objAt1) && objAt2 == null) ||
-			(objAt1 == null && objAt2 != null && !isIgnoredObjectType(objAt2)) )
+			(objAt1 == null && objAt2 != null && !isIgnoredObjectType(objAt2)) ||
+			(objAt1 != null && !isIgnoredObjectType(objAt1) && objAt2 != null && !isIgnoredObjectType(objAt2)) )
 		{
 			blockDiagonal = false;
 		}
