@@ -1,15 +1,15 @@
 public class SCHelpModel : ELObject
 {
     /// <summary>
-    /// All fields are static, so every instance shares one record. Populating or setting any
-    /// instance changes what all the others return.
+    /// Each instance holds its own record. Populating or setting an instance changes only
+    /// what that instance returns.
     /// </summary>
-    protected static int sessionNum_ = 0;
-    protected static string clientID_ = "";
-    protected static string helperID_ = "";
-    protected static string helperFbId_ = "";
-    protected static string helperName_ = "";
-    protected static sc_kHelpType helpStatus_ = sc_kHelpType.sc_kHelpTypeNone;
+    protected int sessionNum_ = 0;
+    protected string clientID_ = "";
+    protected string helperID_ = "";
+    protected string helperFbId_ = "";
+    protected string helperName_ = "";
+    protected sc_kHelpType helpStatus_ = sc_kHelpType.sc_kHelpTypeNone;
 
     /// <summary>
     /// Keys match those read by populate, so a written map can be read back.

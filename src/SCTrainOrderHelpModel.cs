@@ -7,14 +7,12 @@ public class SCTrainOrderHelpModel : SCHelpModel
 	public override ELMap getMapR()
 	{
 		ELMap elmap = new ELMap();
-		// These values are read from static members of SCHelpModel, so every instance writes the
-		// same ones.
-		elmap.setKeyValue("session_num", new ELInt(SCHelpModel.sessionNum_));
-		elmap.setKeyValue("cid", new ELString(SCHelpModel.clientID_));
-		elmap.setKeyValue("helper_id", new ELString(SCHelpModel.helperID_));
-		elmap.setKeyValue("help_status", new ELInt((int)SCHelpModel.helpStatus_));
-		elmap.setKeyValue("helper_facebook_id", new ELString(SCHelpModel.helperFbId_));
-		elmap.setKeyValue("helper_name", new ELString(SCHelpModel.helperName_));
+		elmap.setKeyValue("session_num", new ELInt(sessionNum_));
+		elmap.setKeyValue("cid", new ELString(clientID_));
+		elmap.setKeyValue("helper_id", new ELString(helperID_));
+		elmap.setKeyValue("help_status", new ELInt((int)helpStatus_));
+		elmap.setKeyValue("helper_facebook_id", new ELString(helperFbId_));
+		elmap.setKeyValue("helper_name", new ELString(helperName_));
 		return elmap;
 	}
 
