@@ -44,6 +44,11 @@ public class SCInAppPopUp : SCBasePopUp, IEnhancedScrollerDelegate, SCInAppOverl
 		refreshCurrencyTab ();
 	}
 
+	void OnDestroy()
+	{
+		SCAdsManager.sharedInstance().RewardedVideoRespnce -=SCAdsManager_OnRewardedVideoResponce;
+	}
+
 	private bool init()
 	{
 		return true;
