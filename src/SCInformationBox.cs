@@ -320,9 +320,8 @@ public class SCInformationBox : MonoBehaviour
         }
         else {
             if (a == 2) {
-                // str has no underscore left at this point, so this re-split returns the same
-                // prefix and guuidStr always equals a, which is 2 here.
-                str = str.Split('_')[0];
+                // The second part of the key selects the currency shown by the icon.
+                str = key.Split('_')[1];
                 int guuidStr = int.Parse(str);
 
                 SCVGInAppItem inAppItemKey = (SCVGInAppItem)VGObject.getObjectForKey(key);
@@ -334,8 +333,7 @@ public class SCInformationBox : MonoBehaviour
                     descString = "";
                 }
 
-                // Because guuidStr equals 2 here, the coin icon is the branch that runs and the
-                // gem branch is not reached.
+                // 2 shows the coin icon, 1 the gem icon; any other value shows nothing.
                 if (guuidStr == 2) {
                     descLabel.text = descString;
                     itemImageIcon.sprite =  SCUtil.LoadSprite("Common/coin_info_icon");
