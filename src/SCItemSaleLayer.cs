@@ -102,7 +102,7 @@ public class SCItemSaleLayer : SCLayer
 	public void menuTouchBegan(Button selectedItem)
 	{
 		isTouchDownOnMenuItem = true;
-		if (selectedItem == btnIncreaseCount_ && btnIncreaseCount_.enabled)
+		if (selectedItem == btnIncreaseCount_ && btnIncreaseCount_.interactable)
 		{
 			increaseItemCountPressed();
 		}
