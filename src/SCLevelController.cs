@@ -184,13 +184,12 @@ public class SCLevelController  {
 		}
 		
 		val = isTabUpdatedForLevel(userLevel ,kGShopsCategoryType.kGDecorationsShop, "storeItems");
-		// isTabUpdatedForLevel never returns a negative value, so this branch is not entered and
-		// the decoration count never adds to the total.
-		if(val < 0)
+		// The decoration count adds to the total like the other tabs.
+		if(val > 0)
 		{
-			showFairyCountBubble = true;
+			count += val;
 			isDecorationUpdated = true;
-			ELInt count5 = new  ELInt (-2);
+			ELInt count5 = new  ELInt (val);
 			string key5 = kGShopsCategoryType.kGDecorationsShop.ToString();
 			shopTabBubbleCountMap.setKeyValue(key5, count5);
 		}
