@@ -262,8 +262,8 @@ public class SCMainController : MonoBehaviour
 			// Both sides are formatted to a date-only string and parsed back, so the time of day
 			// is dropped and the difference is in whole days. For example, a start on 03 /01 read
 			// on 03 / 04 gives 3.
-			System.DateTime starDate=(System.Convert.ToDateTime(PlayerPrefs.GetString("AppStartDate",Constants.EMPTY_STRING)));
-			System.DateTime c=(System.Convert.ToDateTime((System.DateTime.Now.ToString("MM / dd / yyyy"))));
+			System.DateTime starDate=(System.DateTime.ParseExact(PlayerPrefs.GetString("AppStartDate",Constants.EMPTY_STRING),"MM / dd / yyyy",System.Globalization.CultureInfo.CurrentCulture));
+			System.DateTime c=(System.DateTime.ParseExact(System.DateTime.Now.ToString("MM / dd / yyyy"),"MM / dd / yyyy",System.Globalization.CultureInfo.CurrentCulture));
 			int days=(int)(c-starDate).TotalDays;
 			PlayerPrefs.SetInt("AdCounterInDays",days);
 			return days;
