@@ -354,10 +354,10 @@ public class SCMaker : SCObject
 		json = json + ",";
 		json += "\"available_slots\":" + available_slots_;
 		json += ",";
-		// The orientation is written through the enum's ToString and isBoostUpOn through
-		// bool.ToString ("True"/"False"). These differ from the int and bool values that getMapR
+		// The orientation is written as its int value and isBoostUpOn as a JSON true/false literal,
+		// matching the int and bool values that getMapR
 		// stores.
-		json += "\"orientation\":" + orientation_;
+		json += "\"orientation\":" + (int)orientation_;
 		json += ",";
 		json += "\"started_at\":" + time;
 		json += ",";
@@ -365,7 +365,7 @@ public class SCMaker : SCObject
 		json += ",";
 		json += "\"state\":" + state_;
 		json += ",";
-		json += "\"isBoostUpON\":" + isBoostUpOn();
+		json += "\"isBoostUpON\":" + (isBoostUpOn() ? "true" : "false");
 		json += ",";
 		json += "\"boostUpStartTime\":" + boostTime;
 		json += "}";
