@@ -40,16 +40,16 @@ public class SCMegaSaleMeta : ELObject
 			//getting the items
 			keyItemOne_ = pMap.getStringValueForKey(Constants.ITEM_KEY1, "");
 			keyItemTwo_ = pMap.getStringValueForKey(Constants.ITEM_KEY2, "");
-			// Map key slots are not in order with the field names: ITEM_KEY3 fills keyItemTen_,
-			// and the getters go by field name, so getItem3key returns ITEM_KEY10.
-			keyItemTen_ = pMap.getStringValueForKey(Constants.ITEM_KEY3, "");
-			keyItemSix_ = pMap.getStringValueForKey(Constants.ITEM_KEY4, "");
-			keyItemNine_ = pMap.getStringValueForKey(Constants.ITEM_KEY5, "");
-			keyItemFour_ = pMap.getStringValueForKey(Constants.ITEM_KEY6, "");
-			keyItemFive_ = pMap.getStringValueForKey(Constants.ITEM_KEY7, "");
-			keyItemSeven_ = pMap.getStringValueForKey(Constants.ITEM_KEY8, "");
-			keyItemEight_ = pMap.getStringValueForKey(Constants.ITEM_KEY9, "");
-			keyItemThree_ = pMap.getStringValueForKey(Constants.ITEM_KEY10, "");
+			// Each map key slot fills the field of the same number,
+			// and the getters go by field name, so getItem3key returns ITEM_KEY3.
+			keyItemTen_ = pMap.getStringValueForKey(Constants.ITEM_KEY10, "");
+			keyItemSix_ = pMap.getStringValueForKey(Constants.ITEM_KEY6, "");
+			keyItemNine_ = pMap.getStringValueForKey(Constants.ITEM_KEY9, "");
+			keyItemFour_ = pMap.getStringValueForKey(Constants.ITEM_KEY4, "");
+			keyItemFive_ = pMap.getStringValueForKey(Constants.ITEM_KEY5, "");
+			keyItemSeven_ = pMap.getStringValueForKey(Constants.ITEM_KEY7, "");
+			keyItemEight_ = pMap.getStringValueForKey(Constants.ITEM_KEY8, "");
+			keyItemThree_ = pMap.getStringValueForKey(Constants.ITEM_KEY3, "");
 			keyItemEleven_ = pMap.getStringValueForKey(Constants.ITEM_KEY11, "");
 
 			// An empty bundle id is accepted here.
