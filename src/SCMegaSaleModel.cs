@@ -47,17 +47,16 @@ public class SCMegaSaleModel : ELObject
 			//getting the items
 			keyItemOne_ = pMap.getStringValueForKey(Constants.ITEM_KEY1, "");
 			keyItemTwo_ = pMap.getStringValueForKey(Constants.ITEM_KEY2, "");
-			// Map slots and field names differ; getMapR writes fields back by field name, so a
-			// read then a write moves values between slots, e.g. ITEM_KEY3 read into keyItemTen_
-			// is written to ITEM_KEY10.
-			keyItemTen_ = pMap.getStringValueForKey(Constants.ITEM_KEY3, "");
-			keyItemSix_ = pMap.getStringValueForKey(Constants.ITEM_KEY4, "");
-			keyItemNine_ = pMap.getStringValueForKey(Constants.ITEM_KEY5, "");
-			keyItemFour_ = pMap.getStringValueForKey(Constants.ITEM_KEY6, "");
-			keyItemFive_ = pMap.getStringValueForKey(Constants.ITEM_KEY7, "");
-			keyItemSeven_ = pMap.getStringValueForKey(Constants.ITEM_KEY8, "");
-			keyItemEight_ = pMap.getStringValueForKey(Constants.ITEM_KEY9, "");
-			keyItemThree_ = pMap.getStringValueForKey(Constants.ITEM_KEY10, "");
+			// Each slot is read into the field of the same number, matching the keys getMapR
+			// writes back, so a read then a write keeps every value in its slot.
+			keyItemTen_ = pMap.getStringValueForKey(Constants.ITEM_KEY10, "");
+			keyItemSix_ = pMap.getStringValueForKey(Constants.ITEM_KEY6, "");
+			keyItemNine_ = pMap.getStringValueForKey(Constants.ITEM_KEY9, "");
+			keyItemFour_ = pMap.getStringValueForKey(Constants.ITEM_KEY4, "");
+			keyItemFive_ = pMap.getStringValueForKey(Constants.ITEM_KEY5, "");
+			keyItemSeven_ = pMap.getStringValueForKey(Constants.ITEM_KEY7, "");
+			keyItemEight_ = pMap.getStringValueForKey(Constants.ITEM_KEY8, "");
+			keyItemThree_ = pMap.getStringValueForKey(Constants.ITEM_KEY3, "");
 			keyItemEleven_ = pMap.getStringValueForKey(Constants.ITEM_KEY11, "");
 
 			packageBundleId_ = pMap.getStringValueForKey(Constants.BUNDLE_ID, "");
