@@ -264,7 +264,7 @@ public class SCNotificationManager:ELObject {
 		PlayerPrefs.Save();
 		long userScheduledTime = SCGameState.sharedGameState().getUserStats().getDailyLoginUseTime();
 		long diff = (VGGameLoader.sharedInstance().getServerTime () - userScheduledTime)/86400;
-		long hours = diff * 24;
+		long hours = (VGGameLoader.sharedInstance().getServerTime () - userScheduledTime)/3600;
 		long sec = (24 - hours) * 3600;
 		if (diff >= 1) {
 			sec = 30;
