@@ -188,7 +188,7 @@ public class SCNotificationModel : SCSqliteDbObject
             "operation_time" + "\":" + operationTime_ + ",\"" +
             "cid" + "\":" + notificationId_ + ",\"" +
             "operation_type" + "\":" + (int)operationType_ + ",\"" +
-            "night_time" + "\":" + isNightTimeIncrement_;
+            "night_time" + "\":" + isNightTimeIncrement_ + "}";
 
     }
 }
