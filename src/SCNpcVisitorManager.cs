@@ -632,7 +632,10 @@ public class SCNpcVisitorManager
                         {
                             var itemObject = (VGProduct)items.getValueAtIndex(j);
 
-                            SCUtil.doVersionExistsBetween(bundledVersion, (float)itemObject.getMinVersion(), (float)itemObject.getMaxVersion());
+                            if (SCUtil.doVersionExistsBetween(bundledVersion, (float)itemObject.getMinVersion(), (float)itemObject.getMaxVersion()))
+                            {
+                                array.addValue(itemObject);
+                            }
                         }
                     }
                 }
