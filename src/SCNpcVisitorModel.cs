@@ -112,7 +112,8 @@ public class SCNpcVisitorModel : SCWalkModel
 			"\",\"coins\":\"",
 			this.coinRewarded_,
 			"\",\"quantity\":",
-			this.quantity_
+			this.quantity_,
+			"}"
 		});
 	}
 
