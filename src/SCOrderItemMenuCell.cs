@@ -186,6 +186,7 @@ public class SCOrderItemMenuCell : MonoBehaviour, IPointerDownHandler {
 	public void deleteOrder(){
 
 		orderItemDisabledSprite_.transform.gameObject.SetActive (true);
+		orderItemDisabledSprite_.enabled = true;
 		page_.GetComponent<Image>().enabled = false;
 		timeLeftLabel_.transform.gameObject.SetActive(true);
 		coinIcon_.enabled = false;
