@@ -28,6 +28,7 @@ public class SCOutputSprite : MonoBehaviour
 
     public void Reset()
     {
+        this.outPutItemKey = "";
         this.outputItemImage.enabled = false;
         this.outputLabel.enabled = true;
     }
