@@ -164,6 +164,7 @@ public class SCPathFinderManager : ELObject
                     if ((toOpenStep.getGScore() + moveCost) < step.getGScore())
                     {
                         step.setGScore(toOpenStep.getGScore() + moveCost);
+                        step.setParentPoint(toOpenStep);
                         openPathPointsArray_.deleteValueAtIndex(index);
                         insertInOpenSteps(step);
                     }
