@@ -37,7 +37,6 @@ public class SCPetHouseAnimUI : MonoBehaviour
 
     public static SCPetHouseAnimUI getInstance()
     {
-        scAnim.updateBowls();
         return scAnim;
     }
     public SpriteRenderer getHouseSprite()
