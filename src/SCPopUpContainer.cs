@@ -74,8 +74,8 @@ public class SCPopUpContainer
 
 	/// <summary>
 	/// Inserts before the first later node whose priority is strictly greater, so equal priorities
-	/// stay first-in-first-out. The head is only compared after the scan: e.g. for heads 5,7
-	/// pushing 3 gives 3? no—the scan finds 7&gt;3 first and inserts between them, giving 5,3,7.
+	/// stay first-in-first-out. The head is compared before the scan: e.g. for heads 5,7
+	/// pushing 3 gives 3,5,7.
 	/// </summary>
 	public void enQueueObject(SCBasePopUp popUp, float priority)
 	{
@@ -83,6 +83,12 @@ public class SCPopUpContainer
 		count++;
 		if (head == null)
 		{
+			head = queueNode;
+			return;
+		}
+		if (queueNode.priority < head.priority)
+		{
+			queueNode.next = head;
 			head = queueNode;
 			return;
 		}
