@@ -300,7 +300,7 @@ public class SCQuestManager
 
     /// <summary>
     /// Adds catalogue items the player's level allows, grouped by action type. The scan restarts at
-    /// lastAppendedIndex, so the item at that index is appended again on each call.
+    /// lastAppendedIndex; items already in their group are not appended again.
     /// </summary>
     public void appendQuestItemsUptoCurrentLevel()
     {
@@ -312,6 +312,7 @@ public class SCQuestManager
             return;  // No elements to be appended
         }
         int tUserLevel = SCGameState.sharedGameState(true).getUser().getLevel();
+        bool contiguous = true;
         for (int i = lastAppendedIndex; i < tVGModelsCount; i++)
         {
             SCVGQuestItem tQuestVGModel = (SCVGQuestItem)(sortedQuestVGItems_.getValueAtIndex(i));
@@ -319,16 +320,40 @@ public class SCQuestManager
             int tQuestType = tQuestVGModel.getType();
             if (tUserLevel >= tQuestUnlockLevel)
             {
-                lastAppendedIndex = i;
+                if (contiguous)
+                {
+                    lastAppendedIndex = i;
+                }
                 ELArray tItemsArray = (ELArray)typeBasedUnlockedVGItems_.getValueForKey(tQuestType);
                 if (tItemsArray == null)
                 {
                     tItemsArray = new ELArray();
                     typeBasedUnlockedVGItems_.setKeyValue(tQuestType, tItemsArray);
                 }
-                tItemsArray.addValue(tQuestVGModel);
+                if (!containsQuestItem(tItemsArray, tQuestVGModel))
+                {
+                    tItemsArray.addValue(tQuestVGModel);
+                }
+            }
+            else
+            {
+                contiguous = false;
             }
         }
+    }
+
+    private static bool containsQuestItem(ELArray items, SCVGQuestItem item)
+    {
+        int tCount = items.count();
+        for (int i = 0; i < tCount; i++)
+        {
+            SCVGQuestItem tExisting = (SCVGQuestItem)items.getValueAtIndex(i);
+            if (tExisting != null && tExisting.getKey().Equals(item.getKey()))
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     public ELArray getOrderedVGItems()
