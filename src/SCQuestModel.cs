@@ -74,6 +74,9 @@ public class SCQuestModel : ELObject {
 			}
 			ELArray slotsArray = (ELArray)map.getValueForKey (GConstants.kG_KEY_TIME_SLOTS);
 			this.populateSlotMapFromServerArray (slotsArray);
+			if (this.timeSlotsMap == null) {
+				this.timeSlotsMap = new ELMapI ();
+			}
 		}
 
 		return true;
@@ -190,7 +193,7 @@ public class SCQuestModel : ELObject {
 	{
 		return "{\"cid\":\"" + this.clientId_ + "\"," +
 			"\"meta_id\":\"" + this.quest_meta_id_ + "\"," +
-			"\"stage\":" + this.stage_ + "," +
+			"\"stage\":" + (int)this.stage_ + "," +
 			"\"count\":" + this.count_ + "," +
 			"\"status\":" + this.status_ + "}";
 	}
