@@ -44,6 +44,7 @@ public class SCQuestsCell : EnhancedScrollerCellView
 
     void OnDisable()
     {
+        this.isScheduleRunning = false;
         this.StopAllCoroutines();
     }
 
@@ -95,7 +96,7 @@ public class SCQuestsCell : EnhancedScrollerCellView
 		if (!this.isScheduleRunning) {
 			int time = (int)cellQuestModel.getRemainingTime();
 			if (time > 0) {
-				this.isScheduleRunning = true;
+				this.isScheduleRunning = this.gameObject.activeInHierarchy;
                 // The coroutine is started only when no handle is stored. This field is never set,
                 // so each timer is started through the else branch.
                 if (this.checkAndRunSchedulerCoroutine != null) {
