@@ -38,7 +38,8 @@ public class SCRateUsManager
         }
 
 
-        object[] ObjParameters = { extras, param, File.ReadAllText(ELFileUtil.getDocumentDirectoryPath() + "EncodedGameState.txt"),File.ReadAllText(ELFileUtil.getDocumentDirectoryPath() + "EncodedGameStateBackup.txt"), "T"};
+        string attachPath2 = ELFileUtil.getDocumentDirectoryPath() + "EncodedGameStateBackup.txt";
+        object[] ObjParameters = { extras, param, File.ReadAllText(ELFileUtil.getDocumentDirectoryPath() + "EncodedGameState.txt"), ELFileUtil.doFileExist(attachPath2) ? File.ReadAllText(attachPath2) : "", "T"};
         /*
              * ObjParameters[0] : Email id & recipient of email (format : emailId;recipientname)
              * ObjParameters[1] : content of email
