@@ -286,9 +286,9 @@ public class SCResourceChecker : ELObject {
                 else if ((currencyType==kGPremiumItemType.kItemVoucher))
                 {
                     avaliableCurrency       = currentUser.getVouchers();
-                    // Vouchers are converted in full, not just the shortfall, and multiplied by
-                    // the rate. Example: 4 vouchers at 2.5 cost 10 gems.
-                    needAmount                  = itemPrice;
+                    // Only the voucher shortfall is converted, multiplied by
+                    // the rate. Example: 4 vouchers short at 2.5 cost 10 gems.
+                    needAmount                  = itemPrice - currentUser.getVouchers();
                     conversionValue             = SCGameConstants.sharedGameConstants(true).getVoucherToGemsConversion();
                     needCurrency                = Mathf.CeilToInt(needAmount * conversionValue);
                 }

@@ -208,7 +208,9 @@ public class SCResourceNeedPopUpLayer : SCBasePopUp, IEnhancedScrollerDelegate
 					string eventValue = "RESOURCESHORTCUT-" + VGObject.getObjectForKey (key).getName () + "-BUY";
 					int count = info.getRequireItemCount();
 					int priceInCurrency = shouldSkipAddition ? 1 : info.getCurrency();
-					checker.performPurchaseActionWithPrice("",priceInCurrency * count, info.getBuyType (), eventValue, true);
+					// A voucher shortcut takes the full price: the shortfall plus the vouchers held.
+					int heldVouchers = (info.getBuyType () == kGPremiumItemType.kItemVoucher) ? (int)SCGameState.sharedGameState(true).getUser().getVouchers() : 0;
+					checker.performPurchaseActionWithPrice("",priceInCurrency * count + heldVouchers, info.getBuyType (), eventValue, true);
 				} else {
 					// Stops at the first item that fails to add. Items already charged stay
 					// charged, and the caller gets no callback.
