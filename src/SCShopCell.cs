@@ -144,8 +144,8 @@ public class SCShopCell : EnhancedScrollerCellView {
 			//For show old price
 			if(shopItem.GetOldPrice() != 0)
 			{
-OldPriceLabel.text = priceCost.ToString();
-itemPriceLabel.text = shopItem.GetOldPrice().ToString();
+OldPriceLabel.text = shopItem.GetOldPrice().ToString();
+itemPriceLabel.text = priceCost.ToString();
 RedLine.gameObject.SetActive(true);
 OfferFinishedTime = shopItem.GetOfferTimeLeft();
 offerActivated = true;
