@@ -31,8 +31,7 @@ public class SCSimpleTimer : MonoBehaviour {
 				this.SpeedUpTimer.gameObject.SetActive (true);
 				this.GetComponent<UnityEngine.UI.Button> ().interactable = false;
 				time = PlayerPrefs.GetFloat ("Match3TimeRemaining", Constants.MATCH_THREE_TIME_INTERVAL);
-				// Ticks every 0.025 s but takes off Time.deltaTime, the last frame's time, so the
-				// countdown is only as accurate as the ratio of frame time to tick time.
+				// Ticks every 0.025 s and takes off the same interval on each tick.
 				InvokeRepeating ("UpdateTimer", 0, 0.025f);
 			}	
 		} else {
@@ -53,7 +52,7 @@ public class SCSimpleTimer : MonoBehaviour {
 		}
 		if (timerText != null) {
 
-			time = time - Time.deltaTime;
+			time = time - 0.025f;
 			float minutes = Mathf.Floor(time / 60);
 
 			// Flooring makes minutes negative as soon as time goes below zero, so the timer ends
@@ -115,13 +114,15 @@ public class SCSimpleTimer : MonoBehaviour {
 	{
 		long timeStart;
 		timeStart = long.Parse (PlayerPrefs.GetString ("LastMatchThreePlayedTime", "0"));
-		double timeSpan = VGGameLoader.sharedInstance ().getServerTime () - timeStart;
+		long now = VGGameLoader.sharedInstance ().getServerTime ();
+		double timeSpan = now - timeStart;
 		// This works out to timeSpan seconds (d/86400*24*3600 = d); for example, 120 s since the
 		// last save takes 120 s off the time left.
 		double hourSpan = ((timeSpan / 86400.0) * 24.0) * 60 * 60;
 
 		float tmptime = (PlayerPrefs.GetFloat ("Match3TimeRemaining", Constants.MATCH_THREE_TIME_INTERVAL) - (float)hourSpan);
 		PlayerPrefs.SetFloat ("Match3TimeRemaining", tmptime);
+		PlayerPrefs.SetString ("LastMatchThreePlayedTime", now.ToString ("D16"));
 		time = tmptime;
 		PlayerPrefs.Save ();
 	}
