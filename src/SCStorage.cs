@@ -147,7 +147,7 @@ public class SCStorage:SCObject
 	/// </summary>
 	public override string getAsJSON ()
 	{
-		return   base.getAsJSON () +",\"orientation\":"+ orientation_ +",\"last_img_replaced_level\":"+ lastImgReplacedLevel_ +",\"curr_stage\":"+ currentLevel_ +",\"capacity\":"+  currentCapacity_ +",\"upgraded_at\":"+  upgradeTimeStart_+"}"; 
+		return   base.getAsJSON () +",\"orientation\":"+ (int)orientation_ +",\"last_img_replaced_level\":"+ lastImgReplacedLevel_ +",\"curr_stage\":"+ currentLevel_ +",\"capacity\":"+  currentCapacity_ +",\"upgraded_at\":"+  upgradeTimeStart_+"}"; 
 	}
 
 	public string getFolderPath()
