@@ -88,12 +88,15 @@ public class SCStorageFullPopUpLayer : SCBasePopUp {
 		if(isVistingFriend)
 		{
 			ELArray storageArray = null;
-			// For a barn while visiting, the array stays null and getValueAtIndex throws.
+			// For a barn while visiting, no array is fetched and the storage object is left as is.
 			if(storageType_!= kGStorageType.kStorageBarn)
 			{
 				storageArray = SCGameState.sharedGameState(true).getFarmManager().getCurrentFarm().getSilos();
 			}		
-			storageObj = SCUIObjectFactory.createUIObjectFromModelR( (SCStorage) storageArray.getValueAtIndex(0));
+			if(storageArray != null)
+			{
+				storageObj = SCUIObjectFactory.createUIObjectFromModelR( (SCStorage) storageArray.getValueAtIndex(0));
+			}
 		}
 		
 		if(storageObj==null)
@@ -136,7 +139,10 @@ public class SCStorageFullPopUpLayer : SCBasePopUp {
 			{
 				storageArray = SCGameState.sharedGameState(true).getFarmManager().getCurrentFarm().getSilos();
 			}		
-			storageObj = SCUIObjectFactory.createUIObjectFromModelR( (SCStorage) storageArray.getValueAtIndex(0));
+			if(storageArray != null)
+			{
+				storageObj = SCUIObjectFactory.createUIObjectFromModelR( (SCStorage) storageArray.getValueAtIndex(0));
+			}
 		}
 		
 		if(storageObj==null)
