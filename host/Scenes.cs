@@ -273,7 +273,7 @@ public static class Scenes
         Prefabs.Set(orders, "orderItemsArray", orderItems);
         SCStoragePopUp storagePopUp = Popup<SCStoragePopUp>(canvas, Prefabs.Cell<SCStorageCell>("SCStorageCell"));
         // The storage panel's "no more upgrades" note stays hidden until a storage is at its last
-        // level (the code only ever turns it on).
+        // level.
         storagePopUp.PopupGUI.transform.Find("noUpgradeLabel").GetComponent<Text>().enabled = false;
         Popup<SCStorageUpgradePopUp>(canvas);
         Popup<SCUpgradeStorageConfirm>(canvas);

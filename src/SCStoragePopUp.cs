@@ -170,11 +170,14 @@ public class SCStoragePopUp : SCBasePopUp, IEnhancedScrollerDelegate, SCItemSale
         updateProgressBar(used, total);
         updateProgressBarText(used, total);
 
-        // The button is only hidden here, never shown again, so after reaching the top level it
-        // stays hidden for later storage types too.
+        // The button is hidden at the top level and shown again when a next level exists.
         if (nextLevelExist == false) {
             showNoUpgradeAvailable();
             hideUpgradeButton();
+        } else {
+            noUpgradeLabel.enabled = false;
+            upgradeButton.enabled = true;
+            upgradeLabel.enabled = true;
         }
     }
 
