@@ -3,6 +3,7 @@ using System;
 using System.Text;
 using System.Data;
 using System.Collections.Concurrent;
+using System.Globalization;
 
 #region   SCStoreMetaDataPacks
 
@@ -220,6 +221,19 @@ public class SCVGOrderClient : VGItem
     public Double getCoinMultiplier()
     {
         return coin_multiplier;
+    }
+
+    /// <summary>
+    /// Resource 2 maps to a fixed path; other ids use the resource-1 name and version.
+    /// </summary>
+    public override String getResourceCheckPath(Int32 aResourceId)
+    {
+        if (aResourceId == 2)
+        {
+            return "/2/";
+        }
+
+        return GConstants.G_GRID_PRODUCT_RESOURCE_1_NAME + getResourceVersion(1);
     }
 
     /// <summary>
@@ -686,12 +700,12 @@ public class SCVGMakerProduct : SCVGGridProduct
             aStrOutputLoc = "";
         }
 
-        // The output location is "x<field separator>y"; float.Parse uses the current culture, and
+        // The output location is "x<field separator>y"; float.Parse uses the invariant culture, and
         // with no value the location stays at (0, 0).
         if (!String.IsNullOrEmpty(aStrOutputLoc))
         {
             String[] itemgrpsStr = aStrOutputLoc.Split(new char[] { VGConstants.VG_PARSE_FIELD_SEPERATOR }, StringSplitOptions.RemoveEmptyEntries);
-            output_location_ = new Vector2(float.Parse(itemgrpsStr[0]), float.Parse(itemgrpsStr[1]));
+            output_location_ = new Vector2(float.Parse(itemgrpsStr[0], CultureInfo.InvariantCulture), float.Parse(itemgrpsStr[1], CultureInfo.InvariantCulture));
         }
 
     }
