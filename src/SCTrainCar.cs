@@ -25,13 +25,12 @@ public class SCTrainCar : MonoBehaviour
 
 	private void Awake()
 	{
-		// Only the first car is stored as the shared instance and caches its renderer; later cars
-		// fill it lazily in updateCarImage.
+		// Only the first car is stored as the shared instance; every car caches its renderer.
 		if (trainCar_ == null)
 		{
 			trainCar_ = this;
-			carSp_ = GetComponent<SpriteRenderer>();
 		}
+		carSp_ = GetComponent<SpriteRenderer>();
 	}
 
 	public static SCTrainCar getInstance()
@@ -112,9 +111,8 @@ public class SCTrainCar : MonoBehaviour
 		{
 			path = "";
 		}
-		// Colour 3 adds "_03" and colour 2 adds "_02". Colour 1 appends a single space. Any other
-		// colour adds nothing.
-		path += ((carColor == sc_kTrainCarsColorType.sc_kCarColor3) ? "_03" : ((carColor == sc_kTrainCarsColorType.sc_kCarColor2) ? "_02" : ((carColor != sc_kTrainCarsColorType.sc_kCarColor1) ? "" : " ")));
+		// Colour 3 adds "_03" and colour 2 adds "_02". Any other colour adds nothing.
+		path += ((carColor == sc_kTrainCarsColorType.sc_kCarColor3) ? "_03" : ((carColor == sc_kTrainCarsColorType.sc_kCarColor2) ? "_02" : ""));
 		updateCarImage(path);
 	}
 
