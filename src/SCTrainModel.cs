@@ -216,8 +216,9 @@ public class SCTrainModel : SCHackDetector
 		{
 			return sc_kTrainCarsType.sc_kNone;
 		}
-		// Stored numbers map as 0 to None, 1 to MakerA, 2 to MakerB and 3 to CropFruit, and any
-		// other number to AnimalProduct. A car or key that is missing gives None.
+		// Stored numbers map as 0 to None, 1 to MakerA, 2 to MakerB, 3 to CropFruit and the back
+		// car's number to BackCar, and any other number to AnimalProduct. A car or key that is
+		// missing gives None.
 		switch (elmap.getIntValueForKey("carType", 0))
 		{
 		case 0:
@@ -228,6 +229,8 @@ public class SCTrainModel : SCHackDetector
 			return sc_kTrainCarsType.sc_kMakerCarB;
 		case 3:
 			return sc_kTrainCarsType.sc_kCropFruitCar;
+		case (int)sc_kTrainCarsType.sc_kBackCar:
+			return sc_kTrainCarsType.sc_kBackCar;
 		default:
 			return sc_kTrainCarsType.sc_kAnimalProductCar;
 		}
