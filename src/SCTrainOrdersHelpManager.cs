@@ -62,10 +62,7 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 						sCTrainOrderHelpModel.setHelperID("");
 						sCTrainOrderHelpModel.setHelperName("");
 						sCTrainOrderHelpModel.setHelpStatus(sc_kHelpType.sc_kHelpTypeHelpRequired);
-						// The help model is appended to the same array being looped over, so
-						// count() grows during the loop and the new entry is also visited; the
-						// model type check relies on that entry not matching.
-						eLArray.addValue(sCTrainOrderHelpModel);
+						addObject(sCTrainOrderHelpModel);
 					}
 				}
 			}
