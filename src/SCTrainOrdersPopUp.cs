@@ -574,9 +574,10 @@ public class SCTrainOrdersPopUp : SCLayer
     public void updateImageTextureForId(string uid, string tag, SpriteRenderer texture)
     {
         // A null texture falls back to the default picture loaded from Resources.
+        Sprite aSprite = (texture != null) ? texture.sprite : null;
         if (texture == null)
         {
-            texture = (SpriteRenderer)Resources.Load("userDefaultDP.png");
+            aSprite = Resources.Load("userDefaultDP", typeof(Sprite)) as Sprite;
         }
         SCTrainOrderModel aOrder = SCGameState.sharedGameState().getTrainOrdersManager().getTrainOrderForId(tag);
         if (aOrder != null)
@@ -587,7 +588,7 @@ public class SCTrainOrdersPopUp : SCLayer
             // UnityEngine.Object's bool conversion also rejects destroyed cells.
             if (aMenu)
             {
-                aMenu.updateItemTexture(texture.sprite);
+                aMenu.updateItemTexture(aSprite);
             }
         }
     }
