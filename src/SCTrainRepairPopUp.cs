@@ -174,7 +174,7 @@ public class SCTrainRepairPopUp : SCLayer
 				}
 			}
 			//modify Locomotive states
-			SCGameState.sharedGameState(true).getTrainOrdersManager().setTrainRepairStatus(kGTrainRepairModeType.kgTrainRepairing, true, VGGameLoader.sharedInstance().getServerTime());
+			SCGameState.sharedGameState(true).getTrainOrdersManager().setTrainRepairStatus(isSpeedUpTask ? kGTrainRepairModeType.kgTrainRepaired : kGTrainRepairModeType.kgTrainRepairing, true, VGGameLoader.sharedInstance().getServerTime());
 
 			//handle Station states
 			SCGameState.sharedGameState(true).getTrainOrdersManager().updateTrainStationState();
