@@ -54,7 +54,7 @@ public class SCTreeOperation : SCOperation
 				
 				SCVGTreeProduct selecVGObject = selecTreeModel == null ? null : (SCVGTreeProduct) selecTreeModel.getVGObject();
 				
-				if (ct == null && selecVGObject == null && ct.getTreeType() != selecVGObject.getTreeType())
+				if (ct == null || selecVGObject == null || ct.getTreeType() != selecVGObject.getTreeType())
 				{
 					return;
 				}	
