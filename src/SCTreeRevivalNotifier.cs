@@ -28,7 +28,7 @@ public class SCTreeRevivalNotifier : MonoBehaviour
 	 */
 	private SCTreeRevivalNotifier getInstance (string helperName, string fbId, string treeId, sc_kHelpType helpType)
 	{
-		SCTreeRevivalNotifier me = null;
+		SCTreeRevivalNotifier me = this;
 		
 		// Help required hides the helper node and shows the need-help icon. Other types show the
 		// helper's name instead.
