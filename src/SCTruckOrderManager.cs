@@ -421,6 +421,10 @@ public class SCTruckOrderManager : ELObject
 					{
 						num2 = this.getAvailablePosition(fillPosMap, ordersCountForLevel);
 					}
+					else if (fillPosMap != null)
+					{
+						fillPosMap.setKeyValue(num2.ToString(), new ELInt(num2));
+					}
 					string text = num2.ToString();
 					scordersModel.setClientId(text);
 					scordersModel.setPosition(num2);
