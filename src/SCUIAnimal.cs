@@ -488,13 +488,13 @@ public class SCUIAnimal : SCUIObject
 	
 	/// <summary>
 	/// Builds the animation and starts wandering. A production timer is started only when the state
-	/// is None.
+	/// is Idle.
 	/// </summary>
 	public void updateFromModel ()
 	{
 		startCCBAnimation();
 		moveToNextTargetPos();
-		if (getCurrentstate() == sc_kAnimalState.sc_kAnimalStateNone)
+		if (getCurrentstate() == sc_kAnimalState.sc_kAnimalStateIdle)
 		{
 			int productReadyState = 3;
 			float productReadyStateConst = 1f/(productReadyState-1);
