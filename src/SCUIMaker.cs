@@ -82,7 +82,7 @@ public class SCUIMaker : SCUIObject
 		makerModel = model;
 		isScheduleRunning = false;
 		if( SCUtil.getRemainingTime(getCreationTime(), getConstructionTime()) > 0)
-			preConstruction1();
+			underConstruction();
 		else if(getState() == (int)SCMaker.kSCMakerState.kSCMakerStateCompleted)
 			constructionComplete(true);
 		else
