@@ -92,7 +92,7 @@ public class SCUIMoleMine : SCUIObject
 				// The animation is replayed only when the touch leaves the mine in the free state.
 				if(moleMineState == kMoleMineState.kMoleMineStateFree)
 				{
-					moleMine_.playAnimation(moleMineState);
+					temp.playAnimation(moleMineState);
 				}
 			}
 		}
@@ -122,6 +122,11 @@ public class SCUIMoleMine : SCUIObject
 				{
 					// The removal tag is reset each time the reward icons are rebuilt.
 					removeOutPutTag_ = 0;
+					foreach(GameObject oldOutput in outputSpritesArray)
+					{
+						Destroy(oldOutput);
+					}
+					outputSpritesArray.Clear();
 					// Reward keys are grouped five to a row and rounded up, so 6 keys make 2 rows.
 					int numberOfSets = (int)count / 5;
 					if(count % 5 != 0)		//hack for remainder.. alwayz 1 more row will b required for remaining images..
