@@ -274,7 +274,9 @@ public class SCUIObjectFactory : MonoBehaviour
 		// Any type not handled above gets a plain SCUIObject instead of null; the cases placed
 		// after this label still return null.
 		default:
-			return new SCUIObject(modelObject, position, 6035);
+			SCUIObject uiDefault = new GameObject("SCUIObject").AddComponent<SCUIObject>();
+			uiDefault.Initialize(modelObject, position, 6035);
+			return uiDefault;
 
 		case sc_kObjectType.sc_kObjectTypeRoadSideShop:
 			break;
