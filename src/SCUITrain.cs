@@ -762,7 +762,7 @@ public class SCUITrain : SCLayer
                     SCBezierEffectControlLayer coinBezierEffectResource = (SCBezierEffectControlLayer)new GameObject().AddComponent<SCBezierEffectControlLayer>();
                     coinBezierEffectResource.createBezierStars(coinPixelPoint, trainOrderModel.getRewardCoins(), kBezierEffectType.kBezierEffectTypeCoin, "Common/coin_icon", 0.0f);
 
-                    SCBezierEffectControlLayer trainPointBezierEffectResource = new SCBezierEffectControlLayer();
+                    SCBezierEffectControlLayer trainPointBezierEffectResource = (SCBezierEffectControlLayer)new GameObject().AddComponent<SCBezierEffectControlLayer>();
                     trainPointBezierEffectResource.createBezierStars(xpsPixelPoint, trainOrderModel.getRewardTrainPoints(), kBezierEffectType.kBezierEffectTypeTrainPoint, "train_icon", 0.0f);
 
                     if(trainOrdersPopUp != null)
