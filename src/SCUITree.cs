@@ -94,7 +94,8 @@ public class SCUITree : SCUIObject
         // resolved.
         if (this.path.CompareTo("") == 0)
             this.path = SCUtil.getResourceFolderPath(((SCTrees)this.modelObject_).getVGObject(), kGResourceType.kGResourceTypeZip);
-        this.createTreeAnimation();
+        if ((UnityEngine.Object)this.animatedTree_ == (UnityEngine.Object)null)
+            this.createTreeAnimation();
         this.displayTree(true);
         this.updateOrientationOnLoad(this.modelObject_.getOrientation());
     }
