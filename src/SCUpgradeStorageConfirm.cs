@@ -59,16 +59,17 @@ public class SCUpgradeStorageConfirm : SCBasePopUp
         if (isVisiting)
         {
             ELArray silosArray = null;
-            // silosArray is only filled for silos; for a barn it stays null and the indexing below
-            // would throw.
+            // silosArray is only filled for silos; for a barn it stays null and the local storage
+            // object is kept.
             if (storageType_ != kGStorageType.kStorageBarn)
              silosArray = 
                 SCGameState.sharedGameState().getFarmManager().getCurrentFarm().
                     getSilos();
             // For  storage  buildings  Silos:  "getStorageVolume"  it  has  to  get  it  from  the  NEIGHBOUR  
             // hence  create  uiobject  from  model  here
-            uiObject =  
-                SCUIObjectFactory.createUIObjectFromModelR((SCStorage) silosArray.getValueAtIndex(0)); 
+            if (silosArray != null)
+                uiObject =  
+                    SCUIObjectFactory.createUIObjectFromModelR((SCStorage) silosArray.getValueAtIndex(0)); 
         }
 
         if (uiObject == null) return;
