@@ -193,6 +193,7 @@ public class SCUser
             retMap.setKeyValue(GConstants.kG_KEY_TUTORIAL_COMPLETION_FLAG2, new ELInt(tutorialFlag2_));
             retMap.setKeyValue(GConstants.kG_KEY_MULTIPLICATION_FACTOR, new ELInt(multiplicationFactor_));
             retMap.setKeyValue(GConstants.kG_KEY_IS_FACEBOOK_CONNECTED, new ELBool(isFacebookConnected_));
+            retMap.setKeyValue(Constants.kG_KEY_SHOW_DOUBLE_SPIN, new ELBool(showDoubleBonus_));
             retMap.setKeyValue(GConstants.kG_KEY_USER_GAME_VERSION, new ELFloat(versionNumber_));
             // firstLogInTime_ is written under kG_KEY_CREATED, while created_ goes under
             // kG_KEY_USER_CREATED; the load reads it back from the "created" key.
