@@ -50,7 +50,7 @@ public class SCUserMessagePopUp : SCBasePopUp {
             present = false;
         }
         // An empty cancel text hides the later button.
-        if (metaModel_.getCancelButtonText().Equals(""))
+        if (string.IsNullOrEmpty(metaModel_.getCancelButtonText()))
         {
             laterBtn_.SetActive(false);
             lblLater_.enabled = false;
