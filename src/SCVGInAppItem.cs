@@ -48,7 +48,7 @@ public class SCVGInAppItem : VGItem {
 		}
     
 		public static new int getQueryColCount() {
-			return (VGObject.getQueryColCount() + 11);
+			return (VGObject.getQueryColCount() + 12);
 		}
 
 		public override void populate(ELSqliteDbManager aDbManager,IDataReader aRowResult, 
