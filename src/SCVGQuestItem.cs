@@ -385,6 +385,15 @@ public class SCVGQuestItem : VGItem
 		}
 		return GConstants.G_GRID_PRODUCT_RESOURCE_1_NAME + getResourceVersion(1);
 	}
+
+	public override string getResourceCheckPath(int aResourceId)
+	{
+		if(aResourceId == 2)
+		{
+			return "/2/";
+		}
+		return GConstants.G_GRID_PRODUCT_RESOURCE_1_NAME + getResourceVersion(1);
+	}
 }
 
 public static class StringExtention
@@ -776,7 +785,7 @@ public class SCVGTreeProduct : SCVGGridProduct
 	/// </summary>
 	public string getOutputString()
 	{
-		int lCount = output_.count();
+		int lCount = output_ != null ? output_.count() : 0;
         string lRetStr = "";
 		for(int i=0;i<lCount; i++)
 		{
@@ -790,7 +799,7 @@ public class SCVGTreeProduct : SCVGGridProduct
 	/// </summary>
 	public int getOutputCount()
 	{
-		int lCount = output_.count();
+		int lCount = output_ != null ? output_.count() : 0;
 		int lRetCount = 0;
 		for(int i=0;i<lCount; i++)
 		{
@@ -959,8 +968,8 @@ public class VGObject : ELSqliteDbObject
         resourceInfo_ = new ELMapI();
         id_ = aRowResult.GetInt32(i++);
 
-        if (!aRowResult.IsDBNull(i))
-            name_ = aRowResult.GetString(i++);
+        if (!aRowResult.IsDBNull(i++))
+            name_ = aRowResult.GetString(i - 1);
         
         string resource_info_str="";
         
