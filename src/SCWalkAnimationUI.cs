@@ -46,8 +46,8 @@ public class SCWalkAnimationUI:MonoBehaviour
         {
             // Hooked on both skeletons so that an animation ending on either side can start the
             // next random idle.
-            animationManagerFrontCharacter.state.End += completedAnimationSequenceNamed;
-            animationManagerBackCharacter.state.End += completedAnimationSequenceNamed;
+            animationManagerFrontCharacter.state.Complete += completedAnimationSequenceNamed;
+            animationManagerBackCharacter.state.Complete += completedAnimationSequenceNamed;
         }
     }
 

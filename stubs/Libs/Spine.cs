@@ -39,6 +39,9 @@ namespace Spine
 
         public event TrackEntryDelegate End;
 
+        // Raised by the runtime when an animation plays to its end; nothing plays out here.
+        public event TrackEntryDelegate Complete;
+
         private readonly Dictionary<int, TrackEntry> tracks_ = new Dictionary<int, TrackEntry>();
         private readonly Queue<TrackEntry> ended_ = new Queue<TrackEntry>();
         private bool draining_;
