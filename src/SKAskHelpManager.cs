@@ -154,7 +154,7 @@ public class SKAskHelpManager : MonoBehaviour
 		SC.Log("postSatatus :" + postDataStatus);
 		if (postDataStatus != sc_kPostDataStatus.sc_kPostDataStatusCantPost && postDataStatus != sc_kPostDataStatus.sc_kPostDataStatusInProgress)
 		{
-			this.waitAndWatchForGamePostStatus(0f);
+			this.gameStatePostSuccess();
 		}
 	}
 
