@@ -128,8 +128,8 @@ public class VGCategory : VGObject
 				// This reads the level before the null check on the next line, so a null entry
 				// would throw here.
 				int visibleFromLevel_ = currProduct.getVisibleFromLevel();
-				// A product matches only if its level is at most fromLevel and at least toLevel.
-				if( (currProduct!=null) && (currProduct.isActive()) && (fromLevel >= visibleFromLevel_) && (toLevel <= visibleFromLevel_) ){
+				// A product matches only if its level is at least fromLevel and at most toLevel.
+				if( (currProduct!=null) && (currProduct.isActive()) && (visibleFromLevel_ >= fromLevel) && (visibleFromLevel_ <= toLevel) ){
 					productList.setKeyValue(prodId,currProduct); 
 				}
 			}
