@@ -255,6 +255,7 @@ public class VGGameLoader : VGConfigHandlerDelegate,VGRequestHandlerDelegate ,VG
 			
 		case kVGGameLoaderState.kVGGameLoaderState_ParseStores:
 			SC.Log ("VGGameLoader.startLoadLogic case kVGGameLoaderState_ParseStores");
+			storeHandlerSuccess (storesHandler_);
 			break;
 
 		case kVGGameLoaderState.kVGGameLoaderState_PortGame:
@@ -328,9 +329,11 @@ public class VGGameLoader : VGConfigHandlerDelegate,VGRequestHandlerDelegate ,VG
 		SC.Log ("VGGameLoader:storeHandlerSuccess");
         VGLoadUtil.getStorePathForId (1);
 		// Continues only if every store parsed Ok. An empty store list returns None, so loading
-		// stops here as well.
+		// is reported as failed as well.
 		if (startStoresParsing () == kELSqliteDbstatusCode.kELSqliteDbstatusCodeOk) {
 			startAmazonUserPortRequest ();
+		} else {
+			handleFailed (ELLocaleManager.EL_LOCAL_VALUE_CHAR(GConstants.KG_L_CRITICAL), VGConstants.VG_LOADER_STATUS_CODE_CONFIG_FAILED);
 		}
 	}
 	
