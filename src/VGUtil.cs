@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 
 public class VGUtil : ELObject
@@ -187,7 +188,7 @@ public class VGUtil : ELObject
 	
 	public static float getFloatField (string curRecord)
 	{
-		return float.Parse (curRecord);
+		return float.Parse (curRecord, CultureInfo.InvariantCulture);
 	}
 	
 	/// <summary>
