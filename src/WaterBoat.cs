@@ -40,8 +40,8 @@ public class WaterBoat : MonoBehaviour
 	{
 		// change from touch direct coordinates to world coordinates
 		Vector3 touchPosition = Camera.main.ScreenToWorldPoint(touchLocation);
-		// Z is dropped so the 2D bounds test ignores camera depth.
-		Vector2 touchTranslatedPoint = new Vector2 (touchPosition.x, touchPosition.y);
+		// Z is set to the sprite's depth so the 2D bounds test ignores camera depth.
+		Vector3 touchTranslatedPoint = new Vector3 (touchPosition.x, touchPosition.y, waterImage.bounds.center.z);
 		return waterImage.bounds.Contains (touchTranslatedPoint);
 	}
 }
