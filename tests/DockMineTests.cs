@@ -86,6 +86,14 @@ public class DockMineTests : FarmEdgeTest
     }
 
     [Fact]
+    public void ARepairGoingOnAcrossARestartStillCostsGemsToFinish()
+    {
+        Play(data => { data["user"]["level"] = 6; data["grid_objs"]["DOCK"] = JsonMapper.ToObject("{\"cid\":\"1\",\"DOCK_repair_status\":2,\"DOCK_repair_start_time\":" + ServerTime + "}"); });
+        Do(Dock, "wait 0.6", "click SCTimerWindow.speedUpButtonPressed", "wait 0.3");
+        Assert.Equal(45, User().getBucks());
+    }
+
+    [Fact]
     public void MoleMineTakesTheChosenDynamiteAndGivesTheRewardsItDrew()
     {
         Play(data => data["user"]["level"] = 5);

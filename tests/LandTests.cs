@@ -139,6 +139,7 @@ public class LandTests : GameTest
         Do("wait 1.5");
         Assert.Equal(2, Count("3_5_2"));
         Assert.Null(SCMainController.sharedMainController().getGridController().getUIObjectAtModelPoint(new GridPoint(16, 28)));
+        Assert.Equal(0, SCGameState.sharedGameState().getFarmManager().getCurrentFarm().getTreesR().count());
         Assert.Equal(0, Saved()["grid_objs"]["trees"].Count);
     }
 }

@@ -41,6 +41,8 @@ public class Match3Tests : GameTest
         Assert.Equal(550, SCGameState.sharedGameState().getUser().getCoins());
         Assert.Equal(52, SCGameState.sharedGameState().getUser().getBucks());
         Assert.Equal(2, PlayerPrefs.GetInt("Match3Level"));
+        // The next level waits a minute, counted down in real time.
+        Assert.InRange(PlayerPrefs.GetFloat("Match3TimeRemaining"), 55f, 60f);
 
         // The mini-game stays on the device: the next start opens it without a download.
         Do("quit");
@@ -59,6 +61,12 @@ public class Match3Tests : GameTest
         Do("click Match3Game.Win", "wait 1.2", "click SCControlLayer.ClaimButtonPressed", "wait 2.5");
         Assert.Equal(1000, SCGameState.sharedGameState().getUser().getCoins());
         Assert.Equal(60, SCGameState.sharedGameState().getUser().getBucks());
+        Assert.Contains("SCStoragePopUp/PopupGUI/titleLabel: Silo", Do("tap 28 14", "wait 0.5", "screen"));
+
+        // A win after the season's last level pays nothing more, and the farm still takes taps.
+        Do("click SCStoragePopUp.closeButtonPressed", "wait 0.3", "click SCControlLayer.ShowMatchTreeScene");
+        Do("click Match3Game.Win", "wait 1.2", "click SCControlLayer.ClaimButtonPressed", "wait 1.5");
+        Assert.Equal(1000, SCGameState.sharedGameState().getUser().getCoins());
         Assert.Contains("SCStoragePopUp/PopupGUI/titleLabel: Silo", Do("tap 28 14", "wait 0.5", "screen"));
     }
 

@@ -111,6 +111,17 @@ public class StorageTests : FarmJobTest
     }
 
     [Fact]
+    public void AStorageAtItsLastLevelOffersNoUpgradeAndTheNextOneStillDoes()
+    {
+        Play(d => { d["grid_objs"]["barn"]["curr_stage"] = 4; d["grid_objs"]["barn"]["capacity"] = 125; });
+        Assert.Contains("noUpgradeLabel", Do("tap " + Barn, "wait 0.6", "screen"));
+        Do("click SCStoragePopUp.closeButtonPressed", "wait 1");
+        string screen = Do("tap " + Silo, "wait 0.6", "screen");
+        Assert.DoesNotContain("noUpgradeLabel", screen);
+        Assert.Contains("SCStoragePopUp/PopupGUI/upgradeLabel: Upgrade", screen);
+    }
+
+    [Fact]
     public void SellingTheLastOfACropThatNothingGrowsAsksFirst()
     {
         Play();
@@ -118,6 +129,10 @@ public class StorageTests : FarmJobTest
         Do("tap " + Silo, "wait 0.6", "click SCStorageCell.cellIconTouched 2", "click SCStorageCell.cellclicked");
         Assert.Contains("lblQuantity_: x1", Do("screen"));
         Do("click SCItemSaleLayer.increaseItemCountPressed");
+        Assert.Contains("lblQuantity_: x2", Do("screen"));
+        // With the whole stock chosen, a press on the greyed plus button adds nothing.
+        SCItemSaleLayer sale = UnityEngine.Object.FindObjectOfType<SCItemSaleLayer>();
+        sale.menuTouchBegan(sale.PopupGUI.transform.Find("btnIncreaseCount_").GetComponent<Button>());
         Assert.Contains("lblQuantity_: x2", Do("screen"));
         Do("click SCItemSaleLayer.confirmSalePressed", "wait 0.3");
         Assert.Contains("SCUseLastCrop/PopupGUI/titleLabel: Warning", Do("screen"));
