@@ -4,7 +4,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// Issue 11: sow crops from the patch palette, let them grow, harvest them with the sickle.
+// Sow crops from the patch palette, let them grow, harvest them with the sickle.
 // The ready farm has six grown wheat patches (p1..p3 on row 22, p4..p6 on row 24). A tap in the
 // patch field selects its front patch (p6) and opens its palette: the sickle when it is grown,
 // the seeds when it is empty (wheat in Cell3, corn in Cell6, carrot in Cell9), its timer while

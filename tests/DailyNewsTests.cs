@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-// Issue 20: daily login bonus, news panel and reward codes.
+// Daily login bonus, news panel and reward codes.
 public class DailyNewsTests : GameTest
 {
     private static SCUser User()

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 21: land expansions, obstacles and fruit trees on the ready farm. Its locked plot e1
+// Land expansions, obstacles and fruit trees on the ready farm. Its locked plot e1
 // (10,14) needs level 2 and one each of 3_5_9, 3_5_10 and 3_5_11; a tap at 14 20 selects the
 // small wild tree o2 (14,24; axe 3_5_2), one at 12 31 the big stone o3 (dynamite 3_5_1); the
 // apple tree t1 (16,28) is grown, grows again in 3 s and withers after 3 harvests.

@@ -4,7 +4,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// Issue 28: the match-three mini-game's entry (it unlocks at level 8).
+// The match-three mini-game's entry (it unlocks at level 8).
 public class Match3Tests : GameTest
 {
     private void StartLevel8Farm()

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 19: quests, XP and levelling up.
+// Quests, XP and levelling up.
 public class QuestLevelTests : GameTest
 {
     private const string Harvester = "2_3_1";

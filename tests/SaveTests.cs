@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 27: save, load and recover the farm.
+// Save, load and recover the farm.
 public class SaveTests : GameTest
 {
     private string ReadyFarm()

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 26: settings, sound, notifications, language.
+// Settings, sound, notifications, language.
 public class SettingsTests : GameTest
 {
     private const int ComeBackNotification = 1111;

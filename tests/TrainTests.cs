@@ -3,7 +3,7 @@ using System.IO;
 using LitJson;
 using Xunit;
 
-// Issue 16: train orders. The ready farm (level 4) has its station above the farm's top edge
+// Train orders. The ready farm (level 4) has its station above the farm's top edge
 // (tapped at 18,-14), waiting for a repair of 50 coins that takes 5 s; then the train comes in
 // 16 s and stands at the station (tapped at 21,-11) with three cars of three orders each. A
 // shipment pays 2 tickets; the next train comes 60 s later, or at once for gems.

@@ -4,7 +4,7 @@ using System.IO;
 using LitJson;
 using Xunit;
 
-// Issue 15: truck orders from the orders board (36,21); the truck waits at 40,24 and a trip takes
+// Truck orders from the orders board (36,21); the truck waits at 40,24 and a trip takes
 // about 23 s. At level 3 the board gets the preset orders of presetOrders.json: slot 1 Tom (2
 // chicken feed 3_1_1 and 2 wheat 3_2_1 for 20 coins and 6 XP), slot 2 Lucy (1 apple 3_3_1,
 // which the farm lacks, and 2 eggs 3_4_2 for 22 coins and 6 XP). From level 4 on, orders come

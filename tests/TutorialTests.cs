@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 25: the tutorial.
+// The tutorial.
 public class TutorialTests : GameTest
 {
     private static SCTutorialManager Tutorial()
