@@ -55,30 +55,30 @@ public class SCTrainModel : SCHackDetector
 
 	public ELMap getMapR()
 	{
-		ELMap elmap = new ELMap();
-		ELMap elmap2 = this.trainCarsMap_;
-		if (elmap2 == null)
+		ELMap map = new ELMap();
+		ELMap carsMap = this.trainCarsMap_;
+		if (carsMap == null)
 		{
-			elmap2 = new ELMap();
+			carsMap = new ELMap();
 		}
 		// The cid is always "1".
-		elmap.setKeyValue("cid", new ELString("1"));
-		elmap.setKeyValue("train_cars_map", elmap2);
-		elmap.setKeyValue("session_num", new ELInt(this.trainSessionNum_));
-		elmap.setKeyValue("arrived_at", new ELLong(this.trainArrivedAt_));
-		elmap.setKeyValue("departed_at", new ELLong(this.trainDepartedAt_));
-		elmap.setKeyValue("reward_xps", new ELInt(this.trainOrderRewardXps_));
-		elmap.setKeyValue("help_used_count", new ELInt(this.helpUsedOrderCount_));
-		elmap.setKeyValue("reward_vouchers", new ELInt(this.trainOrderRewardVouchers_));
-		elmap.setKeyValue("reward_train_points", new ELInt(this.trainOrderRewardTrainPoints_));
+		map.setKeyValue("cid", new ELString("1"));
+		map.setKeyValue("train_cars_map", carsMap);
+		map.setKeyValue("session_num", new ELInt(this.trainSessionNum_));
+		map.setKeyValue("arrived_at", new ELLong(this.trainArrivedAt_));
+		map.setKeyValue("departed_at", new ELLong(this.trainDepartedAt_));
+		map.setKeyValue("reward_xps", new ELInt(this.trainOrderRewardXps_));
+		map.setKeyValue("help_used_count", new ELInt(this.helpUsedOrderCount_));
+		map.setKeyValue("reward_vouchers", new ELInt(this.trainOrderRewardVouchers_));
+		map.setKeyValue("reward_train_points", new ELInt(this.trainOrderRewardTrainPoints_));
 		// Repair fields are written only under the reskin config, matching populateModel, which
 		// reads them only then.
 		if (VGGameConfig.sharedInstance().isGreenAcresReskin())
 		{
-			elmap.setKeyValue("train_repair_start_time", new ELLong(this.repairingStartTime_));
-			elmap.setKeyValue("train_repair_status", new ELInt((int)this.trainRepairStatus_));
+			map.setKeyValue("train_repair_start_time", new ELLong(this.repairingStartTime_));
+			map.setKeyValue("train_repair_status", new ELInt((int)this.trainRepairStatus_));
 		}
-		return elmap;
+		return map;
 	}
 
 	public bool populateModel(ELMap aMap)
@@ -86,8 +86,8 @@ public class SCTrainModel : SCHackDetector
 		// With no saved car map the default layout is used: animal product, crop/fruit, maker A
 		// and back car. Otherwise each non-empty saved key overwrites the car of that id, and ids
 		// absent from the save keep their current entry.
-		ELMap elmap = (ELMap)aMap.getValueForKey("train_cars_map");
-		if (elmap == null)
+		ELMap savedCarsMap = (ELMap)aMap.getValueForKey("train_cars_map");
+		if (savedCarsMap == null)
 		{
 			this.updateTrainCar("0", sc_kTrainCarsType.sc_kAnimalProductCar, sc_kTrainCarsColorType.sc_kCarColor0);
 			this.updateTrainCar("1", sc_kTrainCarsType.sc_kCropFruitCar, sc_kTrainCarsColorType.sc_kCarColor0);
@@ -96,16 +96,16 @@ public class SCTrainModel : SCHackDetector
 		}
 		else
 		{
-			ELArray allKeysN = elmap.getAllKeysN();
+			ELArray allKeysN = savedCarsMap.getAllKeysN();
 			if (allKeysN != null)
 			{
 				for (int i = 0; i < allKeysN.count(); i++)
 				{
-					string stringValueAtIndex = allKeysN.getStringValueAtIndex(i, "");
-					if (stringValueAtIndex != "")
+					string carId = allKeysN.getStringValueAtIndex(i, "");
+					if (carId != "")
 					{
-						ELObject value = elmap.getValueForKey(stringValueAtIndex);
-						this.trainCarsMap_.setKeyValue(stringValueAtIndex, value);
+						ELObject value = savedCarsMap.getValueForKey(carId);
+						this.trainCarsMap_.setKeyValue(carId, value);
 					}
 				}
 			}
@@ -126,37 +126,37 @@ public class SCTrainModel : SCHackDetector
 		this.trainDepartedAt_ = aMap.getLongLongValueForKey("departed_at", -1L);
 		// help_used_count and the three reward values are each required, and the first missing one
 		// aborts the load. Each setter also refreshes the unique code.
-		int intValueForKey = aMap.getIntValueForKey("help_used_count", -1);
-		if (intValueForKey == -1)
+		int storedValue = aMap.getIntValueForKey("help_used_count", -1);
+		if (storedValue == -1)
 		{
 			return false;
 		}
-		this.setHelpUsedOrderCount(intValueForKey);
-		intValueForKey = aMap.getIntValueForKey("reward_xps", -1);
-		if (intValueForKey == -1)
+		this.setHelpUsedOrderCount(storedValue);
+		storedValue = aMap.getIntValueForKey("reward_xps", -1);
+		if (storedValue == -1)
 		{
 			return false;
 		}
-		this.setTrainOrderRewardXps(intValueForKey);
-		intValueForKey = aMap.getIntValueForKey("reward_vouchers", -1);
-		if (intValueForKey == -1)
+		this.setTrainOrderRewardXps(storedValue);
+		storedValue = aMap.getIntValueForKey("reward_vouchers", -1);
+		if (storedValue == -1)
 		{
 			return false;
 		}
-		this.setTrainOrderRewardVouchers(intValueForKey);
-		intValueForKey = aMap.getIntValueForKey("reward_train_points", -1);
-		if (intValueForKey == -1)
+		this.setTrainOrderRewardVouchers(storedValue);
+		storedValue = aMap.getIntValueForKey("reward_train_points", -1);
+		if (storedValue == -1)
 		{
 			return false;
 		}
-		this.setTrainOrderRewardTrainPoints(intValueForKey);
+		this.setTrainOrderRewardTrainPoints(storedValue);
 		if (VGGameConfig.sharedInstance().isGreenAcresReskin())
 		{
 			// In the reskin, a status of 0 or Initial with a positive arrival time becomes Called
 			// and returns at once, skipping the repair start time. Initial without an arrival
 			// becomes Locked. Any other value is kept as stored, including -1 when missing.
-			kGTrainRepairModeType kGTrainRepairModeType = (kGTrainRepairModeType)aMap.getIntValueForKey("train_repair_status", -1);
-			if (kGTrainRepairModeType == 0 || kGTrainRepairModeType == kGTrainRepairModeType.kgTrainInitial)
+			kGTrainRepairModeType repairStatus = (kGTrainRepairModeType)aMap.getIntValueForKey("train_repair_status", -1);
+			if (repairStatus == 0 || repairStatus == kGTrainRepairModeType.kgTrainInitial)
 			{
 				if (this.trainArrivedAt_ > 0L)
 				{
@@ -164,24 +164,24 @@ public class SCTrainModel : SCHackDetector
 					return true;
 				}
 			}
-			if (kGTrainRepairModeType == kGTrainRepairModeType.kgTrainInitial)
+			if (repairStatus == kGTrainRepairModeType.kgTrainInitial)
 			{
-				kGTrainRepairModeType = kGTrainRepairModeType.kgTrainLocked;
+				repairStatus = kGTrainRepairModeType.kgTrainLocked;
 			}
-			this.setTrainRepairStatus(kGTrainRepairModeType);
-			long longValueForKey = aMap.getLongValueForKey("train_repair_start_time", -1L);
+			this.setTrainRepairStatus(repairStatus);
+			long repairStartTime = aMap.getLongValueForKey("train_repair_start_time", -1L);
 			// Only a positive start time replaces the current one.
-			if (longValueForKey > 0L)
+			if (repairStartTime > 0L)
 			{
-				this.setTrainRepairStartTime(longValueForKey);
+				this.setTrainRepairStartTime(repairStartTime);
 			}
 		}
 		else
 		{
 			// Outside the reskin, the stored status only chooses between Called and Locked. Any
 			// status other than 0 or Initial becomes Locked.
-			kGTrainRepairModeType kGTrainRepairModeType2 = (kGTrainRepairModeType)aMap.getIntValueForKey("train_repair_status", -1);
-			if (kGTrainRepairModeType2 == 0 || kGTrainRepairModeType2 == kGTrainRepairModeType.kgTrainInitial)
+			kGTrainRepairModeType repairStatus = (kGTrainRepairModeType)aMap.getIntValueForKey("train_repair_status", -1);
+			if (repairStatus == 0 || repairStatus == kGTrainRepairModeType.kgTrainInitial)
 			{
 				if (this.trainArrivedAt_ > 0L)
 				{
@@ -211,15 +211,15 @@ public class SCTrainModel : SCHackDetector
 		{
 			return sc_kTrainCarsType.sc_kNone;
 		}
-		ELMap elmap = (ELMap)this.trainCarsMap_.getValueForKey(carId);
-		if (elmap == null)
+		ELMap carMap = (ELMap)this.trainCarsMap_.getValueForKey(carId);
+		if (carMap == null)
 		{
 			return sc_kTrainCarsType.sc_kNone;
 		}
 		// Stored numbers map as 0 to None, 1 to MakerA, 2 to MakerB, 3 to CropFruit and the back
 		// car's number to BackCar, and any other number to AnimalProduct. A car or key that is
 		// missing gives None.
-		switch (elmap.getIntValueForKey("carType", 0))
+		switch (carMap.getIntValueForKey("carType", 0))
 		{
 		case 0:
 			return sc_kTrainCarsType.sc_kNone;
@@ -242,14 +242,14 @@ public class SCTrainModel : SCHackDetector
 		{
 			return sc_kTrainCarsColorType.sc_kCarColor0;
 		}
-		ELMap elmap = (ELMap)this.trainCarsMap_.getValueForKey(carId);
-		if (elmap == null)
+		ELMap carMap = (ELMap)this.trainCarsMap_.getValueForKey(carId);
+		if (carMap == null)
 		{
 			return sc_kTrainCarsColorType.sc_kCarColor0;
 		}
 		// Values 0 to 2 map to colours 0 to 2, any other number gives colour 3, and a missing car
 		// gives colour 0.
-		switch (elmap.getIntValueForKey("carColor", 0))
+		switch (carMap.getIntValueForKey("carColor", 0))
 		{
 		case 0:
 			return sc_kTrainCarsColorType.sc_kCarColor0;
@@ -272,13 +272,13 @@ public class SCTrainModel : SCHackDetector
 		{
 			this.trainCarsMap_ = new ELMap();
 		}
-		ELMap elmap = new ELMap();
-		ELInt obj = new ELInt((int)carType);
-		ELInt obj2 = new ELInt((int)carColor);
-		elmap.setKeyValue("carType", obj);
-		elmap.setKeyValue("carColor", obj2);
+		ELMap carMap = new ELMap();
+		ELInt typeValue = new ELInt((int)carType);
+		ELInt colorValue = new ELInt((int)carColor);
+		carMap.setKeyValue("carType", typeValue);
+		carMap.setKeyValue("carColor", colorValue);
 		this.trainCarsMap_.deleteValueForKey(carId);
-		this.trainCarsMap_.setKeyValue(carId, elmap);
+		this.trainCarsMap_.setKeyValue(carId, carMap);
 	}
 
 	public void setTrainArrivedAt(long time)

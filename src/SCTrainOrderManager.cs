@@ -77,8 +77,8 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		int requestedCount = 0;
 		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = allKeysN.getStringValueAtIndex(i, string.Empty);
-			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(stringValueAtIndex);
+			string metaId = allKeysN.getStringValueAtIndex(i, string.Empty);
+			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(metaId);
 			if (orders != null && orders.count() >= 1)
 			{
 				int orderCount = orders.count();
@@ -492,16 +492,16 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			// Each draw removes its key and takes 1.0 off the total, so the three cars never
 			// repeat an item. If fewer than three items are unlocked, the empty result skips that
 			// car.
-			string byProbability = SCUtil.getByProbability(metaIdProbMap, remainingItemCount, false);
-			if (byProbability == string.Empty)
+			string metaId = SCUtil.getByProbability(metaIdProbMap, remainingItemCount, false);
+			if (metaId == string.Empty)
 			{
 				continue;
 			}
 			// The key is removed before the null check on the product, so a key with no product is
 			// still used up.
-			metaIdProbMap.deleteValueForKey(byProbability);
+			metaIdProbMap.deleteValueForKey(metaId);
 			remainingItemCount -= 1.0;
-			SCVGStorageOperationProduct product = (SCVGStorageOperationProduct)metaIdMap.getValueForKey(byProbability);
+			SCVGStorageOperationProduct product = (SCVGStorageOperationProduct)metaIdMap.getValueForKey(metaId);
 			if (product == null)
 			{
 				continue;
@@ -558,7 +558,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 				orders.addValue(order);
 			}
 			// The map key is the item's meta id, and it holds that car's three orders.
-			trainOrdersMap_.setKeyValue(byProbability, orders);
+			trainOrdersMap_.setKeyValue(metaId, orders);
 		}
 		// The back car goes in the slot right after the last filled car. With all three cars
 		// filled, that slot is "3".
@@ -632,8 +632,8 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		int keyCount = allKeysN.count();
 		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = allKeysN.getStringValueAtIndex(i, string.Empty);
-			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(stringValueAtIndex);
+			string metaId = allKeysN.getStringValueAtIndex(i, string.Empty);
+			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(metaId);
 			if (orders == null || orders.count() < 1)
 			{
 				continue;
@@ -805,19 +805,19 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			{
 				helpManager_ = new SCTrainOrdersHelpManager();
 			}
-			string text = "TRAINORDER_OWNFARM_ORDERFILL-(" + trainOrderForId.getMetaId() + ":" + trainOrderForId.getItemCount() + ")";
+			string logText = "TRAINORDER_OWNFARM_ORDERFILL-(" + trainOrderForId.getMetaId() + ":" + trainOrderForId.getItemCount() + ")";
 			// A non-zero game mode means the order belongs to a neighbour. The neighbour's id is
 			// added to the log text when it is known.
 			if (SCGameState.sharedGameState().getGameMode() != 0)
 			{
 				SCUser neighborUser = SCGameState.sharedGameState().getNeighborUser();
-				text = "TRAINORDER_NEIGHBOURFARM_ORDERFILL-(" + trainOrderForId.getMetaId() + ":" + trainOrderForId.getItemCount() + ")-";
+				logText = "TRAINORDER_NEIGHBOURFARM_ORDERFILL-(" + trainOrderForId.getMetaId() + ":" + trainOrderForId.getItemCount() + ")-";
 				if (neighborUser != null)
 				{
-					text += neighborUser.getUserId();
+					logText += neighborUser.getUserId();
 				}
-				SCMainController.sharedMainController().updateAndLogCurrency(string.Empty, trainOrderForId.getRewardCoins(), kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemCoin, text);
-				SCMainController.sharedMainController().updateAndLogCurrency(string.Empty, trainOrderForId.getRewardTrainPoints(), kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemTrainPoints, text);
+				SCMainController.sharedMainController().updateAndLogCurrency(string.Empty, trainOrderForId.getRewardCoins(), kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemCoin, logText);
+				SCMainController.sharedMainController().updateAndLogCurrency(string.Empty, trainOrderForId.getRewardTrainPoints(), kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemTrainPoints, logText);
 				// Neighbour fills give coins, train points and XP without animation. The order is
 				// marked filled with this user as the helper.
 				SCLevelController.sharedSCLevelController().updateUserExperience(trainOrderForId.getRewardXps());
@@ -850,7 +850,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 				{
 					trainOrderForId.setOrderState(sc_kTrainOrderState.sc_kTrainOrderStateFilled);
 				}
-				SCMainController.sharedMainController().updateAndLogCurrency(string.Empty, trainOrderForId.getRewardCoins(), kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemCoin, text);
+				SCMainController.sharedMainController().updateAndLogCurrency(string.Empty, trainOrderForId.getRewardCoins(), kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemCoin, logText);
 				SCBezierEffectControlLayer coinEffect = (SCBezierEffectControlLayer)new GameObject().AddComponent(typeof(SCBezierEffectControlLayer));
 				int rewardCoins = trainOrderForId.getRewardCoins();
 				coinEffect.createBezierStars(coinPos, rewardCoins, kBezierEffectType.kBezierEffectTypeCoin, "Common/coin_icon", 0f);
@@ -897,14 +897,14 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 	{
 		bool isHelp = false;
 		ELMap actionData = null;
-		ELMap map = null;
+		ELMap helpedInfo = null;
 		if (responseMap != null)
 		{
 			actionData = (ELMap)responseMap.getValueForKey("action_data");
 			if (actionData != null)
 			{
 				isHelp = actionData.getBoolValueForKey("is_help");
-				map = (ELMap)actionData.getValueForKey("helped_info");
+				helpedInfo = (ELMap)actionData.getValueForKey("helped_info");
 			}
 		}
 		SCTrainOrderModel trainOrderForId = getTrainOrderForId(orderId);
@@ -917,7 +917,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		// before the help handling below.
 		if (!isSuccess && tag == 3 && status == sc_kHelpRequestErrorCode.sc_kHelpRequestTrainAlreadyProcessed)
 		{
-			updateOrderOnAlreadyFilledFailure(trainOrderForId, map);
+			updateOrderOnAlreadyFilledFailure(trainOrderForId, helpedInfo);
 		}
 		if (!isHelp)
 		{
@@ -954,15 +954,15 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 				}
 				if (status == sc_kHelpRequestErrorCode.sc_kHelpRequestAlreadyProcessed || status == sc_kHelpRequestErrorCode.sc_kHelpRequestTrainAlreadyProcessed)
 				{
-					if (map != null)
+					if (helpedInfo != null)
 					{
-						int sessionNum = map.getIntValueForKey("session_num", -1);
+						int sessionNum = helpedInfo.getIntValueForKey("session_num", -1);
 						// A session of -1 means the server sent none. The server's order replaces
 						// the local one only for the same session; for another session, open
 						// requests are expired.
 						if (sessionNum == -1 || sessionNum == trainOrderForId.getTrainSessionNum())
 						{
-							trainOrderForId.populateModel(map);
+							trainOrderForId.populateModel(helpedInfo);
 						}
 						else if (sessionNum != trainOrderForId.getTrainSessionNum())
 						{
@@ -1073,17 +1073,17 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			{
 				continue;
 			}
-			string stringValueForKey = update.getStringValueForKey("cid");
-			if (stringValueForKey == string.Empty)
+			string orderId = update.getStringValueForKey("cid");
+			if (orderId == string.Empty)
 			{
 				continue;
 			}
-			SCTrainOrderHelpModel trainHelpModelByOrderId = helpManager_.getTrainHelpModelByOrderId(stringValueForKey);
+			SCTrainOrderHelpModel trainHelpModelByOrderId = helpManager_.getTrainHelpModelByOrderId(orderId);
 			if (trainHelpModelByOrderId == null)
 			{
 				continue;
 			}
-			SCTrainOrderModel trainOrderModelByOrderId = helpManager_.getTrainOrderModelByOrderId(stringValueForKey);
+			SCTrainOrderModel trainOrderModelByOrderId = helpManager_.getTrainOrderModelByOrderId(orderId);
 			// Only orders still waiting for help take a helper's update. Updates for orders in any
 			// other state are ignored.
 			if (trainOrderModelByOrderId != null && trainHelpModelByOrderId.getHelpStatus() == sc_kHelpType.sc_kHelpTypeHelpRequired)
@@ -1100,7 +1100,7 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 						serverUpdatesAfterHelp_ = new ELMap();
 					}
 					// The order id is recorded so the train UI can find which orders changed.
-					serverUpdatesAfterHelp_.setKeyValue(stringValueForKey, new ELString(stringValueForKey));
+					serverUpdatesAfterHelp_.setKeyValue(orderId, new ELString(orderId));
 					trainUiObject_.updateUiOnServerUpdates(0f);
 				}
 				SCDeltaManager.sharedDeltaManager().addObject(trainOrderModelByOrderId, sc_kObjectType.sc_kObjectTypeTrainOrders);
@@ -1143,9 +1143,9 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		return trainMoving_;
 	}
 
-	public void setTrainMoving(bool flag)
+	public void setTrainMoving(bool moving)
 	{
-		trainMoving_ = flag;
+		trainMoving_ = moving;
 	}
 
 	public bool showLevelUpIfRequired()
@@ -1373,10 +1373,10 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 
 	public void loadStation()
 	{
-		SCTrainStation instance = SCTrainStation.getInstance();
+		SCTrainStation trainStation = SCTrainStation.getInstance();
 		if (VGGameConfig.sharedInstance().isGreenAcresReskin() && trainObject_ != null)
 		{
-			instance.updateStationState((int)trainObject_.getTrainRepairStatus());
+			trainStation.updateStationState((int)trainObject_.getTrainRepairStatus());
 		}
 	}
 
@@ -1664,8 +1664,8 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		int filledCount = 0;
 		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = allKeysN.getStringValueAtIndex(i, string.Empty);
-			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(stringValueAtIndex);
+			string metaId = allKeysN.getStringValueAtIndex(i, string.Empty);
+			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(metaId);
 			if (orders != null && orders.count() >= 1)
 			{
 				int orderCount = orders.count();
@@ -1699,8 +1699,8 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		ELArray helpOrderIds = new ELArray();
 		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = allKeysN.getStringValueAtIndex(i, string.Empty);
-			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(stringValueAtIndex);
+			string metaId = allKeysN.getStringValueAtIndex(i, string.Empty);
+			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(metaId);
 			if (orders != null && orders.count() >= 1)
 			{
 				int orderCount = orders.count();
@@ -1741,8 +1741,8 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		int keyCount = allKeysN.count();
 		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = allKeysN.getStringValueAtIndex(i, string.Empty);
-			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(stringValueAtIndex);
+			string metaId = allKeysN.getStringValueAtIndex(i, string.Empty);
+			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(metaId);
 			if (orders == null || orders.count() < 1)
 			{
 				continue;
@@ -1816,8 +1816,8 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		int requestedCount = 0;
 		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = allKeysN.getStringValueAtIndex(i, string.Empty);
-			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(stringValueAtIndex);
+			string metaId = allKeysN.getStringValueAtIndex(i, string.Empty);
+			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(metaId);
 			if (orders != null && orders.count() >= 1)
 			{
 				int orderCount = orders.count();
@@ -1872,8 +1872,8 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			return false;
 		}
 		ELMap requiredItems = new ELMap();
-		ELInt value = new ELInt(trainOrderForId.getItemCount());
-		requiredItems.setKeyValue(trainOrderForId.getMetaId(), value);
+		ELInt itemCountValue = new ELInt(trainOrderForId.getItemCount());
+		requiredItems.setKeyValue(trainOrderForId.getMetaId(), itemCountValue);
 		SCMainController.sharedMainController().showResourceNeedOnCollide = true;
 		SCResourceChecker resourceChecker = new SCResourceChecker(popup);
 		// The fill is attempted only when the player holds the full item count for this order. The
@@ -1901,8 +1901,8 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		ELArray orderLogs = new ELArray();
 		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = allKeysN.getStringValueAtIndex(i, string.Empty);
-			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(stringValueAtIndex);
+			string metaId = allKeysN.getStringValueAtIndex(i, string.Empty);
+			ELArray orders = (ELArray)trainOrdersMap_.getValueForKey(metaId);
 			if (orders != null && orders.count() >= 1)
 			{
 				// Only the first order of each car is logged, since all three orders on a car are
@@ -2089,10 +2089,10 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			// The default of 500 keeps the train locked when the constants are missing.
 			return 500;
 		}
-		int intValueForKey = trainOrderConstants.getIntValueForKey("train_unlockLevel", 500);
+		int unlockLevel = trainOrderConstants.getIntValueForKey("train_unlockLevel", 500);
 		if (VGGameConfig.sharedInstance().isGreenAcresReskin())
 		{
-			int intValueForKey2 = trainOrderConstants.getIntValueForKey("train_greenAcre_unlockLevel", 500);
+			int greenAcreUnlockLevel = trainOrderConstants.getIntValueForKey("train_greenAcre_unlockLevel", 500);
 			int level = SCGameState.sharedGameState().getUser().getLevel();
 			if (SCGameState.sharedGameState().getGameMode() != 0)
 			{
@@ -2102,13 +2102,13 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 			}
 			// In the reskin build, the lower unlock level applies only when a train already exists
 			// and the level is between the two thresholds. Otherwise the higher one applies.
-			if (level >= intValueForKey && level < intValueForKey2 && trainObject_ != null)
+			if (level >= unlockLevel && level < greenAcreUnlockLevel && trainObject_ != null)
 			{
-				return intValueForKey;
+				return unlockLevel;
 			}
-			return intValueForKey2;
+			return greenAcreUnlockLevel;
 		}
-		return intValueForKey;
+		return unlockLevel;
 	}
 
 	public int getTrainBasePoints()
@@ -2301,11 +2301,11 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		int keyCount = allKeysN.count();
 		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = allKeysN.getStringValueAtIndex(i, string.Empty);
-			if (stringValueAtIndex != string.Empty)
+			string ticketKey = allKeysN.getStringValueAtIndex(i, string.Empty);
+			if (ticketKey != string.Empty)
 			{
-				double doubleValueForKey = trainTicketProbMap.getDoubleValueForKey(stringValueAtIndex);
-				denominator += doubleValueForKey;
+				double weight = trainTicketProbMap.getDoubleValueForKey(ticketKey);
+				denominator += weight;
 			}
 		}
 		ELMap updatedProbMap = new SCCustomProbabilyManager().getUpdatedProbMapAccordingToUsedCountR(trainTicketProbMap, kProbablityFeature.kProbablityFeatureTrainTickets, denominator);
@@ -2328,10 +2328,10 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 		int itemCount = excludedItemsForLevel.count();
 		for (int i = 0; i < itemCount; i++)
 		{
-			string stringValueAtIndex = excludedItemsForLevel.getStringValueAtIndex(i, string.Empty);
-			if (stringValueAtIndex != string.Empty)
+			string itemKey = excludedItemsForLevel.getStringValueAtIndex(i, string.Empty);
+			if (itemKey != string.Empty)
 			{
-				excludedItems.setKeyValue(stringValueAtIndex, new ELString(stringValueAtIndex));
+				excludedItems.setKeyValue(itemKey, new ELString(itemKey));
 			}
 		}
 		return excludedItems;
@@ -2346,14 +2346,14 @@ public class SCTrainOrderManager : SCTrainOrdersHandlerDelegate
 	{
 	}
 
-	public void setNextOrdersPopUpOpened(bool flag)
+	public void setNextOrdersPopUpOpened(bool opened)
 	{
-		isNextOrderPopUpOpened_ = flag;
+		isNextOrderPopUpOpened_ = opened;
 	}
 
-	public void setOrdersPopUpOpened(bool flag)
+	public void setOrdersPopUpOpened(bool opened)
 	{
-		isOrdersPopUpOpened_ = flag;
+		isOrdersPopUpOpened_ = opened;
 	}
 
 	public bool isOrdersPopUpOpened()

@@ -44,25 +44,25 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 		}
 		for (int i = 0; i < allKeysN.count(); i++)
 		{
-			string stringValueAtIndex = allKeysN.getStringValueAtIndex(i, "");
-			if (stringValueAtIndex != "")
+			string metaId = allKeysN.getStringValueAtIndex(i, "");
+			if (metaId != "")
 			{
-				ELArray eLArray = (ELArray)trainOdersMap.getValueForKey(stringValueAtIndex);
-				if (eLArray == null)
+				ELArray orders = (ELArray)trainOdersMap.getValueForKey(metaId);
+				if (orders == null)
 				{
 					continue;
 				}
-				for (int j = 0; j < eLArray.count(); j++)
+				for (int j = 0; j < orders.count(); j++)
 				{
-					SCTrainOrderModel sCTrainOrderModel = (SCTrainOrderModel)eLArray.getValueAtIndex(j);
-					if (sCTrainOrderModel != null && sCTrainOrderModel.getOrderState() == sc_kTrainOrderState.sc_kTrainOrderStateHelpRequested)
+					SCTrainOrderModel orderModel = (SCTrainOrderModel)orders.getValueAtIndex(j);
+					if (orderModel != null && orderModel.getOrderState() == sc_kTrainOrderState.sc_kTrainOrderStateHelpRequested)
 					{
-						SCTrainOrderHelpModel sCTrainOrderHelpModel = new SCTrainOrderHelpModel();
-						sCTrainOrderHelpModel.setClientID(sCTrainOrderModel.getOrderId());
-						sCTrainOrderHelpModel.setHelperID("");
-						sCTrainOrderHelpModel.setHelperName("");
-						sCTrainOrderHelpModel.setHelpStatus(sc_kHelpType.sc_kHelpTypeHelpRequired);
-						addObject(sCTrainOrderHelpModel);
+						SCTrainOrderHelpModel helpModel = new SCTrainOrderHelpModel();
+						helpModel.setClientID(orderModel.getOrderId());
+						helpModel.setHelperID("");
+						helpModel.setHelperName("");
+						helpModel.setHelpStatus(sc_kHelpType.sc_kHelpTypeHelpRequired);
+						addObject(helpModel);
 					}
 				}
 			}
@@ -78,10 +78,10 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 		for (int i = 0; i < helpArray.count(); i++)
 		{
 			ELMap response = (ELMap)helpArray.getValueAtIndex(i);
-			SCTrainOrderHelpModel sCTrainOrderHelpModel = new SCTrainOrderHelpModel();
-			if (sCTrainOrderHelpModel.populate(response))
+			SCTrainOrderHelpModel helpModel = new SCTrainOrderHelpModel();
+			if (helpModel.populate(response))
 			{
-				addObject(sCTrainOrderHelpModel);
+				addObject(helpModel);
 			}
 		}
 		return true;
@@ -96,12 +96,12 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 		}
 		for (int i = 0; i < helpItems.count(); i++)
 		{
-			SCTrainOrderHelpModel sCTrainOrderHelpModel = (SCTrainOrderHelpModel)helpItems.getValueAtIndex(i);
+			SCTrainOrderHelpModel helpModel = (SCTrainOrderHelpModel)helpItems.getValueAtIndex(i);
 			// Matching is by client ID equal to the order ID, and the first match wins if
 			// duplicates exist.
-			if (sCTrainOrderHelpModel.getClientID() == orderId)
+			if (helpModel.getClientID() == orderId)
 			{
-				return sCTrainOrderHelpModel;
+				return helpModel;
 			}
 		}
 		return null;
@@ -109,8 +109,8 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 
 	public SCTrainOrderModel getTrainOrderModelByOrderId(string orderId)
 	{
-		SCGameState sCGameState = SCGameState.sharedGameState(true);
-		SCTrainOrderManager trainOrdersManager = sCGameState.getTrainOrdersManager();
+		SCGameState gameState = SCGameState.sharedGameState(true);
+		SCTrainOrderManager trainOrdersManager = gameState.getTrainOrdersManager();
 		return trainOrdersManager.getTrainOrderForId(orderId);
 	}
 
@@ -123,18 +123,18 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 		currOrderId_ = orderModel.getOrderId();
 		// The flag blocks cancel and remove calls until prepareDeltaAndGenrateHandler clears it.
 		deltaPreperationInProgress_ = true;
-		SCGameState sCGameState = SCGameState.sharedGameState(true);
+		SCGameState gameState = SCGameState.sharedGameState(true);
 		// Posting is stopped so the game's sync does not send data while this request is being
 		// prepared.
-		sCGameState.stopPostMechanism();
+		gameState.stopPostMechanism();
 		SCTrainOrderHelpModel trainHelpModelByOrderModel = getTrainHelpModelByOrderModel(orderModel);
 		// A model is created on first ask and then fetched back, so later lookups find it by order
 		// ID.
 		if (trainHelpModelByOrderModel == null)
 		{
-			SCTrainOrderHelpModel sCTrainOrderHelpModel = new SCTrainOrderHelpModel();
-			sCTrainOrderHelpModel.setClientID(orderModel.getOrderId());
-			addObject(sCTrainOrderHelpModel);
+			SCTrainOrderHelpModel newHelpModel = new SCTrainOrderHelpModel();
+			newHelpModel.setClientID(orderModel.getOrderId());
+			addObject(newHelpModel);
 			trainHelpModelByOrderModel = getTrainHelpModelByOrderModel(orderModel);
 		}
 		trainHelpModelByOrderModel.setHelpStatus(sc_kHelpType.sc_kHelpTypeHelpRequired);
@@ -163,20 +163,20 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 		trainHelpModelByOrderModel.setHelperName(orderModel.getHelpingUserName());
 		trainHelpModelByOrderModel.setSessionNum(orderModel.getTrainSessionNum());
 		currentOrderModel_ = trainHelpModelByOrderModel;
-		ELMap eLMap = new ELMap();
-		eLMap.setKeyValue("is_help", new ELBool(true));
-		eLMap.setKeyValue("user_xps", new ELLong(exps));
-		eLMap.setKeyValue("user_level", new ELInt(level));
-		eLMap.setKeyValue("gem_used", new ELInt(gemUsed));
-		trainHelpModelByOrderModel.getHelpNeighbourDataR().setKeyValue("action_data", eLMap);
+		ELMap actionData = new ELMap();
+		actionData.setKeyValue("is_help", new ELBool(true));
+		actionData.setKeyValue("user_xps", new ELLong(exps));
+		actionData.setKeyValue("user_level", new ELInt(level));
+		actionData.setKeyValue("gem_used", new ELInt(gemUsed));
+		trainHelpModelByOrderModel.getHelpNeighbourDataR().setKeyValue("action_data", actionData);
 		new SCTrainOrdersHelpHandler(helpRequestTag.helpRequestTagHelp);
 		Vector2 windowSize = SCGameLoader.sharedSCGameLoader().getWindowSize();
 		// Each axis is at least 480 by 320; the width uses half the window height when half the
 		// width exceeds 480, e.g. a 1280 by 720 window gives (360, 360).
 		Vector2 screenSizeForCentering = new Vector2((windowSize.x / 2f > 480f) ? (windowSize.y / 2f) : 480f, (windowSize.y / 2f > 320f) ? (windowSize.y / 2f) : 320f);
-		SCGameState sCGameState = SCGameState.sharedGameState(true);
-		SCUser neighborUser = sCGameState.getNeighborUser();
-		if (neighborUser != null && sCGameState.getGameMode() == sc_kGameMode.sc_kGameModeVisitingNeighbor)
+		SCGameState gameState = SCGameState.sharedGameState(true);
+		SCUser neighborUser = gameState.getNeighborUser();
+		if (neighborUser != null && gameState.getGameMode() == sc_kGameMode.sc_kGameModeVisitingNeighbor)
 		{
 			neighborUser.getUserId();
 		}
@@ -194,42 +194,42 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 		{
 			return false;
 		}
-		ELArray eLArray = new ELArray();
+		ELArray orderIds = new ELArray();
 		for (int i = 0; i < orderModels.count(); i++)
 		{
-			string stringValueAtIndex = orderModels.getStringValueAtIndex(i, "");
+			string orderId = orderModels.getStringValueAtIndex(i, "");
 			// Only order IDs that already have a help model are sent; blank IDs are dropped.
-			if (!(stringValueAtIndex == "") && getTrainHelpModelByOrderId(stringValueAtIndex) != null)
+			if (!(orderId == "") && getTrainHelpModelByOrderId(orderId) != null)
 			{
-				ELString eLString = new ELString(stringValueAtIndex);
-				eLArray.addValue(eLString);
+				ELString orderIdValue = new ELString(orderId);
+				orderIds.addValue(orderIdValue);
 			}
 		}
-		if (eLArray == null)
+		if (orderIds == null)
 		{
 			return false;
 		}
 		// Nothing to cancel means no post is stopped and the flag stays clear.
-		if (eLArray.count() < 1)
+		if (orderIds.count() < 1)
 		{
 			return false;
 		}
-		eLArray.count();
+		orderIds.count();
 		deltaPreperationInProgress_ = true;
-		SCGameState sCGameState = SCGameState.sharedGameState(true);
-		sCGameState.stopPostMechanism();
+		SCGameState gameState = SCGameState.sharedGameState(true);
+		gameState.stopPostMechanism();
 		cancelAllRequestDataToPost_ = new ELMap();
-		ELInt eLInt = new ELInt(session);
-		cancelAllRequestDataToPost_.setKeyValue("session_num", eLInt);
-		cancelAllRequestDataToPost_.setKeyValue("train_order_cid", eLArray);
+		ELInt sessionValue = new ELInt(session);
+		cancelAllRequestDataToPost_.setKeyValue("session_num", sessionValue);
+		cancelAllRequestDataToPost_.setKeyValue("train_order_cid", orderIds);
 		// is_help_expired is 0 in game mode 0 and 1 in any other mode.
-		ELInt eLInt2 = new ELInt((int)SCGameState.sharedGameState(true).getGameMode() == 0 ? 0 : 1);
-		cancelAllRequestDataToPost_.setKeyValue("is_help_expired", eLInt2);
+		ELInt helpExpiredValue = new ELInt((int)SCGameState.sharedGameState(true).getGameMode() == 0 ? 0 : 1);
+		cancelAllRequestDataToPost_.setKeyValue("is_help_expired", helpExpiredValue);
 		currentTag_ = helpRequestTag.helpRequestTagCancelAllHelps;
 		checkAndCreateHandler();
-		SCGameState sCGameState2 = SCGameState.sharedGameState(true);
-		SCUser neighborUser = sCGameState2.getNeighborUser();
-		if (neighborUser != null && sCGameState2.getGameMode() == sc_kGameMode.sc_kGameModeVisitingNeighbor)
+		SCGameState visitState = SCGameState.sharedGameState(true);
+		SCUser neighborUser = visitState.getNeighborUser();
+		if (neighborUser != null && visitState.getGameMode() == sc_kGameMode.sc_kGameModeVisitingNeighbor)
 		{
 			neighborUser.getUserId();
 		}
@@ -258,8 +258,8 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 		trainHelpModelByOrderModel.setHelperID(orderModel.getHelpingUserId());
 		trainHelpModelByOrderModel.setHelperName(orderModel.getHelpingUserName());
 		deltaPreperationInProgress_ = true;
-		SCGameState sCGameState = SCGameState.sharedGameState(true);
-		sCGameState.stopPostMechanism();
+		SCGameState gameState = SCGameState.sharedGameState(true);
+		gameState.stopPostMechanism();
 		// The status is set to gift sent whether or not a gift is sent; only currentTag_ records
 		// which action was chosen.
 		trainHelpModelByOrderModel.setHelpStatus(sc_kHelpType.sc_kHelpTypeGiftSent);
@@ -291,10 +291,10 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 		}
 		for (int i = 0; i < helpItems.count(); i++)
 		{
-			SCTrainOrderHelpModel sCTrainOrderHelpModel = (SCTrainOrderHelpModel)helpItems.getValueAtIndex(i);
-			if (sCTrainOrderHelpModel.getClientID() == orderModel.getOrderId())
+			SCTrainOrderHelpModel helpModel = (SCTrainOrderHelpModel)helpItems.getValueAtIndex(i);
+			if (helpModel.getClientID() == orderModel.getOrderId())
 			{
-				return sCTrainOrderHelpModel;
+				return helpModel;
 			}
 		}
 		return null;
@@ -315,18 +315,18 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 			break;
 		case helpRequestTag.helpRequestTagDelete:
 		{
-			ELMap eLMap = new ELMap();
-			ELArray eLArray = new ELArray();
-			ELString eLString = new ELString(currentOrderModel_.getClientID());
-			eLArray.addValue(eLString);
-			ELInt eLInt = new ELInt(currentOrderModel_.getSessionNum());
-			eLMap.setKeyValue("session_num", eLInt);
-			eLMap.setKeyValue("train_order_cid", eLArray);
-			ELInt eLInt2 = new ELInt(0);
-			eLMap.setKeyValue("is_help_expired", eLInt2);
+			ELMap deleteData = new ELMap();
+			ELArray orderIds = new ELArray();
+			ELString orderIdValue = new ELString(currentOrderModel_.getClientID());
+			orderIds.addValue(orderIdValue);
+			ELInt sessionValue = new ELInt(currentOrderModel_.getSessionNum());
+			deleteData.setKeyValue("session_num", sessionValue);
+			deleteData.setKeyValue("train_order_cid", orderIds);
+			ELInt helpExpiredValue = new ELInt(0);
+			deleteData.setKeyValue("is_help_expired", helpExpiredValue);
 			if (operDataToFillOrder_ != null)
 			{
-				eLMap.setKeyValue("action_data", operDataToFillOrder_);
+				deleteData.setKeyValue("action_data", operDataToFillOrder_);
 			}
 			// The delete payload is built around the current model before it is removed from the
 			// list.

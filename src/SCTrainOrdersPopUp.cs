@@ -287,12 +287,12 @@ public class SCTrainOrdersPopUp : SCLayer
         applyEffectOnShipButton();
     }
     /// <summary>
-    /// Loops while flag is true. Since flag is never changed, it runs until stopped through the
+    /// Loops while keepRunning is true. Since keepRunning is never changed, it runs until stopped through the
     /// stored coroutine handle.
     /// </summary>
-    public IEnumerator updateTrainTimerCall(float delay, bool flag)
+    public IEnumerator updateTrainTimerCall(float delay, bool keepRunning)
     {
-        while (flag)
+        while (keepRunning)
         {
             yield return new WaitForSeconds(delay);
             updateTrainTimer(delay);
@@ -326,10 +326,10 @@ public class SCTrainOrdersPopUp : SCLayer
                 int aTimeBonusEarned = SCGameState.sharedGameState().getTrainOrdersManager().getTrainTimeBonusPoints();
                 int aRewardPoints = aTrainModel.getTrainOrderRewardTrainPoints();
                 string aRrwardStr = aRewardPoints.ToString();
-                string str = " +" + aTimeBonusEarned.ToString() + " ";
-                string str1 = "(" + ELLocaleManager.EL_LOCAL_VALUE_CHAR(Constants.LOCALIZE_KEY_TIME_BONUS_TEXT)+")";
-                timeBonusLbl_.text = (str);
-                timeBonusLblToo_.text=(str1);
+                string bonusStr = " +" + aTimeBonusEarned.ToString() + " ";
+                string bonusTextStr = "(" + ELLocaleManager.EL_LOCAL_VALUE_CHAR(Constants.LOCALIZE_KEY_TIME_BONUS_TEXT)+")";
+                timeBonusLbl_.text = (bonusStr);
+                timeBonusLblToo_.text=(bonusTextStr);
                 trainPointsCountLbl_.text = (aRrwardStr);
             }
             else
@@ -596,46 +596,46 @@ public class SCTrainOrdersPopUp : SCLayer
     /// The loading label is shown exactly when the other widgets are hidden. Passing false means
     /// loading.
     /// </summary>
-    public void displayLoading(bool flag)
+    public void displayLoading(bool loaded)
     {
-        trainLoadingLbl_.enabled = (!flag);
+        trainLoadingLbl_.enabled = (!loaded);
         trainLoadingLbl_.text = (ELLocaleManager.EL_LOCAL_VALUE_CHAR("LOADING"));
-        xpIcon_.enabled = (flag);
-        itemImg_.enabled=(flag);
-        coinIcon_.enabled=(flag);
-        XPsCountLbl_.enabled=(flag);
-        noOrderLbl_.enabled=(flag);
-        tickIcon_.enabled=(flag);
-        voucherIcon_.enabled=(flag);
-        timeBonusLbl_.enabled=(flag);
-        timeBonusLblToo_.enabled=(flag);
-        trainVoucherLbl_.enabled=(flag);
-        trainXpCountLbl_.enabled=(flag);
-        trainVoucherLbl_.enabled=(flag);
-        trainXpCountLbl_.enabled=(flag);
-        trainPointsCountLbl_.enabled=(flag);
-        itmReqCoinsLbl_.enabled=(flag);
-        shipmentTitleLabel_.enabled=(flag);
-        shipMenuBtn_.enabled=(flag);
-        orderItemsLbl_.enabled=(flag);
-        itmReqCntLbl_.enabled=(flag);
-        trainTimerLbl_.enabled=(flag);
-        itmInvntryCntLabel_.enabled=(flag);
-        trainTimeTitleLbl_.enabled=(flag);
-        orderItemsBgSprite_.enabled=(flag);
+        xpIcon_.enabled = (loaded);
+        itemImg_.enabled=(loaded);
+        coinIcon_.enabled=(loaded);
+        XPsCountLbl_.enabled=(loaded);
+        noOrderLbl_.enabled=(loaded);
+        tickIcon_.enabled=(loaded);
+        voucherIcon_.enabled=(loaded);
+        timeBonusLbl_.enabled=(loaded);
+        timeBonusLblToo_.enabled=(loaded);
+        trainVoucherLbl_.enabled=(loaded);
+        trainXpCountLbl_.enabled=(loaded);
+        trainVoucherLbl_.enabled=(loaded);
+        trainXpCountLbl_.enabled=(loaded);
+        trainPointsCountLbl_.enabled=(loaded);
+        itmReqCoinsLbl_.enabled=(loaded);
+        shipmentTitleLabel_.enabled=(loaded);
+        shipMenuBtn_.enabled=(loaded);
+        orderItemsLbl_.enabled=(loaded);
+        itmReqCntLbl_.enabled=(loaded);
+        trainTimerLbl_.enabled=(loaded);
+        itmInvntryCntLabel_.enabled=(loaded);
+        trainTimeTitleLbl_.enabled=(loaded);
+        orderItemsBgSprite_.enabled=(loaded);
     }
-    public void showOrderItemInfo(bool flag)
+    public void showOrderItemInfo(bool show)
     {
-        itemImg_.enabled=(flag);
-        xpIcon_.enabled=(flag);
-        coinIcon_.enabled=(flag);
-        trainXpCountLbl_.enabled = (flag);
-        itmReqCoinsLbl_.enabled = (flag);
-        itmReqCntLbl_.enabled=(flag);
-        itmInvntryCntLabel_.enabled=(flag);
+        itemImg_.enabled=(show);
+        xpIcon_.enabled=(show);
+        coinIcon_.enabled=(show);
+        trainXpCountLbl_.enabled = (show);
+        itmReqCoinsLbl_.enabled = (show);
+        itmReqCntLbl_.enabled=(show);
+        itmInvntryCntLabel_.enabled=(show);
         // The fill button is hidden through SetActive, while the other widgets only toggle
         // enabled.
-        fillOrderBtn.gameObject.SetActive(flag);
+        fillOrderBtn.gameObject.SetActive(show);
         if (SCGameState.sharedGameState().getGameMode() != sc_kGameMode.sc_kGameModeCity)
         {
             applyNeighbourSideSettings(true);
@@ -646,8 +646,8 @@ public class SCTrainOrdersPopUp : SCLayer
         }
         // The prompt label is the opposite of the item info. Whenever the info is hidden,
         // displayNoSelectedOrder chooses its text.
-        orderItemsLbl_.enabled = (!flag);
-        if (!flag)
+        orderItemsLbl_.enabled = (!show);
+        if (!show)
         {
             displayNoSelectedOrder();
         }
