@@ -74,22 +74,22 @@ public class SCOperation : MonoBehaviour, IBeginDragHandler, IEventSystemHandler
     public void updateItemCount()
 
     {
-        int num = Constants.FLAG_COUNT_NON_PRODUCT_ITEM;
-        int num2 = 0;
+        int stockCount = Constants.FLAG_COUNT_NON_PRODUCT_ITEM;
+        int consumedCount = 0;
         if (!itemkey_.Equals(""))
         {
             if (itemkey_ == "3_5_2")
             {
-                num2 = SCGameState.sharedGameState().getConsumedAxeCount();
+                consumedCount = SCGameState.sharedGameState().getConsumedAxeCount();
             }
             else if (itemkey_ == "3_5_1")
             {
-                num2 = SCGameState.sharedGameState().getConsumedDynamiteCount();
+                consumedCount = SCGameState.sharedGameState().getConsumedDynamiteCount();
             }
-            num = SCCentralStorageWrapper.sharedStorageWrapper().getCountForKey(itemkey_);
+            stockCount = SCCentralStorageWrapper.sharedStorageWrapper().getCountForKey(itemkey_);
         }
         // Items flagged as non-product have no stock, so their count badge is hidden.
-        if (num == Constants.FLAG_COUNT_NON_PRODUCT_ITEM)
+        if (stockCount == Constants.FLAG_COUNT_NON_PRODUCT_ITEM)
         {
             if (countSprite != null)
             {
@@ -103,7 +103,7 @@ public class SCOperation : MonoBehaviour, IBeginDragHandler, IEventSystemHandler
 
         if(countLabel != null)
         {
-            countLabel.text = "" + (num - num2);
+            countLabel.text = "" + (stockCount - consumedCount);
         }
 
     }
@@ -183,33 +183,33 @@ public class SCOperation : MonoBehaviour, IBeginDragHandler, IEventSystemHandler
 
         int countForKey = SCCentralStorageWrapper.sharedStorageWrapper().getCountForKey(getKey());
 
-        int num = 0;
+        int consumedCount = 0;
 		if (itemkey_ == "3_5_2")
 		{
-			num = SCGameState.sharedGameState().getConsumedAxeCount();
+			consumedCount = SCGameState.sharedGameState().getConsumedAxeCount();
 		}
 		else if (itemkey_ == "3_5_1")
 		{
-			num = SCGameState.sharedGameState().getConsumedDynamiteCount();
+			consumedCount = SCGameState.sharedGameState().getConsumedDynamiteCount();
 		}
 
 		// With stock left after consumption, the "resource needed" prompt is suppressed for this
 		// grab. onPointerUp turns it back on.
-		if (countForKey - num > 0)
+		if (countForKey - consumedCount > 0)
 		{
             SCMainController.sharedMainController().showResourceNeedOnCollide = false;
 		}
 
 		if (itemkey_.Equals("revival_request"))
 		{
-			string text = ELLocaleManager.EL_LOCAL_VALUE ("MAKE_REVIVAL_REQUEST");
+			string message = ELLocaleManager.EL_LOCAL_VALUE ("MAKE_REVIVAL_REQUEST");
 
-            SCControlLayer.sharedControlLayer().showInformationBox(text, base.transform.position, kInformationView.kMessageView, 1);
+            SCControlLayer.sharedControlLayer().showInformationBox(message, base.transform.position, kInformationView.kMessageView, 1);
 		}
 		else if (itemkey_.Equals("revival_announcement"))
 		{
-			string text2 = ELLocaleManager.EL_LOCAL_VALUE ("MAKE_REVIVAL_ANNOUNCEMENT");
-            SCControlLayer.Instance.showInformationBox(text2, base.transform.position, kInformationView.kMessageView, 1);
+			string message = ELLocaleManager.EL_LOCAL_VALUE ("MAKE_REVIVAL_ANNOUNCEMENT");
+            SCControlLayer.Instance.showInformationBox(message, base.transform.position, kInformationView.kMessageView, 1);
 		}
         else if (itemkey_.Equals ("pets_fetch_key")) 
         {
@@ -229,23 +229,23 @@ public class SCOperation : MonoBehaviour, IBeginDragHandler, IEventSystemHandler
     {
         if(!stopOperationMovement && !shouldBePurchased)
         {
-            SCMainController sCMainController = SCMainController.sharedMainController();
+            SCMainController mainController = SCMainController.sharedMainController();
 
             GridPoint gridPointFromScreenPosition = SCSettings.GetGridPointFromScreenPosition(touchLoaction);
 
-            SCUIObject sCUIObject = sCMainController.getGridController().getUIObjectAtModelPoint(gridPointFromScreenPosition);
+            SCUIObject touchedObject = mainController.getGridController().getUIObjectAtModelPoint(gridPointFromScreenPosition);
 
             // Pet houses also accept drops near the touch point, not only on the exact grid cell.
-            if (!sCUIObject && (bool)sCMainController.selectedObject_ && sCMainController.selectedObject_.getObjectType() == sc_kObjectType.sc_kObjectTypePetHouse)
+            if (!touchedObject && mainController.selectedObject_ && mainController.selectedObject_.getObjectType() == sc_kObjectType.sc_kObjectTypePetHouse)
             {
-                sCUIObject = sCMainController.getGridController().findObjectInGridTouchWindowNearModelPointAndTouchPoint(gridPointFromScreenPosition, touchLoaction);
+                touchedObject = mainController.getGridController().findObjectInGridTouchWindowNearModelPointAndTouchPoint(gridPointFromScreenPosition, touchLoaction);
             }
 
-            if (sCUIObject != null)
+            if (touchedObject != null)
             {
-                if (this.collidedObject != sCUIObject)
+                if (this.collidedObject != touchedObject)
                 {
-                    this.collidedObject = sCUIObject;
+                    this.collidedObject = touchedObject;
 
                     this.handleCollision();
                 }
@@ -317,8 +317,8 @@ public class SCOperation : MonoBehaviour, IBeginDragHandler, IEventSystemHandler
             {
                 SCControlLayer.Instance.hideInformationBox();
             }
-            Vector3 vector = BitBenderGames.MobileTouchCamera.Instance.main.ScreenToWorldPoint(eventData.position);
-            transform.position = new Vector3(vector.x, vector.y, 0f);
+            Vector3 worldPoint = BitBenderGames.MobileTouchCamera.Instance.main.ScreenToWorldPoint(eventData.position);
+            transform.position = new Vector3(worldPoint.x, worldPoint.y, 0f);
             ccTouchMoved(eventData.position);
         }
     }
@@ -328,8 +328,8 @@ public class SCOperation : MonoBehaviour, IBeginDragHandler, IEventSystemHandler
         // The slot snaps back to its cell origin and becomes the first sibling once the drag ends.
         transform.SetAsFirstSibling();
         transform.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-        SCGameState sCGameState = SCGameState.sharedGameState();
-        if (sCGameState.getTutorialManager().isTutorialActive())
+        SCGameState gameState = SCGameState.sharedGameState();
+        if (gameState.getTutorialManager().isTutorialActive())
         {
             SCMainController.sharedMainController().removeAttributeWindow(false);
         }
@@ -373,11 +373,11 @@ public class SCOperation : MonoBehaviour, IBeginDragHandler, IEventSystemHandler
 
     private void addCountSprite()
     {
-        bool flag = this.shouldShowCount();
+        bool showCount = this.shouldShowCount();
         if (this.countSprite != null)
         {
-            countSprite.enabled = flag;
-            countLabel.enabled = flag;
+            countSprite.enabled = showCount;
+            countLabel.enabled = showCount;
         }
     }
 }

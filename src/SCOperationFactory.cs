@@ -91,17 +91,17 @@ public class SCOperationFactory : MonoBehaviour
     {
         this.isUseFullMapping = isUseFullMapping;
 
-        SCUIObject sCUIObject = SCMainController.sharedMainController().selectedObject_;
+        SCUIObject selectedObject = SCMainController.sharedMainController().selectedObject_;
 
-        if (sCUIObject == null)
+        if (selectedObject == null)
         {
             return null;
         }
 
-        sc_kObjectType objectType = sCUIObject.getObjectType();
+        sc_kObjectType objectType = selectedObject.getObjectType();
 
 
-        SCOperation sCOperation = null;
+        SCOperation operation = null;
         switch (objectType)
         {
             case sc_kObjectType.sc_kObjectTypePatch:
@@ -113,26 +113,26 @@ public class SCOperationFactory : MonoBehaviour
                         GameObject.Destroy(oldComponent);
                     }
 
-                    SCPllowPatchOperation sCPllowPatchOperation = (SCPllowPatchOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCPllowPatchOperation));
+                    SCPllowPatchOperation patchComponent = (SCPllowPatchOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCPllowPatchOperation));
                     BigWindowImages[GetCurrentIndex()].SetActive(true);
                     SetCellBG(GetCurrentIndex());
-                    sCPllowPatchOperation.Initialize();
-                    SCPllowPatchOperation sCPllowPatchOperation2 = sCPllowPatchOperation.spriteWithImage(itemImagePath);
+                    patchComponent.Initialize();
+                    SCPllowPatchOperation patchOperation = patchComponent.spriteWithImage(itemImagePath);
 
                     index++;
 
-                    SCUIPllowPatch sCPllowPatch = (SCUIPllowPatch)sCUIObject;
+                    SCUIPllowPatch patch = (SCUIPllowPatch)selectedObject;
                     // A filled patch offers the knife (harvest). Any other state offers seeds.
-                    if (sCPllowPatch.getCurrentstate() == sc_kPatchState.sc_kPatchStateFilled)
+                    if (patch.getCurrentstate() == sc_kPatchState.sc_kPatchStateFilled)
                     {
-                        sCPllowPatchOperation2.setOperationType(sc_kPllowOperationType.sc_Knife);
+                        patchOperation.setOperationType(sc_kPllowOperationType.sc_Knife);
 
                     }
                     else
                     {
-                        sCPllowPatchOperation2.setOperationType(sc_kPllowOperationType.sc_crop);
+                        patchOperation.setOperationType(sc_kPllowOperationType.sc_crop);
                     }
-                    sCOperation = sCPllowPatchOperation2;
+                    operation = patchOperation;
                     break;
                 }
             case sc_kObjectType.sc_kObjectTypeTree:
@@ -142,14 +142,14 @@ public class SCOperationFactory : MonoBehaviour
                         GameObject.Destroy(oldComponent);
                     }
 
-                    SCTreeOperation sCTreeOperation = (SCTreeOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCTreeOperation));
+                    SCTreeOperation treeComponent = (SCTreeOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCTreeOperation));
                     BigWindowImages[GetCurrentIndex()].SetActive(true);
                     SetCellBG(GetCurrentIndex());
-                    sCTreeOperation.Initialize();
-                    SCTreeOperation sCTreeOperation2 = sCTreeOperation.spriteWithImage(itemImagePath);
+                    treeComponent.Initialize();
+                    SCTreeOperation treeOperation = treeComponent.spriteWithImage(itemImagePath);
 
                     index++;
-                    sCOperation = sCTreeOperation2;
+                    operation = treeOperation;
                     break;
                 }
             case sc_kObjectType.sc_kObjectTypeHabitant:
@@ -159,14 +159,14 @@ public class SCOperationFactory : MonoBehaviour
                         GameObject.Destroy(oldComponent);
                     }
 
-                    SCAnimalOperation sCAnimalOperation = (SCAnimalOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCAnimalOperation));
+                    SCAnimalOperation animalComponent = (SCAnimalOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCAnimalOperation));
                     BigWindowImages[GetCurrentIndex()].SetActive(true);
                     SetCellBG(GetCurrentIndex());
-                    sCAnimalOperation.Initialize();
-                    SCAnimalOperation sCAnimalOperation2 = sCAnimalOperation.spriteWithImage(itemImagePath);
+                    animalComponent.Initialize();
+                    SCAnimalOperation animalOperation = animalComponent.spriteWithImage(itemImagePath);
 
                     index++;
-                    sCOperation = sCAnimalOperation2;
+                    operation = animalOperation;
                     break;
                 }
             case sc_kObjectType.sc_kObjectTypePetHouse:
@@ -176,14 +176,14 @@ public class SCOperationFactory : MonoBehaviour
                         GameObject.Destroy(oldComponent);
                     }
 
-                    SCPetOperation sCPetOperation = (SCPetOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCPetOperation));
+                    SCPetOperation petComponent = (SCPetOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCPetOperation));
                     BigWindowImages[GetCurrentIndex()].SetActive(true);
                     SetCellBG(GetCurrentIndex());
-                    sCPetOperation.Initialize();
-                    SCPetOperation sCPetOperation2 = sCPetOperation.spriteWithImage(itemImagePath);
+                    petComponent.Initialize();
+                    SCPetOperation petOperation = petComponent.spriteWithImage(itemImagePath);
 
                     index++;
-                    sCOperation = sCPetOperation2;
+                    operation = petOperation;
                     break;
                 }
             case sc_kObjectType.sc_kObjectTypeMaker:
@@ -192,14 +192,14 @@ public class SCOperationFactory : MonoBehaviour
                     {
                         GameObject.Destroy(oldComponent);
                     }
-                    SCMakerOperation sCMakerOperation = (SCMakerOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCMakerOperation));
+                    SCMakerOperation makerComponent = (SCMakerOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCMakerOperation));
                     BigWindowImages[GetCurrentIndex()].SetActive(true);
                     SetCellBG(GetCurrentIndex());
-                    sCMakerOperation.Initialize();
-                    SCMakerOperation sCMakerOperation2 = sCMakerOperation.spriteWithImage(itemImagePath);
+                    makerComponent.Initialize();
+                    SCMakerOperation makerOperation = makerComponent.spriteWithImage(itemImagePath);
 
                     index++;
-                    sCOperation = sCMakerOperation2;
+                    operation = makerOperation;
                     break;
                 }
             case sc_kObjectType.sc_kObjectTypeObstacle:
@@ -209,14 +209,14 @@ public class SCOperationFactory : MonoBehaviour
                         GameObject.Destroy(oldComponent);
                     }
 
-                    SCObstacleOperation sCObstacleOperation = (SCObstacleOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCObstacleOperation));
+                    SCObstacleOperation obstacleComponent = (SCObstacleOperation)BigWindowImages[GetCurrentIndex()].AddComponent(typeof(SCObstacleOperation));
                     BigWindowImages[GetCurrentIndex()].SetActive(true);
                     SetCellBG(GetCurrentIndex());
-                    sCObstacleOperation.Initialize();
-                    SCObstacleOperation sCObstacleOperation2 = sCObstacleOperation.spriteWithImage(itemImagePath);
+                    obstacleComponent.Initialize();
+                    SCObstacleOperation obstacleOperation = obstacleComponent.spriteWithImage(itemImagePath);
 
                     index++;
-                    sCOperation = sCObstacleOperation2;
+                    operation = obstacleOperation;
                     break;
                 }
         }
@@ -225,28 +225,28 @@ public class SCOperationFactory : MonoBehaviour
         // whatever setEnabled state the cell had.
         if (VGObject.getObjectForKey(key) != null)
 		{
-			SCVGStorageOperationProduct sCVGStorageOperationProduct = (SCVGStorageOperationProduct)VGObject.getObjectForKey(key);
-			if (sCVGStorageOperationProduct != null)
+			SCVGStorageOperationProduct product = (SCVGStorageOperationProduct)VGObject.getObjectForKey(key);
+			if (product != null)
 			{
-				int visibleFromLevel = sCVGStorageOperationProduct.getVisibleFromLevel();
-                if (SCGameState.sharedGameState().getUser().getLevel() < visibleFromLevel && sCOperation != null)
+				int visibleFromLevel = product.getVisibleFromLevel();
+                if (SCGameState.sharedGameState().getUser().getLevel() < visibleFromLevel && operation != null)
 				{
-					sCOperation.setEnabled(false);
+					operation.setEnabled(false);
 				}
-				else if (sCOperation != null)
+				else if (operation != null)
 				{
-					sCOperation.setEnabled(true);
+					operation.setEnabled(true);
 				}
 			}
 		}
 
 		// setKey runs last so the count is refreshed after the lock state has hidden or shown the
 		// badge.
-		if (sCOperation != null)
+		if (operation != null)
 		{
-			sCOperation.setKey(key);
+			operation.setKey(key);
 		}
 
-		return sCOperation;
+		return operation;
 	}
 }

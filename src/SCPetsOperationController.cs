@@ -34,11 +34,11 @@ public class SCPetsOperationController : ELObject
         }
 
         SCVGFeedInfo feedInfo = petHouseSelected.getFeedInfo();
-        bool flag = petHouseSelected.isEmptyBowlExist();
+        bool hasEmptyBowl = petHouseSelected.isEmptyBowlExist();
 
         // The feed icon is offered only when feed info exists and at least one bowl is empty; the
         // fetch whistle is always added.
-        if (feedInfo != null && flag)
+        if (feedInfo != null && hasEmptyBowl)
         {
             VGProduct product = VGObject.getProduct(feedInfo.getStoreId(), feedInfo.getCategoryId(), feedInfo.getProductId());
             string thumnailImagePath = SCUtil.getThumnailImagePath(product.getKey());
@@ -61,14 +61,14 @@ public class SCPetsOperationController : ELObject
         }
         ELMap timerMap = new ELMap();
         SCUIHabitant selctedUIHabitant = (SCUIHabitant) (SCMainController.sharedMainController(true).selectedObject_);
-        SCVGAnimalProduct vGAnimal = (SCVGAnimalProduct) (pEarliestProductiveAnimal.getVGObject());
+        SCVGAnimalProduct animalProduct = (SCVGAnimalProduct) (pEarliestProductiveAnimal.getVGObject());
 
         string storeKey = selctedUIHabitant.modelObject_.getStoreKey();
         string productionFinishTime = pEarliestProductiveAnimal.getStatusTextForCurrentState(storeKey);
         timerMap.setKeyValue("Status_Text", new ELString(productionFinishTime));
 
 
-        timerMap.setKeyValue("Id", new ELString(vGAnimal.getKey()));
+        timerMap.setKeyValue("Id", new ELString(animalProduct.getKey()));
         timerMap.setKeyValue("SpeedUp_Cost", new ELInt(selctedUIHabitant.getSpeedupCost()));
         timerMap.setKeyValue("Total_Time", new ELInt(selctedUIHabitant.getProductionTime()));
         timerMap.setKeyValue("Start_Time", new ELLong(pEarliestProductiveAnimal.getFeedTime()));

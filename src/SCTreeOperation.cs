@@ -48,13 +48,13 @@ public class SCTreeOperation : SCOperation
 			//If the tree is a fully grown tree or a withered tree which is selected then perform the operation on it
 			if (treeModel.getState() == sc_kTreeState.sc_kTreeStateFullyGrown || treewithered == true)
 			{
-				SCVGTreeProduct ct = (SCVGTreeProduct)treeModel.getVGObject();
+				SCVGTreeProduct treeProduct = (SCVGTreeProduct)treeModel.getVGObject();
 				
 				SCTrees selecTreeModel = selectedTree == null ? null : (SCTrees) selectedTree.modelObject_;
 				
 				SCVGTreeProduct selecVGObject = selecTreeModel == null ? null : (SCVGTreeProduct) selecTreeModel.getVGObject();
 				
-				if (ct == null || selecVGObject == null || ct.getTreeType() != selecVGObject.getTreeType())
+				if (treeProduct == null || selecVGObject == null || treeProduct.getTreeType() != selecVGObject.getTreeType())
 				{
 					return;
 				}	
@@ -102,34 +102,34 @@ public class SCTreeOperation : SCOperation
 		{
 			return;
 		}
-		SCMainController obj = SCMainController.sharedMainController();
+		SCMainController mainController = SCMainController.sharedMainController();
 		GridPoint gp = SCSettings.GetGridPointFromScreenPosition(touchLoaction);
-		List<SCUIObject> list = obj.getGridController().getSortedUIObjectsInGridTouchWindowNearModelPointR(gp);
+		List<SCUIObject> nearbyObjects = mainController.getGridController().getSortedUIObjectsInGridTouchWindowNearModelPointR(gp);
 		
-		SCUIObject obj1 = null;
+		SCUIObject touchedTree = null;
 
-		if (list != null)
+		if (nearbyObjects != null)
 		{
 
-			int count = list.Count;
+			int count = nearbyObjects.Count;
 			SCUIObject uiObject = null;
 			
 			for (int i = 0; i < count; i++)
 			{
-				uiObject = list[i];
+				uiObject = nearbyObjects[i];
 				if (uiObject.getObjectType() == sc_kObjectType.sc_kObjectTypeTree)
 				{
 					((SCUITree)uiObject).getPolygonShap();
 					
-					obj1 = uiObject;
+					touchedTree = uiObject;
 					
-					if (obj1 != null)
+					if (touchedTree != null)
 					{
 						// A new tree triggers a fresh collision. Staying on the same tree goes
 						// through the multi-collision path instead.
-						if (collidedObject != obj1)
+						if (collidedObject != touchedTree)
 						{
-							collidedObject = obj1;
+							collidedObject = touchedTree;
 							handleCollision();
 						}else {
 							handleMultiCollision(touchLoaction);

@@ -29,8 +29,8 @@ public class SCUIObjectFactory : MonoBehaviour
 	{
 		string pServerId = "1";
 
-		bool flag = SCGameState.sharedGameState().getGameMode() == sc_kGameMode.sc_kGameModeVisitingNeighbor;
-		string pClientId = SCGameState.sharedGameState().getClientId(flag);
+		bool isVisiting = SCGameState.sharedGameState().getGameMode() == sc_kGameMode.sc_kGameModeVisitingNeighbor;
+		string pClientId = SCGameState.sharedGameState().getClientId(isVisiting);
 
 		int xPoint = location.x;
 		int yPoint = location.y;
@@ -53,34 +53,34 @@ public class SCUIObjectFactory : MonoBehaviour
 		if (ObstaclesObjects == null) {
 			ObstaclesObjects = new GameObject("Obstacles");
 		}  
-		GameObject _g = null;
+		GameObject obstacle = null;
 		switch (pItemKey) {
 		// Keys such as "1_8_1" must match obstacle meta keys exactly; a key that does not match
 		// silently uses the default.
 		case "1_8_1":
-			_g = Instantiate(SCMainController.sharedMainController().obsStoneOnePrefab,ObstaclesObjects.transform);
+			obstacle = Instantiate(SCMainController.sharedMainController().obsStoneOnePrefab,ObstaclesObjects.transform);
 			break;
 		case "1_8_2":
-			_g = Instantiate(SCMainController.sharedMainController().obsTreeOnePrefab,ObstaclesObjects.transform);
+			obstacle = Instantiate(SCMainController.sharedMainController().obsTreeOnePrefab,ObstaclesObjects.transform);
 			break;
 		case "1_8_3":
-			_g = Instantiate(SCMainController.sharedMainController().obsTreeTwoPrefab,ObstaclesObjects.transform);
+			obstacle = Instantiate(SCMainController.sharedMainController().obsTreeTwoPrefab,ObstaclesObjects.transform);
 			break;
 		case "1_8_4":
-			_g = Instantiate(SCMainController.sharedMainController().obsStoneTwoPrefab,ObstaclesObjects.transform);
+			obstacle = Instantiate(SCMainController.sharedMainController().obsStoneTwoPrefab,ObstaclesObjects.transform);
 			break;
 		case "1_8_5":
-			_g = Instantiate(SCMainController.sharedMainController().obsTreeRedPrefab,ObstaclesObjects.transform);
+			obstacle = Instantiate(SCMainController.sharedMainController().obsTreeRedPrefab,ObstaclesObjects.transform);
 			break;
 		case "1_8_6":
-			_g = Instantiate(SCMainController.sharedMainController().obsTreeOrngPrefab,ObstaclesObjects.transform);
+			obstacle = Instantiate(SCMainController.sharedMainController().obsTreeOrngPrefab,ObstaclesObjects.transform);
 			break;
 		default:
-			_g = Instantiate(SCMainController.sharedMainController().obsTreeTwoPrefab,ObstaclesObjects.transform);
+			obstacle = Instantiate(SCMainController.sharedMainController().obsTreeTwoPrefab,ObstaclesObjects.transform);
 			break;
 		}
 	
-		return _g;
+		return obstacle;
 
 	}
 
@@ -142,10 +142,10 @@ public class SCUIObjectFactory : MonoBehaviour
 		case sc_kObjectType.sc_kObjectTypeDecorationStorage:
 			SCStorage decoStorage = (SCStorage)modelObject;
 			
-			GameObject cloned = UnityEngine.Object.Instantiate(SCMainController.sharedMainController().StoragePrefeb) as GameObject;
-			SCUIObject uiStorage = cloned.GetComponent<SCUIStorage>();
+			GameObject clonedStorage = UnityEngine.Object.Instantiate(SCMainController.sharedMainController().StoragePrefeb) as GameObject;
+			SCUIObject uiStorage = clonedStorage.GetComponent<SCUIStorage>();
 			
-			cloned.transform.position = position;
+			clonedStorage.transform.position = position;
 			uiStorage.Initialize(decoStorage, position, 6035);
 			return uiStorage;
 		case sc_kObjectType.sc_kObjectTypeDecoration:
@@ -156,10 +156,10 @@ public class SCUIObjectFactory : MonoBehaviour
 
 			SCDecoration decoration = (SCDecoration)modelObject;
 			
-			GameObject cloned2 = UnityEngine.Object.Instantiate(SCMainController.sharedMainController().decorationsPrefab,DecorationObjects.transform) as GameObject;
-			SCUIDecoration uiDeco = cloned2.GetComponent<SCUIDecoration>();
+			GameObject clonedDecoration = UnityEngine.Object.Instantiate(SCMainController.sharedMainController().decorationsPrefab,DecorationObjects.transform) as GameObject;
+			SCUIDecoration uiDeco = clonedDecoration.GetComponent<SCUIDecoration>();
 			
-			cloned2.transform.position = position;
+			clonedDecoration.transform.position = position;
 			uiDeco.Initialize(decoration, position);
 			return uiDeco;
 		case sc_kObjectType.sc_kObjectTypeOrdersBoard:
@@ -174,18 +174,18 @@ public class SCUIObjectFactory : MonoBehaviour
 		case sc_kObjectType.sc_kObjectTypeHome:
 			GameObject clonedHome = UnityEngine.Object.Instantiate(SCMainController.sharedMainController().homePrefabs) as GameObject;
 			SCUIFeaturedItem uiHomeObj = clonedHome.GetComponent<SCUIFeaturedItem>();
-			SCFeaturedItem modelFeaturedItem1 = (SCFeaturedItem)modelObject;
-			uiHomeObj.Initialize(modelFeaturedItem1, position, 2500);
+			SCFeaturedItem modelHome = (SCFeaturedItem)modelObject;
+			uiHomeObj.Initialize(modelHome, position, 2500);
 			
 			// display award notification
 			int firstClaimIndex = SCGameState.sharedGameState().getQuestManager().getFirstClaimableQuestIndex();
-			// The award icon is built only when a quest can be claimed; flag1 is false while
+			// The award icon is built only when a quest can be claimed; showAward is false while
 			// visiting a neighbour, which keeps it from showing on someone else's farm.
-			bool flag1 = true;
+			bool showAward = true;
 			if (SCGameState.sharedGameState().getGameMode() == sc_kGameMode.sc_kGameModeVisitingNeighbor)
-				flag1 = false;
+				showAward = false;
 			if (firstClaimIndex != -1)
-				uiHomeObj.showNotificationSprite(flag1, "awardIcon");
+				uiHomeObj.showNotificationSprite(showAward, "awardIcon");
 			return uiHomeObj;
 		case sc_kObjectType.sc_kObjectTypePetHouse:
 			if (PetHouseObjects== null) {

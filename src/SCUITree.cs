@@ -16,12 +16,12 @@ public class SCUITree : SCUIObject
     /// growing state with no animation or notifier.
     /// </summary>
     public SCUITree(SCTrees tree, UnityEngine.Vector2 position)
-      : base((SCObject)tree, position, 6035)
+      : base(tree, position, 6035)
     {
         this.isCcbi_ = true;
-        this.treeNotifier_ = (SCTreeRevivalNotifier)null;
-        this.animatedTree_ = (SCTreeUI)null;
-        this.polygonShap_ = (SCPolygon)null;
+        this.treeNotifier_ = null;
+        this.animatedTree_ = null;
+        this.polygonShap_ = null;
         this.path = "";
         this.helpStatus_ = sc_kHelpType.sc_kHelpTypeNone;
         this.currentState_ = sc_kTreeState.sc_kTreeStateGrowing;
@@ -37,9 +37,9 @@ public class SCUITree : SCUIObject
         base.Initialize(pModelObject, position, ZIndexOffset);
 
         this.isCcbi_ = true;
-        this.treeNotifier_ = (SCTreeRevivalNotifier)null;
-        this.animatedTree_ = (SCTreeUI)null;
-        this.polygonShap_ = (SCPolygon)null;
+        this.treeNotifier_ = null;
+        this.animatedTree_ = null;
+        this.polygonShap_ = null;
         this.path = "";
         this.helpStatus_ = sc_kHelpType.sc_kHelpTypeNone;
         this.currentState_ = sc_kTreeState.sc_kTreeStateGrowing;
@@ -50,7 +50,7 @@ public class SCUITree : SCUIObject
     private void displayWeitheredImage()
     {
         string animationState = Constants.WITHERED_ANIMATION;
-        if (!((UnityEngine.Object)this.animatedTree_ != (UnityEngine.Object)null))
+        if (this.animatedTree_ == null)
             return;
         this.animatedTree_.changeState(animationState);
     }
@@ -61,14 +61,14 @@ public class SCUITree : SCUIObject
     /// </summary>
     private void createTreeAnimation()
     {
-        UnityEngine.GameObject instance = SCUtil.LoadGameObject(this.path + "tree");
-        if ((UnityEngine.Object)instance == (UnityEngine.Object)null)
+        UnityEngine.GameObject prefab = SCUtil.LoadGameObject(this.path + "tree");
+        if (prefab == null)
             return;
         this.gameObject.GetComponent<UnityEngine.SpriteRenderer>().enabled = false;
-        UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(instance);
-        gameObject.transform.SetParent(this.transform, false);
-        this.animatedTree_ = gameObject.GetComponent<SCTreeUI>();
-        if ((UnityEngine.Object)this.animatedTree_ == (UnityEngine.Object)null)
+        UnityEngine.GameObject treeObject = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(prefab);
+        treeObject.transform.SetParent(this.transform, false);
+        this.animatedTree_ = treeObject.GetComponent<SCTreeUI>();
+        if (this.animatedTree_ == null)
             return;
         this.animatedTree_.setDelegate(this);
         this.isCcbi_ = true;
@@ -94,7 +94,7 @@ public class SCUITree : SCUIObject
         // resolved.
         if (this.path.CompareTo("") == 0)
             this.path = SCUtil.getResourceFolderPath(((SCTrees)this.modelObject_).getVGObject(), kGResourceType.kGResourceTypeZip);
-        if ((UnityEngine.Object)this.animatedTree_ == (UnityEngine.Object)null)
+        if (this.animatedTree_ == null)
             this.createTreeAnimation();
         this.displayTree(true);
         this.updateOrientationOnLoad(this.modelObject_.getOrientation());
@@ -106,24 +106,24 @@ public class SCUITree : SCUIObject
     /// </summary>
     private string getAnimationState()
     {
-        string str = (string)null;
+        string animationState = null;
         switch (((SCTrees)this.modelObject_).getState())
         {
             case sc_kTreeState.sc_kTreeStateWithered:
-                str = Constants.WITHERED_ANIMATION;
+                animationState = Constants.WITHERED_ANIMATION;
                 break;
             case sc_kTreeState.sc_kTreeStateGrowing:
-                str = Constants.GROWING_ANIMATION;
+                animationState = Constants.GROWING_ANIMATION;
                 break;
             case sc_kTreeState.sc_kTreeStateFullyGrown:
-                str = Constants.GROWN_ANIMATION;
+                animationState = Constants.GROWN_ANIMATION;
                 break;
             case sc_kTreeState.sc_kTreeStateCollectingFruits:
-                UnityEngine.Debug.Log((object)"collecting fruits");
-                str = Constants.COLLECTING_FRUITS_ANIMATION;
+                UnityEngine.Debug.Log("collecting fruits");
+                animationState = Constants.COLLECTING_FRUITS_ANIMATION;
                 break;
         }
-        return str;
+        return animationState;
     }
 
     private void DisplayCollectFruitAnim()
@@ -134,10 +134,10 @@ public class SCUITree : SCUIObject
 
     private bool collectFruits()
     {
-        bool flag = ((SCTrees)this.modelObject_).collectFruits((UnityEngine.Vector2)this.transform.position);
-        if (flag)
+        bool collected = ((SCTrees)this.modelObject_).collectFruits((UnityEngine.Vector2)this.transform.position);
+        if (collected)
             this.DisplayCollectFruitAnim();
-        return flag;
+        return collected;
     }
 
     private void cropTimer(float dt)
@@ -183,23 +183,23 @@ public class SCUITree : SCUIObject
     {
         string key = ((SCVGTreeProduct)this.modelObject_.getVGObject()).getWitheredOperation().getKey();
         int countForKey = SCCentralStorageWrapper.sharedStorageWrapper(true).getCountForKey(key);
-        int num = 0;
+        int consumedCount = 0;
         if (key.CompareTo("3_5_2") == 0)
-            num = SCGameState.sharedGameState(true).getConsumedAxeCount();
+            consumedCount = SCGameState.sharedGameState(true).getConsumedAxeCount();
         // The storage axe is not consumed here; the consumed count is raised now and both are
         // settled when the removal animation completes.
-        if (countForKey - num > 0)
+        if (countForKey - consumedCount > 0)
         {
             if (key.CompareTo("3_5_2") == 0)
-                SCGameState.sharedGameState(true).setConsumedAxeCount(++num);
+                SCGameState.sharedGameState(true).setConsumedAxeCount(++consumedCount);
             this.resetTreeState(Constants.REMOVE_WITHERED_TREE_TAG, true);
             SoundManager.sharedSoundManager(true).playChopTreeEffect();
             this.currentState_ = sc_kTreeState.sc_kTreeStateRemoving;
             return true;
         }
         // Asks for one more than the pending count so the resource check covers this chop too.
-        int quantity = num + 1;
-        new SCResourceChecker((SCLayer)this).checkResourcesAvailablity(key, quantity, ELLocaleManager.EL_LOCAL_VALUE_CHAR("MESSAGE_NOT_ENOUGH_TOOL_AXE"));
+        int quantity = consumedCount + 1;
+        new SCResourceChecker(this).checkResourcesAvailablity(key, quantity, ELLocaleManager.EL_LOCAL_VALUE_CHAR("MESSAGE_NOT_ENOUGH_TOOL_AXE"));
         return false;
     }
 
@@ -240,8 +240,8 @@ public class SCUITree : SCUIObject
                 }
                 SCCentralStorageWrapper.sharedStorageWrapper(true).consumeItemForKey(key, 1, new UnityEngine.Vector2());
                 ((SCTrees)this.modelObject_).removeWitheredTree((UnityEngine.Vector2)this.transform.position);
-                if (revivalModelByTreeObject != null && (UnityEngine.Object)this.treeNotifier_ != (UnityEngine.Object)null)
-                    this.treeNotifier_ = (SCTreeRevivalNotifier)null;
+                if (revivalModelByTreeObject != null && this.treeNotifier_ != null)
+                    this.treeNotifier_ = null;
                 SCGridController.sharedSCGridController().removeObject(this.modelObject_);
                 SCGameState.sharedGameState(true).getFarmManager().removeObject(this.modelObject_, sc_kObjectType.sc_kObjectTypeTree);
                 SCGameState.sharedGameState(true).resumePosting();
@@ -253,9 +253,9 @@ public class SCUITree : SCUIObject
 
     private void resetTreeState(string animName, bool createAnimation)
     {
-        if (createAnimation && (UnityEngine.Object)this.animatedTree_ == (UnityEngine.Object)null)
+        if (createAnimation && this.animatedTree_ == null)
             this.createTreeAnimation();
-        if (!(bool)(UnityEngine.Object)this.animatedTree_)
+        if (!this.animatedTree_)
             return;
         this.animatedTree_.changeState(animName);
     }
@@ -273,9 +273,9 @@ public class SCUITree : SCUIObject
         int totalStates = modelObject.getMetaModel().getTotalStates();
         // Growth time is split over totalStates - 1 steps, e.g. 600 s over 4 states gives 200 s
         // per step. totalStates of 1 would divide by zero.
-        int num1 = modelObject.getMetaModel().getGrowingTime() / (totalStates - 1);
+        int stepTime = modelObject.getMetaModel().getGrowingTime() / (totalStates - 1);
         // Seconds left until the next growth step, e.g. 450 s remaining % 200 = 50 s.
-        int num2 = (int)(modelObject.getRemainingTime() % num1);
+        int timeToNextStep = (int)(modelObject.getRemainingTime() % stepTime);
     }
 
     /// <summary>
@@ -285,15 +285,15 @@ public class SCUITree : SCUIObject
     private string populateLogInfoAngReturnBuyingEventKey(ELMap map)
     {
         SCObject modelObject = this.modelObject_;
-        ELString elString = new ELString(modelObject.getStoreKey());
+        ELString treeId = new ELString(modelObject.getStoreKey());
         SCVGGridProduct vgObject = (SCVGGridProduct)modelObject.getVGObject();
         kGPremiumItemType buyCurrencyType = SCUtil.getBuyCurrencyType(vgObject);
-        ELInt elInt = new ELInt(vgObject.getBuyBucketForCurrency((int)buyCurrencyType).getValue());
+        ELInt price = new ELInt(vgObject.getBuyBucketForCurrency((int)buyCurrencyType).getValue());
         string key = "coins_paid";
         if (buyCurrencyType == kGPremiumItemType.kItemGem)
             key = "gems_paid";
-        map.setKeyValue(key, (ELObject)elInt);
-        map.setKeyValue("tree_id", (ELObject)elString);
+        map.setKeyValue(key, price);
+        map.setKeyValue("tree_id", treeId);
         return Constants.ANALYTICS_LOG_EVID_SHOPTREE;
     }
 
@@ -306,7 +306,7 @@ public class SCUITree : SCUIObject
         SCTrees modelObject = (SCTrees)this.modelObject_;
         int remainingTime = SCUtil.getRemainingTime(modelObject.getHarvestTime(), modelObject.getMetaModel().getGrowingTime());
         modelObject.setHarvestTime(modelObject.getHarvestTime() - remainingTime);
-        SCDeltaManager.sharedDeltaManager(true).addObject((SCObject)modelObject, this.getObjectType());
+        SCDeltaManager.sharedDeltaManager(true).addObject(modelObject, this.getObjectType());
         this.cropTimer(0.0f);
     }
 
@@ -328,32 +328,32 @@ public class SCUITree : SCUIObject
     {
         ELArray polyPoints = ((SCTrees)this.modelObject_).getMetaModel().getPolyPoints();
         UnityEngine.Vector2 position = (UnityEngine.Vector2)this.transform.position;
-        float x1 = position.x;
-        float num = position.y;
+        float originX = position.x;
+        float originY = position.y;
         SCPoint secondPoint = (SCPoint)polyPoints.getValueAtIndex(1);
-        float x2 = secondPoint.x;
-        float y1 = secondPoint.y;
+        float secondX = secondPoint.x;
+        float secondY = secondPoint.y;
         SCPoint firstPoint = (SCPoint)polyPoints.getValueAtIndex(0);
-        float x3 = firstPoint.x;
-        float y2 = firstPoint.y;
-        SCPoint p1 = new SCPoint(x1, num);
-        SCPoint p2 = new SCPoint(x1, num + y1);
-        SCPoint p3 = new SCPoint(x1 - (x3 - x2) / 2f, num + y1);
-        SCPoint p4 = new SCPoint(x1 - (x3 - x2) / 2f, num + y1 + y2);
-        SCPoint p5 = new SCPoint(x1 - (3f * x3 - x2) / 2f, num + y1 + y2);
-        SCPoint p6 = new SCPoint(x1 - (3f * x3 - x2) / 2f, num + y1);
-        SCPoint p7 = new SCPoint(x1 + x2, num + y1);
-        SCPoint p8 = new SCPoint(x1 + x2, num);
-        ELArray array = new ELArray();
-        array.addValue(p1);
-        array.addValue(p2);
-        array.addValue(p3);
-        array.addValue(p4);
-        array.addValue(p5);
-        array.addValue(p6);
-        array.addValue(p7);
-        array.addValue(p8);
-        this.polygonShap_ = new SCPolygon(array);
+        float firstX = firstPoint.x;
+        float firstY = firstPoint.y;
+        SCPoint p1 = new SCPoint(originX, originY);
+        SCPoint p2 = new SCPoint(originX, originY + secondY);
+        SCPoint p3 = new SCPoint(originX - (firstX - secondX) / 2f, originY + secondY);
+        SCPoint p4 = new SCPoint(originX - (firstX - secondX) / 2f, originY + secondY + firstY);
+        SCPoint p5 = new SCPoint(originX - (3f * firstX - secondX) / 2f, originY + secondY + firstY);
+        SCPoint p6 = new SCPoint(originX - (3f * firstX - secondX) / 2f, originY + secondY);
+        SCPoint p7 = new SCPoint(originX + secondX, originY + secondY);
+        SCPoint p8 = new SCPoint(originX + secondX, originY);
+        ELArray outline = new ELArray();
+        outline.addValue(p1);
+        outline.addValue(p2);
+        outline.addValue(p3);
+        outline.addValue(p4);
+        outline.addValue(p5);
+        outline.addValue(p6);
+        outline.addValue(p7);
+        outline.addValue(p8);
+        this.polygonShap_ = new SCPolygon(outline);
     }
 
     public SCPolygon getPolygonShap()
@@ -382,12 +382,12 @@ public class SCUITree : SCUIObject
         if (gameMode == sc_kGameMode.sc_kGameModeVisitingNeighbor && this.doNeedHelpFromNeighbor())
         {
             treeRevivalManager.reviveNeighborTree((SCTrees)this.modelObject_);
-            string animState = string.Format("tap_{0}", (object)"tree1");
+            string animState = string.Format("tap_{0}", "tree1");
             this.resetTreeState(animState, true);
-            if ((UnityEngine.Object)this.treeNotifier_ != (UnityEngine.Object)null)
+            if (this.treeNotifier_ != null)
             {
                 SCMainController.sharedMainController(true).addBubbleLabel(ELLocaleManager.EL_LOCAL_VALUE_CHAR(Constants.LOCALIZE_KEY_MESSAGE_TREE_WATERED), (UnityEngine.Vector2)this.transform.position, 0.0f, 350f, false, new UnityEngine.Color(1f, 1f, 1f), true);
-                this.treeNotifier_ = (SCTreeRevivalNotifier)null;
+                this.treeNotifier_ = null;
             }
             return true;
         }
@@ -399,7 +399,7 @@ public class SCUITree : SCUIObject
         }
         else
         {
-            string animState = string.Format("tap_{0}", (object)animationState);
+            string animState = string.Format("tap_{0}", animationState);
             this.resetTreeState(animState, true);
         }
         return true;
