@@ -94,10 +94,10 @@ public class SCDockManager
     {
         Vector3 positionOnGrid = modelObject_.getPositionOnGrid();
 
-        SCUIDock cUIDock = SCMainController.sharedMainController().sCUIDock;
+        SCUIDock uiDock = SCMainController.sharedMainController().sCUIDock;
 
-        cUIDock.Initialize(modelObject_, positionOnGrid, 5041);
-        cUIDock.replaceImagewithCCbi(true);
+        uiDock.Initialize(modelObject_, positionOnGrid, 5041);
+        uiDock.replaceImagewithCCbi(true);
     }
 
     /// <summary>
@@ -106,10 +106,10 @@ public class SCDockManager
     public void setdockOperationDone()
     {
         modelObject_.setDockState(kDockState.kDockStateCompleted);
-        SCUIDock cUIDock = SCMainController.sharedMainController().sCUIDock;
-        if (cUIDock)
+        SCUIDock uiDock = SCMainController.sharedMainController().sCUIDock;
+        if (uiDock)
         {
-            cUIDock.playAnimation();
+            uiDock.playAnimation();
         }
         SCDeltaManager.sharedDeltaManager().addObject(modelObject_, sc_kObjectType.sc_kObjectTypeDock);
     }
@@ -120,21 +120,21 @@ public class SCDockManager
     /// </summary>
     private void Add_SeaFoodShop()
     {
-        ELMap eLMap = new ELMap();
-        eLMap.setKeyValue("cid", new ELString(VGGameLoader.sharedInstance().getServerTime().ToString()));
-        eLMap.setKeyValue("meta_id", new ELString("1_6_21"));
-        eLMap.setKeyValue("pos_x", new ELInt(84));
-        eLMap.setKeyValue("pos_y", new ELInt(42));
-        eLMap.setKeyValue("available_slots", new ELInt(2));
-        eLMap.setKeyValue("orientation", new ELInt(0));
-        eLMap.setKeyValue("started_at", new ELLong(0L));
-        eLMap.setKeyValue("created_at", new ELLong(VGGameLoader.sharedInstance().getServerTime()));
-        eLMap.setKeyValue("state", new ELInt(3));
-        eLMap.setKeyValue("boostUpStartTime", new ELLong(0L));
-        eLMap.setKeyValue("isBoostUpON", new ELBool(false));
-        SCMaker sCMaker = new SCMaker();
-        sCMaker.setObjectType(sc_kObjectType.sc_kObjectTypeMaker);
-        sCMaker.populate(eLMap);
+        ELMap makerData = new ELMap();
+        makerData.setKeyValue("cid", new ELString(VGGameLoader.sharedInstance().getServerTime().ToString()));
+        makerData.setKeyValue("meta_id", new ELString("1_6_21"));
+        makerData.setKeyValue("pos_x", new ELInt(84));
+        makerData.setKeyValue("pos_y", new ELInt(42));
+        makerData.setKeyValue("available_slots", new ELInt(2));
+        makerData.setKeyValue("orientation", new ELInt(0));
+        makerData.setKeyValue("started_at", new ELLong(0L));
+        makerData.setKeyValue("created_at", new ELLong(VGGameLoader.sharedInstance().getServerTime()));
+        makerData.setKeyValue("state", new ELInt(3));
+        makerData.setKeyValue("boostUpStartTime", new ELLong(0L));
+        makerData.setKeyValue("isBoostUpON", new ELBool(false));
+        SCMaker maker = new SCMaker();
+        maker.setObjectType(sc_kObjectType.sc_kObjectTypeMaker);
+        maker.populate(makerData);
         SCMainController.sharedMainController().AddSeaFood(VGObject.getObjectForKey("1_6_21"), sc_kObjectType.sc_kObjectTypeMaker, new Vector2(84, 42));
     }
 
@@ -358,20 +358,20 @@ public class SCDockManager
                     // Reward keys end in "_<count>". For example, "3_1_84_1" gives key "3_1_84"
                     // and count 1.
                     string itemKeyName = truncateAndGetItemKey(item, "_");
-                    int itemCount2 = truncateAndGetItemCount(item, "_");
+                    int rewardCount = truncateAndGetItemCount(item, "_");
 
                     modelObject_.setDockState(kDockState.kDockStateProcessing);
-                    modelObject_.addRewardMeta(itemKeyName, itemCount2);
+                    modelObject_.addRewardMeta(itemKeyName, rewardCount);
                     modelObject_.setStartTime(serverStartTime);
                     modelObject_.setDynamiteCount(itemCount);
                 }
             }
         }
 
-        SCUIDock cUIDock = SCMainController.sharedMainController().sCUIDock;
-        if (cUIDock)
+        SCUIDock uiDock = SCMainController.sharedMainController().sCUIDock;
+        if (uiDock)
         {
-            cUIDock.playAnimation();
+            uiDock.playAnimation();
         }
 
         SCDeltaManager.sharedDeltaManager().addObject(modelObject_, sc_kObjectType.sc_kObjectTypeDock);
@@ -433,11 +433,11 @@ public class SCDockManager
         }
         else
         {
-            SCUIDock cUIDock = SCMainController.sharedMainController().sCUIDock;
+            SCUIDock uiDock = SCMainController.sharedMainController().sCUIDock;
 
-            if (cUIDock != null)
+            if (uiDock != null)
             {
-                SCDock moleDock = cUIDock.gameObject.GetComponentInChildren<SCDock>();
+                SCDock moleDock = uiDock.gameObject.GetComponentInChildren<SCDock>();
                 if (moleDock)
                 {
                     moleDock.scheduleDock(startTimeRefVal - serverTime);
@@ -468,7 +468,7 @@ public class SCDockManager
             return;
         }
 
-        bool flag = false;
+        bool awarded = false;
 
         int count = allKeys.count();
 
@@ -484,38 +484,38 @@ public class SCDockManager
         if (itemKeyTemp.Length > 0)
         {
             itemCount = rewardMeta.getIntValueForKey(itemKeyTemp);
-            Vector3 vector = modelObject_.getPositionOnGrid();
-            vector = new Vector3(vector.x, vector.y);
+            Vector3 position = modelObject_.getPositionOnGrid();
+            position = new Vector3(position.x, position.y);
 
             // "2_1_1" is credited as gems and "2_2_1" as coins. Every other key goes to storage
             // and also grants XP.
             if (itemKey == "2_1_1")
             {
-                flag = true;
+                awarded = true;
 
                 SoundManager.sharedSoundManager().playCoinsCollectEffect();
-                ((SCBezierEffectControlLayer)new GameObject().AddComponent(typeof(SCBezierEffectControlLayer))).createBezierStars(vector, itemCount, kBezierEffectType.kBezierEffectTypeBuck, "Common/gem_icon");
+                ((SCBezierEffectControlLayer)new GameObject().AddComponent(typeof(SCBezierEffectControlLayer))).createBezierStars(position, itemCount, kBezierEffectType.kBezierEffectTypeBuck, "Common/gem_icon");
                 SCMainController.sharedMainController().updateAndLogCurrency("", itemCount, kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemGem, "DockREWARD");
             }
             else if (itemKey == "2_2_1")
             {
-                flag = true;
+                awarded = true;
 
                 SoundManager.sharedSoundManager().playCoinsCollectEffect();
-                ((SCBezierEffectControlLayer)new GameObject().AddComponent(typeof(SCBezierEffectControlLayer))).createBezierStars(vector, itemCount, kBezierEffectType.kBezierEffectTypeCoin, "Common/coin_icon");
+                ((SCBezierEffectControlLayer)new GameObject().AddComponent(typeof(SCBezierEffectControlLayer))).createBezierStars(position, itemCount, kBezierEffectType.kBezierEffectTypeCoin, "Common/coin_icon");
                 SCMainController.sharedMainController().updateAndLogCurrency("", itemCount, kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemCoin, "DockREWARD");
             }
             else
             {
-                // The reward entry is removed below only when flag is true. If storage refuses the
+                // The reward entry is removed below only when awarded is true. If storage refuses the
                 // item, the reward stays and can be collected later.
-                flag = SCCentralStorageWrapper.sharedStorageWrapper().checkAndAddItem(itemKey, itemCount, vector);
+                awarded = SCCentralStorageWrapper.sharedStorageWrapper().checkAndAddItem(itemKey, itemCount, position);
 
-                if (flag)
+                if (awarded)
                 {
                     SoundManager.sharedSoundManager().playCollectProductEffect();
 
-                    SCMainController.sharedMainController().checkAndGenerateTool(new Vector2(vector.x, vector.y));
+                    SCMainController.sharedMainController().checkAndGenerateTool(new Vector2(position.x, position.y));
 
                     SCVGOperationProduct product = (SCVGOperationProduct)VGObject.getObjectForKey(itemKey);
                     if (product != null)
@@ -525,19 +525,19 @@ public class SCDockManager
                         {
                             // XP scales with quantity. For example, 3 items with a completion XP
                             // of 10 grant 30.
-                            SCLevelController.sharedSCLevelController().updateExperienceLevel(experience * itemCount, new Vector3(vector.x, vector.y));
+                            SCLevelController.sharedSCLevelController().updateExperienceLevel(experience * itemCount, new Vector3(position.x, position.y));
                         }
                     }
                 }
             }
         }
 
-        if (flag)
+        if (awarded)
         {
             modelObject_.deleteRewardForKey(itemKeyTemp);
 
-            SCUIDock cUIDock = SCMainController.sharedMainController().sCUIDock;
-            if (cUIDock)
+            SCUIDock uiDock = SCMainController.sharedMainController().sCUIDock;
+            if (uiDock)
             {
                 bool stopAnimation = false;
 
@@ -546,11 +546,11 @@ public class SCDockManager
                 if (count <= 1)
                 {
                     modelObject_.setDockState(kDockState.kDockStateFree);
-                    cUIDock.playAnimation();
+                    uiDock.playAnimation();
                     stopAnimation = true;
                 }
 
-                cUIDock.removeOutPutIconAndPlayConfettiEffect(stopAnimation);
+                uiDock.removeOutPutIconAndPlayConfettiEffect(stopAnimation);
             }
         }
 
@@ -568,10 +568,10 @@ public class SCDockManager
 
         modelObject_.setDockState(kDockState.kDockStateFree);
 
-        SCUIDock cUIDock = SCMainController.sharedMainController().sCUIDock;
-        if (cUIDock)
+        SCUIDock uiDock = SCMainController.sharedMainController().sCUIDock;
+        if (uiDock)
         {
-            cUIDock.playAnimation();
+            uiDock.playAnimation();
         }
     }
 
@@ -834,7 +834,7 @@ public class SCDockManager
         ELString_Value = new ELString(ELLocaleManager.EL_LOCAL_VALUE_CHAR(Constants.LOCALIZE_KEY_TRAIN_STATION_TEXT));
         ELMap_Timer.setKeyValue("Window_Title", ELString_Value);
 
-        ELLong ELLong_Value = new ELLong((int)Constants.DockSpeedUpCost);
+        ELLong ELLong_Value = new ELLong(Constants.DockSpeedUpCost);
         ELMap_Timer.setKeyValue("SpeedUp_Cost", ELLong_Value);
 
         ELInt_Value = new ELInt(1);

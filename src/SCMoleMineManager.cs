@@ -92,7 +92,7 @@ public class SCMoleMineManager
     public void setMineOperationDone()
     {
         modelObject_.setMineState(kMoleMineState.kMoleMineStateCompleted);
-        SCUIMoleMine mineSprite = (SCUIMoleMine)SCMainController.sharedMainController(true).sCUIMoleMine;
+        SCUIMoleMine mineSprite = SCMainController.sharedMainController(true).sCUIMoleMine;
         if (mineSprite)
         {
             mineSprite.playAnimation();
@@ -119,12 +119,12 @@ public class SCMoleMineManager
 
         if (mineSprite != null)
         {
-            SCMoleMine tObject = mainController.sCMoleMine;
-            if (tObject)
+            SCMoleMine moleMine = mainController.sCMoleMine;
+            if (moleMine)
             {
                 // Cancels the pending completion callback so the dig is not finished a second time
                 // when the old timer fires.
-                tObject.unScheduleMoleMine(0.0f);
+                moleMine.unScheduleMoleMine(0.0f);
             }
         }
         setMineOperationDone();
@@ -319,10 +319,10 @@ public class SCMoleMineManager
                 SCUIMoleMine mineSprite = SCMainController.sharedMainController(true).sCUIMoleMine;
                 if (mineSprite != null)
                 {
-                    SCMoleMine tObject = mineSprite.gameObject.GetComponentInChildren<SCMoleMine>();
-                    if (tObject)
+                    SCMoleMine moleMine = mineSprite.gameObject.GetComponentInChildren<SCMoleMine>();
+                    if (moleMine)
                     {
-                        tObject.scheduleMoleMine(endTime - serverTime);
+                        moleMine.scheduleMoleMine(endTime - serverTime);
                     }
                 }
             }
@@ -354,14 +354,14 @@ public class SCMoleMineManager
         SCGameState.sharedGameState(true).stopPosting();
 
         int index = 0;
-        int itemCore = 0;
+        int itemCount = 0;
         string rewardKey = allRewardKeys.getStringValueAtIndex(index, "");
         // The key is cut at "-", unlike the "_" used when rewards were stored. A key with no "-"
         // becomes empty and falls through to checkAndAddItem.
         string itemKey = truncateAndGetItemKey(rewardKey, "-");
         if (rewardKey.Length > 0)
         {
-            itemCore = rewardMeta.getIntValueForKey(rewardKey, 0);
+            itemCount = rewardMeta.getIntValueForKey(rewardKey, 0);
             Vector3 itemPointOnCell = modelObject_.getPositionOnGrid();
             itemPointOnCell = new Vector2(itemPointOnCell.x, itemPointOnCell.y);
 
@@ -372,10 +372,10 @@ public class SCMoleMineManager
                 isMineItemAwarded = true;
                 SoundManager.sharedSoundManager(true).playCoinsCollectEffect();
                 SCBezierEffectControlLayer bezierEffectControlLayer = new GameObject().AddComponent(typeof(SCBezierEffectControlLayer)) as SCBezierEffectControlLayer;
-                bezierEffectControlLayer.createBezierStars(itemPointOnCell, itemCore, kBezierEffectType.kBezierEffectTypeBuck,
+                bezierEffectControlLayer.createBezierStars(itemPointOnCell, itemCount, kBezierEffectType.kBezierEffectTypeBuck,
                     "Common/gem_icon",1.2f);
 
-                SCMainController.sharedMainController(true).updateAndLogCurrency("" ,itemCore, kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemGem,"MINEREWARD", "");
+                SCMainController.sharedMainController(true).updateAndLogCurrency("" ,itemCount, kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemGem,"MINEREWARD", "");
             }
             else if (itemKey == "2_2_1")
             {
@@ -383,16 +383,16 @@ public class SCMoleMineManager
                 SoundManager.sharedSoundManager(true).playCoinsCollectEffect();
 
                 SCBezierEffectControlLayer bezierEffectControlLayer = new GameObject().AddComponent(typeof(SCBezierEffectControlLayer)) as SCBezierEffectControlLayer;
-                bezierEffectControlLayer.createBezierStars(itemPointOnCell, itemCore, kBezierEffectType.kBezierEffectTypeCoin,
+                bezierEffectControlLayer.createBezierStars(itemPointOnCell, itemCount, kBezierEffectType.kBezierEffectTypeCoin,
                     "Common/coin_icon", 1.2f);
 
-                SCMainController.sharedMainController(true).updateAndLogCurrency("", itemCore, kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemCoin, "MINEREWARD", "");
+                SCMainController.sharedMainController(true).updateAndLogCurrency("", itemCount, kGArithmaticOperationType.kGArithmaticAdd, kGPremiumItemType.kItemCoin, "MINEREWARD", "");
             }
             else
             {
                 // The item can be refused, for example when storage is full. In that case the
                 // reward stays in the model and the mine stays Completed.
-                isMineItemAwarded = SCCentralStorageWrapper.sharedStorageWrapper(true).checkAndAddItem(itemKey, itemCore, (Vector2)itemPointOnCell);
+                isMineItemAwarded = SCCentralStorageWrapper.sharedStorageWrapper(true).checkAndAddItem(itemKey, itemCount, (Vector2)itemPointOnCell);
                 if (isMineItemAwarded)
                 {
                     SoundManager.sharedSoundManager(true).playCollectProductEffect();
@@ -409,7 +409,7 @@ public class SCMoleMineManager
                         {
                             // Experience scales with quantity. For example, 3 items with a
                             // completion XP of 10 give 30 XP.
-                            SCLevelController.sharedSCLevelController(true).updateExperienceLevel(completionXp * itemCore, new Vector3(itemPointOnCell.x, itemPointOnCell.y));
+                            SCLevelController.sharedSCLevelController(true).updateExperienceLevel(completionXp * itemCount, new Vector3(itemPointOnCell.x, itemPointOnCell.y));
                         }
                     }
                 }

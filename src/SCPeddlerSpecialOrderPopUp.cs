@@ -380,9 +380,9 @@ public class SCPeddlerSpecialOrderPopUp : SCBasePopUp, IEnhancedScrollerDelegate
     #endregion	
     #region Cocos2d-x standard functions
 
-    public void setDelegate(SCSpecialPeddlerDelegate delegate1)
+    public void setDelegate(SCSpecialPeddlerDelegate peddlerDelegate)
     {
-        delegate_ = delegate1;
+        delegate_ = peddlerDelegate;
     }
 
     #endregion
@@ -404,18 +404,18 @@ public class SCPeddlerSpecialOrderPopUp : SCBasePopUp, IEnhancedScrollerDelegate
         SCPeddlerSpecialOrderCell cell = scroller.GetCellView(cellViewPrefab) as SCPeddlerSpecialOrderCell;
 
         // Row n shows items 2n and 2n+1; the second index is used only when it is inside the list.
-        int dataIdx1 = cellIndex * 2;
-        int dataIdx2 = dataIdx1 + 1;
+        int leftIndex = cellIndex * 2;
+        int rightIndex = leftIndex + 1;
 
-		if (dataIdx2 < itemsArray_.count()) {
+		if (rightIndex < itemsArray_.count()) {
 			
-			cell.updateCell ((SCStorageItemModel)(object)itemsArray_.getValueAtIndex (dataIdx1),
-					(SCStorageItemModel)(object)itemsArray_.getValueAtIndex (dataIdx2));
+			cell.updateCell ((SCStorageItemModel)(object)itemsArray_.getValueAtIndex (leftIndex),
+					(SCStorageItemModel)(object)itemsArray_.getValueAtIndex (rightIndex));
 		} 
 		else 
 		{
 
-            cell.updateCell((SCStorageItemModel)(object)itemsArray_.getValueAtIndex(dataIdx1),
+            cell.updateCell((SCStorageItemModel)(object)itemsArray_.getValueAtIndex(leftIndex),
 					null);
 		}
 

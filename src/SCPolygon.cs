@@ -34,23 +34,23 @@ public class SCPolygon : ELObject
 		float y = rect.position.y;
 		float width = rect.size.x;
 		float height = rect.size.y;
-		SCPoint point = new SCPoint(x, y);
-		SCPoint point2 = new SCPoint(x, y + height);
-		SCPoint point3 = new SCPoint(x + width, y + height);
-		SCPoint point4 = new SCPoint(x + width, y);
-		if (containsPoint(point))
+		SCPoint bottomLeft = new SCPoint(x, y);
+		SCPoint topLeft = new SCPoint(x, y + height);
+		SCPoint topRight = new SCPoint(x + width, y + height);
+		SCPoint bottomRight = new SCPoint(x + width, y);
+		if (containsPoint(bottomLeft))
 		{
 			result = true;
 		}
-		else if (containsPoint(point2))
+		else if (containsPoint(topLeft))
 		{
 			result = true;
 		}
-		else if (containsPoint(point3))
+		else if (containsPoint(topRight))
 		{
 			result = true;
 		}
-		else if (containsPoint(point4))
+		else if (containsPoint(bottomRight))
 		{
 			result = true;
 		}
@@ -58,8 +58,8 @@ public class SCPolygon : ELObject
 		{
 			for (int i = 0; i < numberOfPoints_; i++)
 			{
-				Vector2 cCPoint = ((SCPoint)(object)points_.getValueAtIndex(i)).getCCPoint();
-				if (rect.Contains(cCPoint))
+				Vector2 vertex = ((SCPoint)(object)points_.getValueAtIndex(i)).getCCPoint();
+				if (rect.Contains(vertex))
 				{
 					result = true;
 					break;
@@ -70,35 +70,35 @@ public class SCPolygon : ELObject
 	}
 
 	/// <summary>
-	/// Even-odd ray cast. Each edge (i, num) that straddles y and crosses left of x toggles the
-	/// flag. The half-open y test avoids counting a shared vertex twice. Points exactly on an edge
+	/// Even-odd ray cast. Each edge (i, prev) that straddles y and crosses left of x toggles the
+	/// inside flag. The half-open y test avoids counting a shared vertex twice. Points exactly on an edge
 	/// may fall either way.
 	/// </summary>
 	public bool containsPoint(SCPoint point)
 	{
 		int i = 0;
-		int num = numberOfPoints_ - 1;
+		int prev = numberOfPoints_ - 1;
 		float x = point.x;
 		float y = point.y;
-		bool flag = false;
+		bool inside = false;
 		for (; i < numberOfPoints_; i++)
 		{
-			SCPoint sCPoint = (SCPoint)(object)points_.getValueAtIndex(i);
-			SCPoint sCPoint2 = (SCPoint)(object)points_.getValueAtIndex(num);
-			if ((sCPoint.y < y && sCPoint2.y >= y) || (sCPoint2.y < y && sCPoint.y >= y))
+			SCPoint vertex = (SCPoint)(object)points_.getValueAtIndex(i);
+			SCPoint prevVertex = (SCPoint)(object)points_.getValueAtIndex(prev);
+			if ((vertex.y < y && prevVertex.y >= y) || (prevVertex.y < y && vertex.y >= y))
 			{
-				if (sCPoint.x <= x || sCPoint2.x <= x)
+				if (vertex.x <= x || prevVertex.x <= x)
 				{
-					if (sCPoint.x + (y - sCPoint.y) / (sCPoint2.y - sCPoint.y) * (sCPoint2.x - sCPoint.x) < x)
+					if (vertex.x + (y - vertex.y) / (prevVertex.y - vertex.y) * (prevVertex.x - vertex.x) < x)
 					{
-						flag = !flag;
+						inside = !inside;
 					}
 				}
 			}
-			// num trails i, so the first edge closes the polygon from the last vertex back to the
+			// prev trails i, so the first edge closes the polygon from the last vertex back to the
 			// first.
-			num = i;
+			prev = i;
 		}
-		return flag;
+		return inside;
 	}
 }

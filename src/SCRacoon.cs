@@ -38,8 +38,8 @@ public class SCRacoon : MonoBehaviour, IPointerDownHandler, IEventSystemHandler
 		{
 			return false;
 		}
-		Vector3 vector = Camera.main.ScreenToWorldPoint(pixelPoint);
-		Vector2 point = new Vector2(vector.x, vector.y);
+		Vector3 worldPoint = Camera.main.ScreenToWorldPoint(pixelPoint);
+		Vector2 point = new Vector2(worldPoint.x, worldPoint.y);
 		return GetComponent<BoxCollider2D>().bounds.Contains(point);
 	}
 
@@ -57,9 +57,9 @@ public class SCRacoon : MonoBehaviour, IPointerDownHandler, IEventSystemHandler
 		SCPopUpManager popUpManager = SCGameState.sharedGameState(true).getPopUpManager();
 		if (popUpManager.canAdd())
 		{
-			SCDailyLoginSpin sCDailyLoginSpin = SCDailyLoginSpin.getInstance(this);
-			sCDailyLoginSpin.gameObject.SetActive(true);
-			popUpManager.addAndShowPopUp(sCDailyLoginSpin);
+			SCDailyLoginSpin dailyLoginSpin = SCDailyLoginSpin.getInstance(this);
+			dailyLoginSpin.gameObject.SetActive(true);
+			popUpManager.addAndShowPopUp(dailyLoginSpin);
 		}
 	}
 

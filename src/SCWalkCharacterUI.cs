@@ -83,22 +83,22 @@ public class SCWalkCharacterUI : SCLayer
         {
             this.ispComing_ = true;
             this.setNpcVisitorState(sc_kNPCVisitorsState.sc_kNPCVisitorsStateWalking);
-            SCVGPathPoints sCVGPathPoint = (SCVGPathPoints)this.comingPath_.getValueAtIndex(this.pathIndex_);
-            GridPoint gridPoint = new GridPoint(sCVGPathPoint.getX(), sCVGPathPoint.getY());
-            Vector2 vector2 = GridManager.instance.screen_to_map(base.transform.position.x, base.transform.position.y);
+            SCVGPathPoints pathPoint = (SCVGPathPoints)this.comingPath_.getValueAtIndex(this.pathIndex_);
+            GridPoint gridPoint = new GridPoint(pathPoint.getX(), pathPoint.getY());
+            Vector2 mapPoint = GridManager.instance.screen_to_map(base.transform.position.x, base.transform.position.y);
             // Facing comes from the rounded map cell under the current screen position, so a step
             // within the same cell leaves the previous facing in place.
-            this.setDirection(new GridPoint((int)vector2.x, (int)vector2.y), gridPoint);
+            this.setDirection(new GridPoint((int)mapPoint.x, (int)mapPoint.y), gridPoint);
             // The index advances once here and once more in comingPathCallback, so the base class
             // visits every other point of the coming path.
             this.pathIndex_++;
-            Vector3 vector3 = SCSettings.GetPositionAtGridPoint(gridPoint);
-            Vector3 vector31 = new Vector3(vector3.x, vector3.y);
+            Vector3 position = SCSettings.GetPositionAtGridPoint(gridPoint);
+            Vector3 targetPosition = new Vector3(position.x, position.y);
             // The value passed as duration is then also passed to setSpeed, so LeanTween treats it
             // as a speed.
-            float single = this.calculateRequiredTime(vector31);
-            LeanTween.move(base.gameObject, vector31, single).setSpeed(single).setOnComplete(() =>
-            { base.StartCoroutine(this.Sequence(vector31, single)); }).setOnUpdate((float f) =>
+            float requiredTime = this.calculateRequiredTime(targetPosition);
+            LeanTween.move(base.gameObject, targetPosition, requiredTime).setSpeed(requiredTime).setOnComplete(() =>
+            { base.StartCoroutine(this.Sequence(targetPosition, requiredTime)); }).setOnUpdate((float f) =>
             {
                 // Sort order comes from the model's location, not the live position, so it stays
                 // fixed for the whole coming walk.
@@ -111,7 +111,7 @@ public class SCWalkCharacterUI : SCLayer
             this.pathIndex_ = 0;
             this.moveToDestination();
         }
-        Debug.Log((object)"moveOnComingPath End");
+        Debug.Log("moveOnComingPath End");
         yield return null;
     }
 
@@ -162,7 +162,7 @@ public class SCWalkCharacterUI : SCLayer
     {
         yield return StartCoroutine(comingPathCallback());
         yield return StartCoroutine(moveOnComingPath());
-        Debug.Log((object)"Sequence End");
+        Debug.Log("Sequence End");
     }
 
     /// <summary>
@@ -170,7 +170,7 @@ public class SCWalkCharacterUI : SCLayer
     /// </summary>
     public virtual IEnumerator comingPathCallback()
     {
-        Debug.Log((object)"comingPathCallback End");
+        Debug.Log("comingPathCallback End");
         this.pathIndex_++;
         yield return null;
     }
@@ -192,12 +192,12 @@ public class SCWalkCharacterUI : SCLayer
         {
             this.ispGoing_ = true;
             this.setNpcVisitorState(sc_kNPCVisitorsState.sc_kNPCVisitorsStateWalking);
-            SCVGPathPoints sCVGPathPoint = (SCVGPathPoints)this.goingPath_.getValueAtIndex(this.pathIndex_);
+            SCVGPathPoints pathPoint = (SCVGPathPoints)this.goingPath_.getValueAtIndex(this.pathIndex_);
             this.pathIndex_++;
-            Vector3 vector3 = SCSettings.GetPositionAtGridPoint(new GridPoint(sCVGPathPoint.getX(), sCVGPathPoint.getY()));
-            Vector3 vector31 = new Vector3(vector3.x, vector3.y);
-            float single = this.calculateRequiredTime(vector31);
-            LeanTween.move(base.gameObject, vector31, single).setSpeed(single).setOnComplete(() =>
+            Vector3 position = SCSettings.GetPositionAtGridPoint(new GridPoint(pathPoint.getX(), pathPoint.getY()));
+            Vector3 targetPosition = new Vector3(position.x, position.y);
+            float requiredTime = this.calculateRequiredTime(targetPosition);
+            LeanTween.move(base.gameObject, targetPosition, requiredTime).setSpeed(requiredTime).setOnComplete(() =>
             {
                 this.goingPathCallback();
                 this.moveOnGoingPath();
@@ -229,8 +229,8 @@ public class SCWalkCharacterUI : SCLayer
                         gridPoint = new GridPoint(gridPoint.x, gridPoint.y);
                     }
                     // Example: cell (2, 3) gives 71*2 + 85*3 + 12070 = 12467.
-                    int num = (71 * gridPoint.x + 85 * gridPoint.y) + 12070;
-                    this.walkAnimation.ReOrder(num);
+                    int sortOrder = (71 * gridPoint.x + 85 * gridPoint.y) + 12070;
+                    this.walkAnimation.ReOrder(sortOrder);
                 }
 
             });
@@ -286,18 +286,18 @@ public class SCWalkCharacterUI : SCLayer
         if (this.goingPath_ != null)
         {
             int count = this.goingPath_.count();
-            SCVGPathPoints sCVGPathPoint = null;
-            Vector3 zero = Vector3.zero;
-            Vector3 vector3 = Vector3.zero;
+            SCVGPathPoints pathPoint = null;
+            Vector3 previousPosition = Vector3.zero;
+            Vector3 position = Vector3.zero;
             for (int i = 0; i < count; i++)
             {
-                sCVGPathPoint = (SCVGPathPoints)this.goingPath_.getValueAtIndex(i);
-                vector3 = SCSettings.GetPositionAtGridPoint(new GridPoint(sCVGPathPoint.getX(), sCVGPathPoint.getY()));
+                pathPoint = (SCVGPathPoints)this.goingPath_.getValueAtIndex(i);
+                position = SCSettings.GetPositionAtGridPoint(new GridPoint(pathPoint.getX(), pathPoint.getY()));
                 if (i > 0)
                 {
-                    duration = duration + this.calculateTime(zero, vector3);
+                    duration = duration + this.calculateTime(previousPosition, position);
                 }
-                zero = vector3;
+                previousPosition = position;
             }
         }
         return duration;
@@ -318,8 +318,8 @@ public class SCWalkCharacterUI : SCLayer
     /// </summary>
     public float calculateRequiredTime(Vector3 targetPoint)
     {
-        Vector3 vector3 = base.transform.position;
-        this.calculateTime(vector3, targetPoint);
+        Vector3 currentPosition = base.transform.position;
+        this.calculateTime(currentPosition, targetPoint);
         return (float)this.walkingSpeed_; 
     }
 
