@@ -263,8 +263,8 @@ public class SCMainController : MonoBehaviour
 			// is dropped and the difference is in whole days. For example, a start on 03 /01 read
 			// on 03 / 04 gives 3.
 			System.DateTime starDate=(System.DateTime.ParseExact(PlayerPrefs.GetString("AppStartDate",Constants.EMPTY_STRING),"MM / dd / yyyy",System.Globalization.CultureInfo.CurrentCulture));
-			System.DateTime c=(System.DateTime.ParseExact(System.DateTime.Now.ToString("MM / dd / yyyy"),"MM / dd / yyyy",System.Globalization.CultureInfo.CurrentCulture));
-			int days=(int)(c-starDate).TotalDays;
+			System.DateTime today=(System.DateTime.ParseExact(System.DateTime.Now.ToString("MM / dd / yyyy"),"MM / dd / yyyy",System.Globalization.CultureInfo.CurrentCulture));
+			int days=(int)(today-starDate).TotalDays;
 			PlayerPrefs.SetInt("AdCounterInDays",days);
 			return days;
 		}
@@ -583,27 +583,27 @@ public class SCMainController : MonoBehaviour
 			}
 
 			// Lets look if the single touch has occured on any of the BGPatch and UIObjects...
-			SCUIObject object1 = petsGridController_.findObjectInGridTouchWindowNearModelPointAndTouchPoint(modelPoint,pixelPoint);
+			SCUIObject touchedObject = petsGridController_.findObjectInGridTouchWindowNearModelPointAndTouchPoint(modelPoint,pixelPoint);
 			
-			if(object1 != null)
+			if(touchedObject != null)
 			{
 				// Obstacles and trees being removed ignore taps until removal ends.
-				if((object1.getObjectType() == sc_kObjectType.sc_kObjectTypeObstacle && ((SCUIObstacle)object1).getCurrentState() == sc_kObstacleState.sc_kObstacleStateRemoving)
-					|| (object1.getObjectType() == sc_kObjectType.sc_kObjectTypeTree && ((SCUITree)object1).getCurrentState() == sc_kTreeState.sc_kTreeStateRemoving))
+				if((touchedObject.getObjectType() == sc_kObjectType.sc_kObjectTypeObstacle && ((SCUIObstacle)touchedObject).getCurrentState() == sc_kObstacleState.sc_kObstacleStateRemoving)
+					|| (touchedObject.getObjectType() == sc_kObjectType.sc_kObjectTypeTree && ((SCUITree)touchedObject).getCurrentState() == sc_kTreeState.sc_kTreeStateRemoving))
 				{
 					return;
 				}
 				 
 				// While a tutorial runs, only objects flagged for the tutorial respond.
-				if(SCGameState.sharedGameState().getTutorialManager().isTutorialActive() && !object1.isInTutorialMode())
+				if(SCGameState.sharedGameState().getTutorialManager().isTutorialActive() && !touchedObject.isInTutorialMode())
 				{
 					return;
 				} 
 				
 				// Ok making the required method call on the UIObject..
-				handelClickOnObjects(object1);
+				handelClickOnObjects(touchedObject);
 
-				sc_kObjectType objectType = object1.getObjectType();
+				sc_kObjectType objectType = touchedObject.getObjectType();
 				switch(objectType)
 				{
 					case sc_kObjectType.sc_kObjectTypeDecoration:
@@ -617,19 +617,19 @@ public class SCMainController : MonoBehaviour
 					case sc_kObjectType.sc_kObjectTypeObstacle:
 					{
 						// Ok if we are unable to identify the opeartion then we are assuming that user want to show the attributes window...
-						object1.setObjectTouchState(sc_kObjectTouchState.sc_kObjectTouchStateShowAttribute);
-						selectedObject_ = object1;
+						touchedObject.setObjectTouchState(sc_kObjectTouchState.sc_kObjectTouchStateShowAttribute);
+						selectedObject_ = touchedObject;
 						createAttributeWindow (pixelPoint);
 
-						object1.getObjectSize();
-						BitBenderGames.FocusCameraOnItem.Instance.FocusCameraOnTarget(object1.transform.position);
+						touchedObject.getObjectSize();
+						BitBenderGames.FocusCameraOnItem.Instance.FocusCameraOnTarget(touchedObject.transform.position);
 					}
 					break;
 					case sc_kObjectType.sc_kObjectTypeTree:
 					{
-						object1.setObjectTouchState(sc_kObjectTouchState.sc_kObjectTouchStateShowAttribute);
-						selectedObject_ = object1;
-						var tree = (SCTrees)object1.getobjectModel();
+						touchedObject.setObjectTouchState(sc_kObjectTouchState.sc_kObjectTouchStateShowAttribute);
+						selectedObject_ = touchedObject;
+						var tree = (SCTrees)touchedObject.getobjectModel();
 						// Trees open their window only in production mode, for example not while
 						// visiting a neighbour.
 						if(SCGameState.sharedGameState().getGameMode() == sc_kGameMode.sc_kGameModeProduction)
@@ -640,14 +640,14 @@ public class SCMainController : MonoBehaviour
 					break;
 					case sc_kObjectType.sc_kObjectTypePets:
 					{
-						((SCUIPet)object1).handleSingleTouchEvent(modelPoint,pixelPoint);
+						((SCUIPet)touchedObject).handleSingleTouchEvent(modelPoint,pixelPoint);
 					}
 					break;
 					case sc_kObjectType.sc_kObjectTypePetHouse:
 					{
-						object1.setObjectTouchState(sc_kObjectTouchState.sc_kObjectTouchStateShowAttribute);
-						selectedObject_ = object1;
-						SCUIPetHouse petHouse = (SCUIPetHouse)object1;
+						touchedObject.setObjectTouchState(sc_kObjectTouchState.sc_kObjectTouchStateShowAttribute);
+						selectedObject_ = touchedObject;
+						SCUIPetHouse petHouse = (SCUIPetHouse)touchedObject;
 						// An idle pet house opens the animal shop. A busy one shows its attribute
 						// window.
 						if(petHouse.getCurrentstate() == sc_kHabitantState.sc_kHabitantStateIdle)
@@ -663,9 +663,9 @@ public class SCMainController : MonoBehaviour
 					break;
 					case sc_kObjectType.sc_kObjectTypeHabitant:
 					{
-						object1.setObjectTouchState(sc_kObjectTouchState.sc_kObjectTouchStateShowAttribute);
-						selectedObject_ = object1;
-						SCUIHabitant habitant = (SCUIHabitant)object1;
+						touchedObject.setObjectTouchState(sc_kObjectTouchState.sc_kObjectTouchStateShowAttribute);
+						selectedObject_ = touchedObject;
+						SCUIHabitant habitant = (SCUIHabitant)touchedObject;
 						bool isAnimalPurchaseTutorialActive = true;
 						SCTutorialManager tutorialManager = SCGameState.sharedGameState().getTutorialManager();
 						if(tutorialManager.isTutorialActive())
@@ -680,7 +680,7 @@ public class SCMainController : MonoBehaviour
 						}
 						else
 						{
-							Vector3 pixelPointVector = new Vector3(object1.transform.position.x,object1.transform.position.y,object1.transform.position.z);
+							Vector3 pixelPointVector = new Vector3(touchedObject.transform.position.x,touchedObject.transform.position.y,touchedObject.transform.position.z);
 							BitBenderGames.FocusCameraOnItem.Instance.FocusCameraOnTarget(pixelPointVector);
 				
 							createAttributeWindow(pixelPointVector);
@@ -894,9 +894,9 @@ public class SCMainController : MonoBehaviour
 		}
 	}
 
-	public bool handelClickOnObjects(SCUIObject object1)
+	public bool handelClickOnObjects(SCUIObject clickedObject)
 	{
-		if(object1 == null)
+		if(clickedObject == null)
 		{
 			return false;
 		}
@@ -904,15 +904,15 @@ public class SCMainController : MonoBehaviour
 		bool isTruckTutorialDone = SCGameState.sharedGameState().getTutorialManager().isDone(kTutorialStep.kTutorialTruckCollectAction);
 		// The orders board ignores taps until the truck collect tutorial step is done, unless the
 		// board is part of the current tutorial.
-		if(object1.getObjectType() == sc_kObjectType.sc_kObjectTypeOrdersBoard && !isTruckTutorialDone && !object1.isInTutorialMode())
+		if(clickedObject.getObjectType() == sc_kObjectType.sc_kObjectTypeOrdersBoard && !isTruckTutorialDone && !clickedObject.isInTutorialMode())
 		{
 			return false;
 		}
 
-		object1.applyBubbleEffect();
-		bool value = object1.handelClickOnObject();
+		clickedObject.applyBubbleEffect();
+		bool handled = clickedObject.handelClickOnObject();
 		
-		return value;
+		return handled;
 	}
 	
 	public void createAttributeWindow(Vector3 pixelPoint)
@@ -961,13 +961,13 @@ public class SCMainController : MonoBehaviour
 			}
 		}
 		
-		ELArray objects1 = fManager.getCurrentFarm().getExpanionR();
+		ELArray expansions = fManager.getCurrentFarm().getExpanionR();
 		
-		if(objects1!=null)
+		if(expansions!=null)
 		{
-			for(int i=0; i< objects1.count();i++)
+			for(int i=0; i< expansions.count();i++)
 			{
-				SCObject obj = (SCObject)objects1.getValueAtIndex(i);
+				SCObject obj = (SCObject)expansions.getValueAtIndex(i);
 				
 				if(obj != null)
 				{
@@ -981,13 +981,13 @@ public class SCMainController : MonoBehaviour
 			}
 		}
 		
-		ELArray objects2 = fManager.getCurrentFarm().getDecorations();
+		ELArray decorations = fManager.getCurrentFarm().getDecorations();
 		
-		if(objects2!=null)
+		if(decorations!=null)
 		{
-			for(int i=0; i< objects2.count();i++)
+			for(int i=0; i< decorations.count();i++)
 			{
-				SCObject obj = (SCObject)objects2.getValueAtIndex(i);
+				SCObject obj = (SCObject)decorations.getValueAtIndex(i);
 				
 				if(obj != null)
 				{
@@ -1001,14 +1001,14 @@ public class SCMainController : MonoBehaviour
 			}
 		}
 		
-		ELArray objects3 = fManager.getCurrentFarm().getFeaturedItems();
+		ELArray featuredItems = fManager.getCurrentFarm().getFeaturedItems();
 		
 		
-		if(objects3!=null)
+		if(featuredItems!=null)
 		{
-			for(int i=0; i< objects3.count();i++)
+			for(int i=0; i< featuredItems.count();i++)
 			{
-				SCObject obj = (SCObject)objects3.getValueAtIndex(i);
+				SCObject obj = (SCObject)featuredItems.getValueAtIndex(i);
 				
 				if(obj != null)
 				{
@@ -1024,13 +1024,13 @@ public class SCMainController : MonoBehaviour
 			SCGameState.sharedGameState().getTruckOrderManager().updateOrdersBoard();
 		}
 		
-		ELArray objects4 = fManager.getCurrentFarm().getHabitatsR();
+		ELArray habitats = fManager.getCurrentFarm().getHabitatsR();
 		//habitants
-		if(objects4!=null)
+		if(habitats!=null)
 		{
-			for(int i=0; i< objects4.count();i++)
+			for(int i=0; i< habitats.count();i++)
 			{
-			 	SCObject obj = (SCObject)objects4.getValueAtIndex(i);
+			 	SCObject obj = (SCObject)habitats.getValueAtIndex(i);
 				
 				if(obj != null)
 				{
@@ -1068,12 +1068,12 @@ public class SCMainController : MonoBehaviour
             }
         }
         
-		ELArray objects5 = fManager.getCurrentFarm().getMakersR();
-		if(objects5!=null)
+		ELArray makers = fManager.getCurrentFarm().getMakersR();
+		if(makers!=null)
 		{
-			for(int i=0; i< objects5.count();i++)
+			for(int i=0; i< makers.count();i++)
 			{
-				SCObject obj = (SCObject)objects5.getValueAtIndex(i);
+				SCObject obj = (SCObject)makers.getValueAtIndex(i);
 				
 				if(obj != null)
 				{
@@ -1090,12 +1090,12 @@ public class SCMainController : MonoBehaviour
 		
 		
 		
-		ELArray objects6 = fManager.getCurrentFarm().getPatches();	
-		if(objects6 != null)
+		ELArray patches = fManager.getCurrentFarm().getPatches();	
+		if(patches != null)
 		{
-			for(int i=0; i< objects6.count();i++)
+			for(int i=0; i< patches.count();i++)
 			{
-				SCObject obj = (SCObject)objects6.getValueAtIndex(i);
+				SCObject obj = (SCObject)patches.getValueAtIndex(i);
 				SCUIObject ob = SCUIObjectFactory.createUIObjectFromModelR(obj);
 				if(ob!=null)
 				{
@@ -1110,16 +1110,16 @@ public class SCMainController : MonoBehaviour
 		
 		
 		// Barns and silos are not built while visiting a neighbour.
-		ELArray objects7 = null;
+		ELArray barns = null;
 		if(SCGameState.sharedGameState().getGameMode() != sc_kGameMode.sc_kGameModeVisitingNeighbor)
 		{
-			objects7 = fManager.getCurrentFarm().getBarns();
+			barns = fManager.getCurrentFarm().getBarns();
 		}
-		if(objects7!=null)
+		if(barns!=null)
 		{
-			for(int i=0; i< objects7.count();i++)
+			for(int i=0; i< barns.count();i++)
 			{
-				SCObject obj = (SCObject)objects7.getValueAtIndex(i);
+				SCObject obj = (SCObject)barns.getValueAtIndex(i);
 				
 				if(obj != null)
 				{
@@ -1133,16 +1133,16 @@ public class SCMainController : MonoBehaviour
 			}
 		}
 
-		ELArray objects8 = null;
+		ELArray silos = null;
 		if(SCGameState.sharedGameState().getGameMode() != sc_kGameMode.sc_kGameModeVisitingNeighbor)
 		{
-			objects8 = fManager.getCurrentFarm().getSilos();
+			silos = fManager.getCurrentFarm().getSilos();
 		}
-		if(objects8!=null)
+		if(silos!=null)
 		{
-			for(int i=0; i< objects8.count();i++)
+			for(int i=0; i< silos.count();i++)
 			{
-				SCObject obj = (SCObject)objects8.getValueAtIndex(i);
+				SCObject obj = (SCObject)silos.getValueAtIndex(i);
 				
 				if(obj != null)
 				{
@@ -1165,13 +1165,13 @@ public class SCMainController : MonoBehaviour
 			SCPeddlerManager.getInstance().loadPeddler();
 		}
 
-		ELArray objects13 = fManager.getCurrentFarm().getObstacles();
+		ELArray obstacles = fManager.getCurrentFarm().getObstacles();
 		
-		if(objects13!=null)
+		if(obstacles!=null)
 		{	  
-            for (int i=0; i< objects13.count();i++)
+            for (int i=0; i< obstacles.count();i++)
 			{
-				SCObject obj = (SCObject)objects13.getValueAtIndex(i);
+				SCObject obj = (SCObject)obstacles.getValueAtIndex(i);
 				
 				if(obj != null)
 				{
@@ -1267,13 +1267,13 @@ public class SCMainController : MonoBehaviour
 
     public void addAndShowEarnFreeCurrencyBoard()
     {
-		SCEarnCurrencyBoard b = SCEarnCurrencyBoard.getInstance();
+		SCEarnCurrencyBoard board = SCEarnCurrencyBoard.getInstance();
 		
-		GridPoint modelPoint1 = new GridPoint();
+		GridPoint boardPoint = new GridPoint();
         // The board is always placed at grid point (55, 20).
-        modelPoint1.x = 55;
-        modelPoint1.y = 20;
-		b.setPositionByGridPoint(modelPoint1);
+        boardPoint.x = 55;
+        boardPoint.y = 20;
+		board.setPositionByGridPoint(boardPoint);
 	
     }
 
@@ -1367,16 +1367,16 @@ public class SCMainController : MonoBehaviour
 		}
 		
 		// Now we will see if the current proposed object is moved successfully...
-		GridPoint modelPoint1 = proposedObject_.getObjectLocation();
+		GridPoint finalLocation = proposedObject_.getObjectLocation();
    		proposedObject_.resetHighlight();
 
-		Vector2 newPosition = SCSettings.GetPositionAtGridPoint(modelPoint1);
-		proposedObject_.confirmMoveModelAndUIObjectToLoction(modelPoint1,newPosition,shouldSimplyUpdateGridPositions);
+		Vector2 newPosition = SCSettings.GetPositionAtGridPoint(finalLocation);
+		proposedObject_.confirmMoveModelAndUIObjectToLoction(finalLocation,newPosition,shouldSimplyUpdateGridPositions);
 		
 		bool proposedMoveOfObject = false;
 		// objSelectStartLoc_ is where the drag began. The fence at the old spot is recomputed only
 		// if the object actually changed cells, while the new spot is always recomputed.
-		if(proposedObject_.objSelectStartLoc_.x != modelPoint1.x || proposedObject_.objSelectStartLoc_.y != modelPoint1.y)
+		if(proposedObject_.objSelectStartLoc_.x != finalLocation.x || proposedObject_.objSelectStartLoc_.y != finalLocation.y)
 		{
 			proposedMoveOfObject = true;
 		}
@@ -1809,15 +1809,15 @@ public class SCMainController : MonoBehaviour
 				if((proposedObject_ is SCUIAnimal) &&  (proposedObject_.getObjectType() != sc_kObjectType.sc_kObjectTypePets))
 				{
 					proposedObject_.updateBorders(new Color(255,0,0));
-					SCUIObject object1 = gridController_.getUIObjectAtModelPoint(modelPoint);
-					if(object1 != null && object1.getObjectType() == sc_kObjectType.sc_kObjectTypeHabitant)
+					SCUIObject targetObject = gridController_.getUIObjectAtModelPoint(modelPoint);
+					if(targetObject != null && targetObject.getObjectType() == sc_kObjectType.sc_kObjectTypeHabitant)
 					{
 						SCAnimal animalModel = (SCAnimal)proposedObject_.getobjectModel();
-						SCHabitant habitantModel = (SCHabitant)object1.getobjectModel();
+						SCHabitant habitantModel = (SCHabitant)targetObject.getobjectModel();
 						if(animalModel.getAnimalType() == habitantModel.getHabitatType())
 						{
 							int animalCount = habitantModel.getAnimalCount();
-							int habitantLimitCount = ((SCUIHabitant)object1).getAnimalLimitCount();
+							int habitantLimitCount = ((SCUIHabitant)targetObject).getAnimalLimitCount();
 							if(animalCount < habitantLimitCount)
 							{
 								proposedObject_.updateBorders(new Color(1f,1f,0f));
@@ -2210,14 +2210,14 @@ public class SCMainController : MonoBehaviour
 			if(SCGameState.sharedGameState().getUser().getLevel() >= trainUnlockLevel)
 			{
 				bool tutorialTrainIntroDone = tutorialManager.isDone(kTutorialStep.kTutorialTrainIntroNPC);
-				bool tutorialTrainIntroDone1 = tutorialManager.isDone(kTutorialStep.kTutorialTrainIntroStation);
+				bool trainStationIntroDone = tutorialManager.isDone(kTutorialStep.kTutorialTrainIntroStation);
 
 				if(tutorialTrainIntroDone == false)
 				{
 					return;
 				}
 
-				if(tutorialTrainIntroDone1 == false)
+				if(trainStationIntroDone == false)
 				{
 					return;
 				}

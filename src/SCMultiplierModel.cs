@@ -83,13 +83,13 @@ public class SCMultiplierModel : ELObject
 
 	public ELMap getMapR()
 	{
-		ELMap eLMap = new ELMap();
-		eLMap.setKeyValue(Constants.KEY_PRICE, new ELFloat(packagePrice_));
-		eLMap.setKeyValue(Constants.MULTIPLIER_FACTOR, new ELInt(multiFactor));
-		eLMap.setKeyValue(Constants.KEY_BUNDLE_ID, new ELString(packageBundleId_));
-		eLMap.setKeyValue(Constants.MULTIPLIER_OFFER_STARTS, new ELLong(packageStartAt_));
-		eLMap.setKeyValue(Constants.MULTIPLIER_OFFER_ENDS, new ELLong(packageExpireAfter_));
-		return eLMap;
+		ELMap map = new ELMap();
+		map.setKeyValue(Constants.KEY_PRICE, new ELFloat(packagePrice_));
+		map.setKeyValue(Constants.MULTIPLIER_FACTOR, new ELInt(multiFactor));
+		map.setKeyValue(Constants.KEY_BUNDLE_ID, new ELString(packageBundleId_));
+		map.setKeyValue(Constants.MULTIPLIER_OFFER_STARTS, new ELLong(packageStartAt_));
+		map.setKeyValue(Constants.MULTIPLIER_OFFER_ENDS, new ELLong(packageExpireAfter_));
+		return map;
 	}
 
 	public void updateOfferStartTime(long pTime)

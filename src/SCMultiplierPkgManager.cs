@@ -30,15 +30,15 @@ public class SCMultiplierPkgManager : ELObject, SCInAppOverlayDelegate
 
 	public bool shoulShowdMultiOfferPack()
 	{
-		int intValue = ELUserDefaults.sharedInstance().getIntValue(Constants.MULTIPLIER_KEY_STATUS, 0);
-		if (intValue == 1 || intValue == 2)
+		int status = ELUserDefaults.sharedInstance().getIntValue(Constants.MULTIPLIER_KEY_STATUS, 0);
+		if (status == 1 || status == 2)
 		{
 			return false;
 		}
 		if (multiPackModel_ != null)
 		{
-			int num = (int)getPackageRemainingTime();
-			if (num > 0 && intValue == 0)
+			int remainingTime = (int)getPackageRemainingTime();
+			if (remainingTime > 0 && status == 0)
 			{
 				return true;
 			}
@@ -89,18 +89,18 @@ public class SCMultiplierPkgManager : ELObject, SCInAppOverlayDelegate
 		{
 			multiPackModel_ = new SCMultiplierModel();
 			long serverTime = VGGameLoader.sharedInstance().getServerTime();
-			ELMap eLMap = new ELMap();
-			eLMap.setKeyValue(Constants.MULTIPLIER_OFFER_STARTS, new ELLong(serverTime));
-			eLMap.setKeyValue(Constants.KEY_PRICE, new ELFloat(multiPackMeta_.getPackagePrice()));
-			eLMap.setKeyValue(Constants.KEY_BUNDLE_ID, new ELString(multiPackMeta_.getPackageBundleId()));
-			eLMap.setKeyValue(Constants.MULTIPLIER_FACTOR, new ELInt(multiPackMeta_.getMulitpierFactor()));
-			eLMap.setKeyValue(Constants.MULTIPLIER_OFFER_ENDS, new ELLong(multiPackMeta_.getPackageExpireAfter()));
-			bool flag = multiPackModel_.populate(eLMap);
-			if (flag)
+			ELMap packMap = new ELMap();
+			packMap.setKeyValue(Constants.MULTIPLIER_OFFER_STARTS, new ELLong(serverTime));
+			packMap.setKeyValue(Constants.KEY_PRICE, new ELFloat(multiPackMeta_.getPackagePrice()));
+			packMap.setKeyValue(Constants.KEY_BUNDLE_ID, new ELString(multiPackMeta_.getPackageBundleId()));
+			packMap.setKeyValue(Constants.MULTIPLIER_FACTOR, new ELInt(multiPackMeta_.getMulitpierFactor()));
+			packMap.setKeyValue(Constants.MULTIPLIER_OFFER_ENDS, new ELLong(multiPackMeta_.getPackageExpireAfter()));
+			bool populated = multiPackModel_.populate(packMap);
+			if (populated)
 			{
 				putMutlitplierPackInDelta();
 			}
-			return flag;
+			return populated;
 		}
 		return false;
 	}
@@ -127,11 +127,11 @@ public class SCMultiplierPkgManager : ELObject, SCInAppOverlayDelegate
 		{
 			long serverTime = VGGameLoader.sharedInstance().getServerTime();
 			long packageStartAt = multiPackModel_.getPackageStartAt();
-			long num = serverTime - packageStartAt;
+			long elapsed = serverTime - packageStartAt;
 			long packageExpireAfter = multiPackModel_.getPackageExpireAfter();
-			if (num <= packageExpireAfter)
+			if (elapsed <= packageExpireAfter)
 			{
-				return packageExpireAfter - num;
+				return packageExpireAfter - elapsed;
 			}
 			ELUserDefaults.sharedInstance().setIntValue(Constants.MULTIPLIER_KEY_STATUS, 2);
 		}

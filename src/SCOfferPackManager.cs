@@ -31,15 +31,15 @@ public class SCOfferPackManager : ELObject
 
 	public bool shouldShowOfferPack()
 	{
-		int intValue = ELUserDefaults.sharedInstance().getIntValue(Constants.OFFER_PACK_KEY_STATUS, 3);
-		if (intValue == 5 || intValue == 4)
+		int status = ELUserDefaults.sharedInstance().getIntValue(Constants.OFFER_PACK_KEY_STATUS, 3);
+		if (status == 5 || status == 4)
 		{
 			return false;
 		}
 		if (offerPackModel_ != null)
 		{
-			int num = (int)getPackageRemainingTime();
-			if (num > 0 && intValue == 3)
+			int remainingTime = (int)getPackageRemainingTime();
+			if (remainingTime > 0 && status == 3)
 			{
 				return true;
 			}
@@ -65,26 +65,26 @@ public class SCOfferPackManager : ELObject
 		{
 			offerPackModel_ = new SCOfferPackModel();
 			long serverTime = VGGameLoader.sharedInstance().getServerTime();
-			string value = "offer_pack_" + serverTime;
-			ELMap eLMap = new ELMap();
-			eLMap.setKeyValue("cid", new ELString(value));
-			eLMap.setKeyValue(Constants.OFFER_PACK_GEMS, new ELInt(offerPackMeta_.getGems()));
-			eLMap.setKeyValue(Constants.OFFER_PACK_COINS, new ELInt(offerPackMeta_.getCoins()));
-			eLMap.setKeyValue(Constants.OFFER_PACK_ITEM_1_KEY, new ELString(offerPackMeta_.getItem1key()));
-			eLMap.setKeyValue(Constants.OFFER_PACK_ITEM_2_KEY, new ELString(offerPackMeta_.getItem2key()));
-			eLMap.setKeyValue(Constants.OFFER_PACK_ITEM_3_KEY, new ELString(offerPackMeta_.getItem3key()));
-			eLMap.setKeyValue(Constants.OFFER_PACK_ITEM_4_KEY, new ELString(offerPackMeta_.getItem4key()));
-			eLMap.setKeyValue(Constants.OFFER_PACK_ITEM_5_KEY, new ELString(offerPackMeta_.getItem5key()));
-			eLMap.setKeyValue(Constants.OFFER_PACK_PRICE, new ELFloat(offerPackMeta_.getPackagePrice()));
-			eLMap.setKeyValue(Constants.OFFER_PACK_BUNDLE_ID, new ELString(offerPackMeta_.getPackageBundleId()));
-			eLMap.setKeyValue(Constants.OFFER_PACK_START_AT, new ELLong(serverTime));
-			eLMap.setKeyValue(Constants.OFFER_PACK_EXPIRE_AFTER, new ELLong(offerPackMeta_.getPackageExpireAfter()));
-			bool flag = offerPackModel_.populate(eLMap);
-			if (flag)
+			string cid = "offer_pack_" + serverTime;
+			ELMap packMap = new ELMap();
+			packMap.setKeyValue("cid", new ELString(cid));
+			packMap.setKeyValue(Constants.OFFER_PACK_GEMS, new ELInt(offerPackMeta_.getGems()));
+			packMap.setKeyValue(Constants.OFFER_PACK_COINS, new ELInt(offerPackMeta_.getCoins()));
+			packMap.setKeyValue(Constants.OFFER_PACK_ITEM_1_KEY, new ELString(offerPackMeta_.getItem1key()));
+			packMap.setKeyValue(Constants.OFFER_PACK_ITEM_2_KEY, new ELString(offerPackMeta_.getItem2key()));
+			packMap.setKeyValue(Constants.OFFER_PACK_ITEM_3_KEY, new ELString(offerPackMeta_.getItem3key()));
+			packMap.setKeyValue(Constants.OFFER_PACK_ITEM_4_KEY, new ELString(offerPackMeta_.getItem4key()));
+			packMap.setKeyValue(Constants.OFFER_PACK_ITEM_5_KEY, new ELString(offerPackMeta_.getItem5key()));
+			packMap.setKeyValue(Constants.OFFER_PACK_PRICE, new ELFloat(offerPackMeta_.getPackagePrice()));
+			packMap.setKeyValue(Constants.OFFER_PACK_BUNDLE_ID, new ELString(offerPackMeta_.getPackageBundleId()));
+			packMap.setKeyValue(Constants.OFFER_PACK_START_AT, new ELLong(serverTime));
+			packMap.setKeyValue(Constants.OFFER_PACK_EXPIRE_AFTER, new ELLong(offerPackMeta_.getPackageExpireAfter()));
+			bool populated = offerPackModel_.populate(packMap);
+			if (populated)
 			{
 				putOfferPackInDelta();
 			}
-			return flag;
+			return populated;
 		}
 		return false;
 	}
@@ -103,11 +103,11 @@ public class SCOfferPackManager : ELObject
 		{
 			long serverTime = VGGameLoader.sharedInstance().getServerTime();
 			long packageStartAt = offerPackModel_.getPackageStartAt();
-			long num = serverTime - packageStartAt;
+			long elapsed = serverTime - packageStartAt;
 			long packageExpireAfter = offerPackModel_.getPackageExpireAfter();
-			if (num <= packageExpireAfter)
+			if (elapsed <= packageExpireAfter)
 			{
-				return packageExpireAfter - num;
+				return packageExpireAfter - elapsed;
 			}
 			ELUserDefaults.sharedInstance().setIntValue(Constants.OFFER_PACK_KEY_STATUS, 4);
 			populateNextOffer();

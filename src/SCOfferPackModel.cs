@@ -152,20 +152,20 @@ public class SCOfferPackModel : ELObject
 
 	public ELMap getMapR()
 	{
-		ELMap eLMap = new ELMap();
-		eLMap.setKeyValue(Constants.OFFER_PACK_GEMS, new ELInt(gems_));
-		eLMap.setKeyValue(Constants.OFFER_PACK_COINS, new ELInt(coins_));
-		eLMap.setKeyValue(Constants.OFFER_PACK_ITEM_1_KEY, new ELString(Item1_Key_));
-		eLMap.setKeyValue(Constants.OFFER_PACK_ITEM_2_KEY, new ELString(Item2_Key_));
-		eLMap.setKeyValue(Constants.OFFER_PACK_ITEM_3_KEY, new ELString(Item3_Key_));
-		eLMap.setKeyValue(Constants.OFFER_PACK_ITEM_4_KEY, new ELString(Item4_Key_));
-		eLMap.setKeyValue(Constants.OFFER_PACK_ITEM_5_KEY, new ELString(Item5_Key_));
-		eLMap.setKeyValue(Constants.OFFER_PACK_PRICE, new ELFloat(packagePrice_));
-		eLMap.setKeyValue(Constants.OFFER_PACK_BUNDLE_ID, new ELString(packageBundleId_));
-		eLMap.setKeyValue(Constants.OFFER_PACK_START_AT, new ELLong(packageStartAt_));
-		eLMap.setKeyValue(Constants.OFFER_PACK_EXPIRE_AFTER, new ELLong(packageExpireAfter_));
-		eLMap.setKeyValue("cid", new ELString(cid_));
-		return eLMap;
+		ELMap map = new ELMap();
+		map.setKeyValue(Constants.OFFER_PACK_GEMS, new ELInt(gems_));
+		map.setKeyValue(Constants.OFFER_PACK_COINS, new ELInt(coins_));
+		map.setKeyValue(Constants.OFFER_PACK_ITEM_1_KEY, new ELString(Item1_Key_));
+		map.setKeyValue(Constants.OFFER_PACK_ITEM_2_KEY, new ELString(Item2_Key_));
+		map.setKeyValue(Constants.OFFER_PACK_ITEM_3_KEY, new ELString(Item3_Key_));
+		map.setKeyValue(Constants.OFFER_PACK_ITEM_4_KEY, new ELString(Item4_Key_));
+		map.setKeyValue(Constants.OFFER_PACK_ITEM_5_KEY, new ELString(Item5_Key_));
+		map.setKeyValue(Constants.OFFER_PACK_PRICE, new ELFloat(packagePrice_));
+		map.setKeyValue(Constants.OFFER_PACK_BUNDLE_ID, new ELString(packageBundleId_));
+		map.setKeyValue(Constants.OFFER_PACK_START_AT, new ELLong(packageStartAt_));
+		map.setKeyValue(Constants.OFFER_PACK_EXPIRE_AFTER, new ELLong(packageExpireAfter_));
+		map.setKeyValue("cid", new ELString(cid_));
+		return map;
 	}
 
 	public void updateOfferStartTime(long pTime)

@@ -13,38 +13,38 @@ public class SCToolGenerationController : ELObject
 	/// </summary>
 	public string checkAndGenerateTool()
 	{
-		SCUser sCUser = SCGameState.sharedGameState(true).getUser();
-		int toolGenerationCount = sCUser.getToolGenerationCount();
+		SCUser user = SCGameState.sharedGameState(true).getUser();
+		int toolGenerationCount = user.getToolGenerationCount();
 		if (toolGenerationCount <= 0)
 		{
 			setNewToolGenerationCount();
 			return "";
 		}
 		// Example: a stored 3 becomes 2 and is saved; only a stored 1 leads to a roll.
-		int num = toolGenerationCount - 1;
-		if (num > 0)
+		int remaining = toolGenerationCount - 1;
+		if (remaining > 0)
 		{
-			sCUser.updateToolGenerationCount(num);
+			user.updateToolGenerationCount(remaining);
 			return "";
 		}
 
-		string empty = "";
-		ELMap tGProbabilityMap = SCGameConstants.sharedGameConstants(true).getTGProbabilityMap();
-		string randomKeyFromProbablityMap = getRandomKeyFromProbablityMap(tGProbabilityMap);
-		if (randomKeyFromProbablityMap != "")
+		string toolKey = "";
+		ELMap probabilityMap = SCGameConstants.sharedGameConstants(true).getTGProbabilityMap();
+		string toolTypeKey = getRandomKeyFromProbablityMap(probabilityMap);
+		if (toolTypeKey != "")
 		{
-			if (isObstacleToolKey(randomKeyFromProbablityMap))
+			if (isObstacleToolKey(toolTypeKey))
 			{
-				empty = generateObstacleTool();
+				toolKey = generateObstacleTool();
 			}
 			else
 			{
 				ELMap generationInfo = null;
-				if (isExpansionToolKey(randomKeyFromProbablityMap))
+				if (isExpansionToolKey(toolTypeKey))
 				{
 					generationInfo = SCGameConstants.sharedGameConstants(true).getTGExpansionProbabilityMap();
 				}
-				else if (isUpgradeStorageToolKey(randomKeyFromProbablityMap))
+				else if (isUpgradeStorageToolKey(toolTypeKey))
 				{
 					generationInfo = SCGameConstants.sharedGameConstants(true).getTGUpgradeProbabilityMap();
 				}
@@ -53,11 +53,11 @@ public class SCToolGenerationController : ELObject
 					setNewToolGenerationCount();
 					return "";
 				}
-				empty = generateUpgradeOrExpansionTool(generationInfo);
+				toolKey = generateUpgradeOrExpansionTool(generationInfo);
 			}
 		}
 		setNewToolGenerationCount();
-		return empty;
+		return toolKey;
 	}
 
 	/// <summary>
@@ -70,33 +70,33 @@ public class SCToolGenerationController : ELObject
 		SCFarm currentFarm = SCGameState.sharedGameState(true).getFarmManager().getCurrentFarm();
 		int cactiCount = currentFarm.getCactiCount();
 		int rocksCount = currentFarm.getRocksCount();
-		int badCount = SCCentralStorageWrapper.sharedStorageWrapper(true).getCountForKey("3_5_1");
-		int badCount1 = SCCentralStorageWrapper.sharedStorageWrapper(true).getCountForKey("3_5_2");
+		int rockToolCount = SCCentralStorageWrapper.sharedStorageWrapper(true).getCountForKey("3_5_1");
+		int cactusToolCount = SCCentralStorageWrapper.sharedStorageWrapper(true).getCountForKey("3_5_2");
 		int deadTreesCount = currentFarm.getDeadTreesCount();
-		int num = rocksCount - badCount;
-		if (num < 1)
+		int rockWeight = rocksCount - rockToolCount;
+		if (rockWeight < 1)
 		{
-			num = 1;
+			rockWeight = 1;
 		}
-		int num1 = cactiCount - badCount1 + deadTreesCount;
-		if (num1 < 1)
+		int cactusWeight = cactiCount - cactusToolCount + deadTreesCount;
+		if (cactusWeight < 1)
 		{
-			num1 = 1;
+			cactusWeight = 1;
 		}
-		float single = (float)num + (float)num1;
-		float single1 = (float)num / single;
-		float single2 = (float)num1 / single;
-		ELMap eLMap = new ELMap();
-		eLMap.setKeyValue("3_5_2", new ELDouble( (single2 * 100f)));
-		eLMap.setKeyValue("3_5_1", new ELDouble(( single1 * 100f)));
+		float totalWeight = (float)rockWeight + (float)cactusWeight;
+		float rockShare = (float)rockWeight / totalWeight;
+		float cactusShare = (float)cactusWeight / totalWeight;
+		ELMap probabilityMap = new ELMap();
+		probabilityMap.setKeyValue("3_5_2", new ELDouble( (cactusShare * 100f)));
+		probabilityMap.setKeyValue("3_5_1", new ELDouble(( rockShare * 100f)));
 		// At level 55 and above two more keys are added with weight 100 each, which shrinks the
 		// share of the two rock and cactus keys.
 		if (SCGameState.sharedGameState(true).getUser().getLevel() >= 55)
 		{
-			eLMap.setKeyValue("3_5_13", new ELDouble(100));
-			eLMap.setKeyValue("3_5_14", new ELDouble(100));
+			probabilityMap.setKeyValue("3_5_13", new ELDouble(100));
+			probabilityMap.setKeyValue("3_5_14", new ELDouble(100));
 		}
-		return getRandomKeyFromProbablityMap(eLMap);
+		return getRandomKeyFromProbablityMap(probabilityMap);
 	}
 
 	private string generateUpgradeOrExpansionTool(ELMap tableMap)
@@ -113,7 +113,7 @@ public class SCToolGenerationController : ELObject
 		{
 			return "";
 		}
-		double num = 0;
+		double totalWeight = 0;
 		ELArray keys = map.getAllKeysN();
 		if (keys == null)
 		{
@@ -125,10 +125,10 @@ public class SCToolGenerationController : ELObject
 			string objectKey = keys.getStringValueAtIndex(i, "");
 			if (objectKey != "")
 			{
-				num = num + map.getDoubleValueForKey(objectKey, 0);
+				totalWeight = totalWeight + map.getDoubleValueForKey(objectKey, 0);
 			}
 		}
-		return SCUtil.getByProbability(map, num, false);
+		return SCUtil.getByProbability(map, totalWeight, false);
 	}
 
 	private bool isObstacleToolKey(string key)
@@ -164,11 +164,11 @@ public class SCToolGenerationController : ELObject
 	/// </summary>
 	private void setNewToolGenerationCount()
 	{
-		SCUser sCUser = SCGameState.sharedGameState(true).getUser();
-		SCGameConstants sCGameConstant = SCGameConstants.sharedGameConstants(true);
-		int level = sCUser.getLevel() * sCGameConstant.getTGLevelMultiplier();
-		int single = UnityEngine.Random.Range(0, sCGameConstant.getTGZRange());
-		int toolGenerationCount = sCGameConstant.getTGSubCount() + single + level;
-		sCUser.updateToolGenerationCount(toolGenerationCount);
+		SCUser user = SCGameState.sharedGameState(true).getUser();
+		SCGameConstants gameConstants = SCGameConstants.sharedGameConstants(true);
+		int levelBonus = user.getLevel() * gameConstants.getTGLevelMultiplier();
+		int randomBonus = UnityEngine.Random.Range(0, gameConstants.getTGZRange());
+		int toolGenerationCount = gameConstants.getTGSubCount() + randomBonus + levelBonus;
+		user.updateToolGenerationCount(toolGenerationCount);
 	}
 }

@@ -10,7 +10,7 @@ public class SCTruckOrderManager : ELObject
 		this.ordersMap_ = new ELMap();
 		this.truckModel_ = null;
 		this.selectedOrder_ = 0;
-        this.ordersPopupRefrence = (SCOrdersPopup)null;
+        this.ordersPopupRefrence = null;
     }
 
     // Token: 0x06000C45 RID: 3141 RVA: 0x000498F5 File Offset: 0x00047CF5
@@ -50,97 +50,97 @@ public class SCTruckOrderManager : ELObject
 		{
 			return;
 		}
-		ELArray elarray = new ELArray();
-		int num = orderItems.count();
-		for (int i = 0; i < num; i++)
+		ELArray itemsLog = new ELArray();
+		int itemCount = orderItems.count();
+		for (int i = 0; i < itemCount; i++)
 		{
-			ELMap elmap = new ELMap();
-			SCOrderItemModel scorderItemModel = (SCOrderItemModel)orderItems.getValueAtIndex(i);
-			string metaId = scorderItemModel.getMetaId();
-			ELString value = new ELString(metaId);
-			elmap.setKeyValue("product_id", value);
-			int count = scorderItemModel.getCount();
-			ELInt value2 = new ELInt(count);
-			elmap.setKeyValue("product_num", value2);
-			elarray.addValue(elmap);
+			ELMap itemMap = new ELMap();
+			SCOrderItemModel itemModel = (SCOrderItemModel)orderItems.getValueAtIndex(i);
+			string metaId = itemModel.getMetaId();
+			ELString productId = new ELString(metaId);
+			itemMap.setKeyValue("product_id", productId);
+			int count = itemModel.getCount();
+			ELInt productNum = new ELInt(count);
+			itemMap.setKeyValue("product_num", productNum);
+			itemsLog.addValue(itemMap);
 		}
-		if (elarray != null && elarray.count() > 0)
+		if (itemsLog != null && itemsLog.count() > 0)
 		{
-			elarray = null;
+			itemsLog = null;
 		}
 	}
 
 	// Token: 0x06000C49 RID: 3145 RVA: 0x00049AF4 File Offset: 0x00047EF4
 	public int getCountOfImpossibleOrders()
 	{
-		int num = 0;
-		ELArray elarray = this.ordersMap_.getAllKeysN();
-		if (elarray == null)
+		int impossibleCount = 0;
+		ELArray keys = this.ordersMap_.getAllKeysN();
+		if (keys == null)
 		{
-			return num;
+			return impossibleCount;
 		}
-		int num2 = elarray.count();
-		for (int i = 0; i < num2; i++)
+		int keyCount = keys.count();
+		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = elarray.getStringValueAtIndex(i, "");
+			string orderKey = keys.getStringValueAtIndex(i, "");
 			// Entries whose key reads back as an empty string are skipped before casting.
-			if (stringValueAtIndex.CompareTo("") != 0 && ((SCOrdersModel)this.ordersMap_.getValueForKey(stringValueAtIndex)).isOrderImpossible())
+			if (orderKey.CompareTo("") != 0 && ((SCOrdersModel)this.ordersMap_.getValueForKey(orderKey)).isOrderImpossible())
 			{
-				num++;
+				impossibleCount++;
 			}
 		}
-		elarray = null;
-		return num;
+		keys = null;
+		return impossibleCount;
 	}
 
 	// Token: 0x06000C4A RID: 3146 RVA: 0x00049B70 File Offset: 0x00047F70
 	public string deletePrevAndGenerateNew(string orderKey, SCOrderItemMenuCell orderCell, bool isInstant)
 	{
-		SCOrdersModel scordersModel = (SCOrdersModel)this.ordersMap_.getValueForKey(orderKey);
-		if (scordersModel != null)
+		SCOrdersModel oldOrder = (SCOrdersModel)this.ordersMap_.getValueForKey(orderKey);
+		if (oldOrder != null)
 		{
-			int position = scordersModel.getPosition();
-			string clientId = scordersModel.getClientId();
+			int position = oldOrder.getPosition();
+			string clientId = oldOrder.getClientId();
 			this.ordersMap_.deleteValueForKey(orderKey);
-			SCOrderTemplateController scorderTemplateController = new SCOrderTemplateController();
-			ELArray arr = scorderTemplateController.generateNewOrdersR(1);
+			SCOrderTemplateController templateController = new SCOrderTemplateController();
+			ELArray arr = templateController.generateNewOrdersR(1);
 			if (arr == null)
 			{
 				// If no order is generated, the old order is already deleted, so its slot stays
 				// empty while the original key is still returned.
 				return orderKey;
 			}
-			SCOrdersModel scordersModel2 = (SCOrdersModel)arr.getValueAtIndex(0);
-			if (scordersModel2 != null)
+			SCOrdersModel newOrder = (SCOrdersModel)arr.getValueAtIndex(0);
+			if (newOrder != null)
 			{
 				if (isInstant)
 				{
-					scordersModel2.setIsNewOrder(true);
+					newOrder.setIsNewOrder(true);
 				}
-				scordersModel2.setPosition(position);
-				scordersModel2.setClientId(clientId);
+				newOrder.setPosition(position);
+				newOrder.setClientId(clientId);
 				// The replacement order is keyed by its board position, not by the old key, and
 				// its client id is overwritten with that same string right after being copied from
 				// the old order. Callers must use the returned key from now on.
 				orderKey = position.ToString();
-				scordersModel2.setClientId(orderKey);
-				scordersModel2.setTemplateNumber(orderKey);
-				this.ordersMap_.setKeyValue(orderKey, scordersModel2);
-				orderCell.setCoinsCount(scordersModel2.getCoins());
-				orderCell.setXPsCount(scordersModel2.getXPs());
+				newOrder.setClientId(orderKey);
+				newOrder.setTemplateNumber(orderKey);
+				this.ordersMap_.setKeyValue(orderKey, newOrder);
+				orderCell.setCoinsCount(newOrder.getCoins());
+				orderCell.setXPsCount(newOrder.getXPs());
 				// Only non-instant replacements get a delayed publish time (server time plus the
 				// level's delete time) and a speed-up cost. Instant ones are marked new instead.
 				if (!isInstant)
 				{
-					long num = VGGameLoader.sharedInstance().getServerTime();
+					long serverTime = VGGameLoader.sharedInstance().getServerTime();
 					int level = SCGameState.sharedGameState(true).getUser().getLevel();
 					int orderDeleteTimeForLevel = SCLevelManager.sharedSCLevelManager(true).getOrderDeleteTimeForLevel(level);
 					long offset = (long)orderDeleteTimeForLevel;
-					scordersModel2.setPublishTime(num + offset);
+					newOrder.setPublishTime(serverTime + offset);
 					int orderSpeedupCostForLevel = SCLevelManager.sharedSCLevelManager(true).getOrderSpeedupCostForLevel(level);
-					scordersModel2.setSpeedUpCost(orderSpeedupCostForLevel);
+					newOrder.setSpeedUpCost(orderSpeedupCostForLevel);
 				}
-				SCDeltaManager.sharedDeltaManager(true).addObject(scordersModel2, sc_kObjectType.sc_kObjectTypeOrdersBoard);
+				SCDeltaManager.sharedDeltaManager(true).addObject(newOrder, sc_kObjectType.sc_kObjectTypeOrdersBoard);
 			}
 			arr = null;
 		}
@@ -152,13 +152,13 @@ public class SCTruckOrderManager : ELObject
 	public bool getIsOrderCompleted(SCOrdersModel order)
 	{
 		ELArray orderItems = order.getOrderItems();
-		int num = orderItems.count();
+		int itemCount = orderItems.count();
 		bool result = true;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < itemCount; i++)
 		{
-			SCOrderItemModel scorderItemModel = (SCOrderItemModel)orderItems.getValueAtIndex(i);
-			string metaId = scorderItemModel.getMetaId();
-			int count = scorderItemModel.getCount();
+			SCOrderItemModel itemModel = (SCOrderItemModel)orderItems.getValueAtIndex(i);
+			string metaId = itemModel.getMetaId();
+			int count = itemModel.getCount();
 			// An order counts as completed only when stored stock covers every item's count. The
 			// loop stops at the first shortfall, and an order with no items counts as completed.
 			int countForKey = SCCentralStorageWrapper.sharedStorageWrapper(true).getCountForKey(metaId);
@@ -180,57 +180,57 @@ public class SCTruckOrderManager : ELObject
 	// Token: 0x06000C4D RID: 3149 RVA: 0x00049D34 File Offset: 0x00048134
 	public void shipOrder(SCOrdersPopup popup, SCOrderItemMenuCell orderCell, bool result)
 	{
-		SCOrdersModel scordersModel = (SCOrdersModel)this.ordersMap_.getValueForKey(popup.selectedOrder);
-		if (scordersModel == null)
+		SCOrdersModel orderModel = (SCOrdersModel)this.ordersMap_.getValueForKey(popup.selectedOrder);
+		if (orderModel == null)
 		{
 			return;
 		}
-		ELArray orderItems = scordersModel.getOrderItems();
-		int num = orderItems.count();
+		ELArray orderItems = orderModel.getOrderItems();
+		int itemCount = orderItems.count();
 		// Posting is stopped here and resumed at the end on both the success and failure paths, so
 		// every delta queued during shipping goes out together. An early return added between the
 		// two calls would leave posting stopped.
 		SCGameState.sharedGameState(true).stopPosting();
-		ELMap elmap = new ELMap();
+		ELMap neededItems = new ELMap();
 		// Stored items are consumed only after checkResourcesAvailablity returns true, so a failed
 		// check leaves storage untouched and only plays the missing-items sound.
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < itemCount; i++)
 		{
-			SCOrderItemModel scorderItemModel = (SCOrderItemModel)orderItems.getValueAtIndex(i);
-			ELInt value = new ELInt(scorderItemModel.getCount());
-			elmap.setKeyValue(scorderItemModel.getMetaId(), value);
+			SCOrderItemModel itemModel = (SCOrderItemModel)orderItems.getValueAtIndex(i);
+			ELInt countValue = new ELInt(itemModel.getCount());
+			neededItems.setKeyValue(itemModel.getMetaId(), countValue);
 		}
 		SCMainController.sharedMainController(true).showResourceNeedOnCollide = true;
-		SCResourceChecker scresourceChecker = new SCResourceChecker(popup);
-		bool flag = scresourceChecker.checkResourcesAvailablity(elmap, "default_msg", result);
-		elmap = null;
-		float num2 = 0.3f;
-		if (flag)
+		SCResourceChecker resourceChecker = new SCResourceChecker(popup);
+		bool hasResources = resourceChecker.checkResourcesAvailablity(neededItems, "default_msg", result);
+		neededItems = null;
+		float deliveryDelay = 0.3f;
+		if (hasResources)
 		{
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < itemCount; j++)
 			{
-				SCOrderItemModel scorderItemModel2 = (SCOrderItemModel)orderItems.getValueAtIndex(j);
+				SCOrderItemModel consumedItem = (SCOrderItemModel)orderItems.getValueAtIndex(j);
 				Vector2 shopPosition = SCOrderTruck.sharedInstance().getShopPosition();
 				// Each consumed item's effect starts 50 units higher than the previous one, so
 				// with several items the effects do not overlap at the shop position.
 				shopPosition = new Vector2(shopPosition.x, shopPosition.y + (float)(j * 50));
-				SCCentralStorageWrapper.sharedStorageWrapper(true).consumeItemForKey(scorderItemModel2.getMetaId(), scorderItemModel2.getCount(), shopPosition);
+				SCCentralStorageWrapper.sharedStorageWrapper(true).consumeItemForKey(consumedItem.getMetaId(), consumedItem.getCount(), shopPosition);
 				// The delivery delay grows per item and is then scaled. For example, 2 items give
 				// (0.3 + 0.5 + 0.5 + 0.2) * 0.75 = 1.125 seconds.
-				num2 += 0.5f;
+				deliveryDelay += 0.5f;
 			}
-			num2 += 0.2f;
-			num2 *= 0.75f;
-			SCOrdersModel scordersModel2 = (SCOrdersModel)this.ordersMap_.getValueForKey(popup.selectedOrder);
+			deliveryDelay += 0.2f;
+			deliveryDelay *= 0.75f;
+			SCOrdersModel shippedOrder = (SCOrdersModel)this.ordersMap_.getValueForKey(popup.selectedOrder);
 
-            int coins = scordersModel2.getCoins();
+            int coins = shippedOrder.getCoins();
 
             int multi = this.getCoinsMultiplierAndUpdateEventPointsForEvent();
             // Coins are multiplied before posting, but the log below prints the unmultiplied
             // getCoins value.
             coins = (coins * multi);
 
-            int xps = scordersModel2.getXPs();
+            int xps = shippedOrder.getXPs();
             // The delivered order goes to the server as the shared truck model with client id "1".
             // The model is reused, so each delivery overwrites the values of the one before.
             this.postDeliveredOrderToServer(coins, xps, "1");
@@ -238,18 +238,18 @@ public class SCTruckOrderManager : ELObject
             SC.Log(string.Concat(new object[]
             {
                 "SCOrderTruck SCTruckOrderManager::shipOrder: coins : ",
-                scordersModel2.getCoins(),
+                shippedOrder.getCoins(),
                 " xps : ",
-                scordersModel2.getXPs(),
+                shippedOrder.getXPs(),
                 " popupselected order: ",
                 popup.selectedOrder
             }));
 
-            SCOrderTruck.sharedInstance().deliverOrder(num2);
+            SCOrderTruck.sharedInstance().deliverOrder(deliveryDelay);
 			this.updateOrdersBoard();
 			SCTutorialManager tutorialManager = SCGameState.sharedGameState(true).getTutorialManager();
-			bool flag2 = !tutorialManager.isDone(kTutorialStep.kTutorialOrderBoardTapAction);
-			if (flag2)
+			bool tapStepPending = !tutorialManager.isDone(kTutorialStep.kTutorialOrderBoardTapAction);
+			if (tapStepPending)
 			{
 				tutorialManager.setDone(kTutorialStep.kTutorialOrderBoardTapAction, 0.5f);
 			}
@@ -329,31 +329,31 @@ public class SCTruckOrderManager : ELObject
 		{
 			return false;
 		}
-		int num = orders.count();
-		ELMap elmap = new ELMap();
-		for (int i = 0; i < num; i++)
+		int orderCount = orders.count();
+		ELMap positionsMap = new ELMap();
+		for (int i = 0; i < orderCount; i++)
 		{
 			ELMap aMap = (ELMap)orders.getValueAtIndex(i);
-			SCOrdersModel scordersModel = new SCOrdersModel();
-			if (scordersModel.populate(aMap))
+			SCOrdersModel orderModel = new SCOrdersModel();
+			if (orderModel.populate(aMap))
 			{
 				// Server orders are keyed by template number, while their positions are gathered
 				// separately so new orders can avoid the occupied slots.
-				this.ordersMap_.setKeyValue(scordersModel.getTemplateNumber(), scordersModel);
-				string key = scordersModel.getPosition().ToString();
-				ELInt value = new ELInt(scordersModel.getPosition());
-				elmap.setKeyValue(key, value);
+				this.ordersMap_.setKeyValue(orderModel.getTemplateNumber(), orderModel);
+				string key = orderModel.getPosition().ToString();
+				ELInt positionValue = new ELInt(orderModel.getPosition());
+				positionsMap.setKeyValue(key, positionValue);
 			}
 			else
 			{
-				scordersModel = null;
+				orderModel = null;
 			}
 		}
 		if (addNewOrders)
 		{
-			this.addOrderToMapIfAvailable(elmap);
+			this.addOrderToMapIfAvailable(positionsMap);
 		}
-		elmap = null;
+		positionsMap = null;
 		return true;
 	}
 
@@ -386,10 +386,10 @@ public class SCTruckOrderManager : ELObject
 		// present. Two special cases apply: with no filled positions, exactly 2 orders are
 		// generated, and during the tutorial only 1 is generated, and only when the board is
 		// empty.
-		int num = ordersCountForLevel - this.ordersMap_.count();
+		int newOrderCount = ordersCountForLevel - this.ordersMap_.count();
 		if (fillPosMap == null || fillPosMap.count() < 1)
 		{
-			num = 2;
+			newOrderCount = 2;
 		}
 		if (SCGameState.sharedGameState(true).getTutorialManager().isTutorialActive())
 		{
@@ -397,43 +397,43 @@ public class SCTruckOrderManager : ELObject
 			{
 				return;
 			}
-			num = 1;
+			newOrderCount = 1;
 		}
-		if (num > 0)
+		if (newOrderCount > 0)
 		{
-			SCOrderTemplateController scorderTemplateController = new SCOrderTemplateController();
-			ELArray arr = scorderTemplateController.generateNewOrdersR(num);
+			SCOrderTemplateController templateController = new SCOrderTemplateController();
+			ELArray arr = templateController.generateNewOrdersR(newOrderCount);
 			if (arr == null)
 			{
 				return;
 			}
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < newOrderCount; i++)
 			{
-				SCOrdersModel scordersModel = (SCOrdersModel)arr.getValueAtIndex(i);
-				// Generated orders with zero or negative XP are skipped, so fewer than num orders
+				SCOrdersModel orderModel = (SCOrdersModel)arr.getValueAtIndex(i);
+				// Generated orders with zero or negative XP are skipped, so fewer than newOrderCount orders
 				// may be added.
-				if (scordersModel != null && scordersModel.getXPs() > 0)
+				if (orderModel != null && orderModel.getXPs() > 0)
 				{
 					// When the map is empty or there is no position map, positions are simply 1..n
 					// in generation order. Otherwise the first free slot is taken from fillPosMap.
-					int num2 = i + 1;
+					int position = i + 1;
 					if (this.ordersMap_.count() != 0 && fillPosMap != null)
 					{
-						num2 = this.getAvailablePosition(fillPosMap, ordersCountForLevel);
+						position = this.getAvailablePosition(fillPosMap, ordersCountForLevel);
 					}
 					else if (fillPosMap != null)
 					{
-						fillPosMap.setKeyValue(num2.ToString(), new ELInt(num2));
+						fillPosMap.setKeyValue(position.ToString(), new ELInt(position));
 					}
-					string text = num2.ToString();
-					scordersModel.setClientId(text);
-					scordersModel.setPosition(num2);
-					scordersModel.setTemplateNumber(text);
-					this.makeLog(scordersModel, "ORDERADDsNEW");
-					SCDeltaManager.sharedDeltaManager(true).addObject(scordersModel, sc_kObjectType.sc_kObjectTypeOrdersBoard);
+					string positionKey = position.ToString();
+					orderModel.setClientId(positionKey);
+					orderModel.setPosition(position);
+					orderModel.setTemplateNumber(positionKey);
+					this.makeLog(orderModel, "ORDERADDsNEW");
+					SCDeltaManager.sharedDeltaManager(true).addObject(orderModel, sc_kObjectType.sc_kObjectTypeOrdersBoard);
 					// The map key, client id and template number all equal the position string,
 					// which keeps one order per slot.
-					this.ordersMap_.setKeyValue(scordersModel.getTemplateNumber(), scordersModel);
+					this.ordersMap_.setKeyValue(orderModel.getTemplateNumber(), orderModel);
 				}
 			}
 			arr = null;
@@ -443,54 +443,54 @@ public class SCTruckOrderManager : ELObject
 	// Token: 0x06000C5A RID: 3162 RVA: 0x0004A3C0 File Offset: 0x000487C0
 	public ELMap getFilledPosClientsMapR()
 	{
-		ELMap elmap = new ELMap();
-		ELArray elarray = this.ordersMap_.getAllKeysN();
-		if (elarray == null)
+		ELMap clientsMap = new ELMap();
+		ELArray keys = this.ordersMap_.getAllKeysN();
+		if (keys == null)
 		{
-			elmap = null;
+			clientsMap = null;
 			// A null key list gives null instead of an empty map, so callers must check for null.
 			return null;
 		}
-		int num = elarray.count();
-		for (int i = 0; i < num; i++)
+		int keyCount = keys.count();
+		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = elarray.getStringValueAtIndex(i, "");
-			SCOrdersModel scordersModel = (SCOrdersModel)this.ordersMap_.getValueForKey(stringValueAtIndex);
-			string clientMetaId = scordersModel.getClientMetaId();
+			string orderKey = keys.getStringValueAtIndex(i, "");
+			SCOrdersModel orderModel = (SCOrdersModel)this.ordersMap_.getValueForKey(orderKey);
+			string clientMetaId = orderModel.getClientMetaId();
 			// Orders with an empty client meta id are left out, so the result holds only the
 			// clients who are actually present.
 			if (clientMetaId.CompareTo("") != 0)
 			{
-				ELString el = new ELString(clientMetaId);
-				elmap.setKeyValue(clientMetaId, el);
+				ELString metaIdValue = new ELString(clientMetaId);
+				clientsMap.setKeyValue(clientMetaId, metaIdValue);
 			}
 		}
-		elarray = null;
-		return elmap;
+		keys = null;
+		return clientsMap;
 	}
 
 	// Token: 0x06000C5B RID: 3163 RVA: 0x0004A460 File Offset: 0x00048860
 	public ELMap getFilledPosMapR()
 	{
-		ELMap elmap = new ELMap();
-		ELArray elarray = this.ordersMap_.getAllKeysN();
-		if (elarray == null)
+		ELMap positionsMap = new ELMap();
+		ELArray keys = this.ordersMap_.getAllKeysN();
+		if (keys == null)
 		{
-			elmap = null;
+			positionsMap = null;
 			return null;
 		}
-		int num = elarray.count();
-		for (int i = 0; i < num; i++)
+		int keyCount = keys.count();
+		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = elarray.getStringValueAtIndex(i, "");
-			SCOrdersModel scordersModel = (SCOrdersModel)this.ordersMap_.getValueForKey(stringValueAtIndex);
-			int position = scordersModel.getPosition();
-			ELInt elint = new ELInt(position);
+			string orderKey = keys.getStringValueAtIndex(i, "");
+			SCOrdersModel orderModel = (SCOrdersModel)this.ordersMap_.getValueForKey(orderKey);
+			int position = orderModel.getPosition();
+			ELInt positionValue = new ELInt(position);
 			string key = position.ToString();
-			elmap.setKeyValue(key, elint);
+			positionsMap.setKeyValue(key, positionValue);
 		}
-		elarray = null;
-		return elmap;
+		keys = null;
+		return positionsMap;
 	}
 
 	// Token: 0x06000C5C RID: 3164 RVA: 0x0004A4F4 File Offset: 0x000488F4
@@ -504,8 +504,8 @@ public class SCTruckOrderManager : ELObject
 			string key = i.ToString();
 			if (fillPosMap != null && !fillPosMap.getBoolValueForKey(key, 0L))
 			{
-				ELInt value = new ELInt(i);
-				fillPosMap.setKeyValue(key, value);
+				ELInt positionValue = new ELInt(i);
+				fillPosMap.setKeyValue(key, positionValue);
 				return i;
 			}
 		}
@@ -519,13 +519,13 @@ public class SCTruckOrderManager : ELObject
 		{
 			return;
 		}
-		int num = newOrders.count();
-		for (int i = 0; i < num; i++)
+		int orderCount = newOrders.count();
+		for (int i = 0; i < orderCount; i++)
 		{
-			SCOrdersModel scordersModel = (SCOrdersModel)newOrders.getValueAtIndex(i);
-			if (scordersModel != null)
+			SCOrdersModel orderModel = (SCOrdersModel)newOrders.getValueAtIndex(i);
+			if (orderModel != null)
 			{
-				SCDeltaManager.sharedDeltaManager(true).addObject(scordersModel, sc_kObjectType.sc_kObjectTypeOrdersBoard);
+				SCDeltaManager.sharedDeltaManager(true).addObject(orderModel, sc_kObjectType.sc_kObjectTypeOrdersBoard);
 			}
 		}
 	}
@@ -537,27 +537,27 @@ public class SCTruckOrderManager : ELObject
 		{
 			return null;
 		}
-		ELArray elarray = new ELArray();
-		ELArray elarray2 = this.ordersMap_.getAllKeysN();
-		if (elarray2 == null || elarray2.count() <= 0)
+		ELArray ordersJson = new ELArray();
+		ELArray keys = this.ordersMap_.getAllKeysN();
+		if (keys == null || keys.count() <= 0)
 		{
 			// An empty board gives an empty array, while a missing map gives null.
-			return elarray;
+			return ordersJson;
 		}
-		int num = elarray2.count();
-		for (int i = 0; i < num; i++)
+		int keyCount = keys.count();
+		for (int i = 0; i < keyCount; i++)
 		{
-			string stringValueAtIndex = elarray2.getStringValueAtIndex(i, "");
-			SCOrdersModel scordersModel = (SCOrdersModel)this.ordersMap_.getValueForKey(stringValueAtIndex);
-			if (scordersModel != null)
+			string orderKey = keys.getStringValueAtIndex(i, "");
+			SCOrdersModel orderModel = (SCOrdersModel)this.ordersMap_.getValueForKey(orderKey);
+			if (orderModel != null)
 			{
-				ELMap o = scordersModel.getLogMapR();
-				elarray.addValue(o);
-				o = null;
+				ELMap logMap = orderModel.getLogMapR();
+				ordersJson.addValue(logMap);
+				logMap = null;
 			}
 		}
-		elarray2 = null;
-		return elarray;
+		keys = null;
+		return ordersJson;
 	}
 
     // Token: 0x06000C5F RID: 3167 RVA: 0x0001D923 File Offset: 0x0001BD23
