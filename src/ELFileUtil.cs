@@ -107,8 +107,8 @@ using UnityEngine;
             /// </summary>
             public void setKeyValue(string key, ELObject value)
             {
-                ELObject ersult;
-                if (!map_.TryGetValue(key, out ersult))
+                ELObject existing;
+                if (!map_.TryGetValue(key, out existing))
                 {
                     map_.Add(key, value);
                 }
@@ -407,11 +407,11 @@ using UnityEngine;
                     return null;
 
                 ELArray ret = new ELArray(size);
-                foreach (int c in map_.Keys)
+                foreach (int key in map_.Keys)
                 {
                     // Each key is wrapped as an ELInt, so the returned array holds id-13 elements
                     // in ascending key order.
-                    ELInt elInt = new ELInt(c);
+                    ELInt elInt = new ELInt(key);
                     ret.addValue(elInt);
 
                 }
@@ -761,12 +761,12 @@ using UnityEngine;
             {
                 // string.CompareTo uses culture-sensitive comparison. The isCaseSensitive flag has
                 // no effect, and a null string_ throws.
-                ELString str1 = (ELString)anObj;
+                ELString other = (ELString)anObj;
                 if (isDescending)
                 {
-                    return (string_.CompareTo(str1.string_)>0);
+                    return (string_.CompareTo(other.string_)>0);
                 }
-                return (string_.CompareTo(str1.string_)<0);
+                return (string_.CompareTo(other.string_)<0);
             }
             public override object getDynValue()
             {

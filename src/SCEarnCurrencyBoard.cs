@@ -70,11 +70,11 @@ public class SCEarnCurrencyBoard : MonoBehaviour
         if (!isClicked)
         {
             StartCoroutine(EnableGemBoard());
-            Vector3 vector3 = Camera.main.ScreenToWorldPoint(touchLocation);
-            Vector2 _touchLocation = new Vector2(vector3.x, vector3.y);
+            Vector3 worldPoint = Camera.main.ScreenToWorldPoint(touchLocation);
+            Vector2 _touchLocation = new Vector2(worldPoint.x, worldPoint.y);
             // The tap counts only inside the board sprite's bounds and while the pan-zoom layer
             // passes touches on.
-            if (((Renderer)this.board).bounds.Contains(_touchLocation) && CCLayerPanZoom.getSharedPanZoom().shouldPassTouches)
+            if (this.board.bounds.Contains(_touchLocation) && CCLayerPanZoom.getSharedPanZoom().shouldPassTouches)
             {
                 SoundManager.sharedSoundManager(true).playButtonTapMusic();
                 SCAdsManager.sharedInstance().showRewardedVideo(VideoRewards.GEMS);

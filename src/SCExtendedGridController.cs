@@ -83,14 +83,14 @@ public class SCExtendedGridController : SCGridController{
     /// cell, so land past a road does not count. Note that the width measures x and the height
     /// measures y.
     /// </summary>
-    public bool isConnectedWithUnlockLand (SCUIObject obj1) {
-        GridPoint   anchorPoint     = obj1.getObjectLocation();
+    public bool isConnectedWithUnlockLand (SCUIObject obj) {
+        GridPoint   anchorPoint     = obj.getObjectLocation();
         int i,
         j;
         int         lockX, lockY;
         int         rowNum;
         int         columnNum;
-        GridSize    objSize         = obj1.getObjectSize();
+        GridSize    objSize         = obj.getObjectSize();
         int         endRow;
         int         endColumn;
         int         addedPoints     = 1;

@@ -79,8 +79,8 @@ public class SCLanguageCellInfo : ELObject {
 	{
 		// The cast throws if anObj is not an SCLanguageCellInfo, so this only works on a list
 		// holding language entries alone.
-		SCLanguageCellInfo obj1 = (SCLanguageCellInfo) anObj;
-		int langOrder = obj1.getLangOrder();
+		SCLanguageCellInfo other = (SCLanguageCellInfo) anObj;
+		int langOrder = other.getLangOrder();
 		return (langOrder_ <= langOrder);
 	}
 

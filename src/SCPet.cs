@@ -36,14 +36,14 @@ public class SCPet : SCAnimal
 			this.last_xp_collection_time_ = 0L;
 		}
 		this.eatFlag_ = false;
-		bool flag = base.populate(aMap);
-		if (flag)
+		bool loaded = base.populate(aMap);
+		if (loaded)
 		{
 			// After loading, the previous cell equals the current one, so the pet is not seen as
 			// having moved.
 			this.prevLocation_ = this.getLocation();
 		}
-		return flag;
+		return loaded;
 	}
 
 	public ELMap getMapR()
@@ -66,13 +66,13 @@ public class SCPet : SCAnimal
 			return 0;
 		}
 		int energyLastDurationTime = ((SCVGPetProduct)this.getVGObject()).getEnergyLastDurationTime();
-		float num = (float)(VGGameLoader.sharedInstance().getServerTime() - feedTime);
-		float num2 = 100f - num / (float)energyLastDurationTime * 100f;
-		if (num2 < 0f)
+		float elapsed = (float)(VGGameLoader.sharedInstance().getServerTime() - feedTime);
+		float energy = 100f - elapsed / (float)energyLastDurationTime * 100f;
+		if (energy < 0f)
 		{
 			return 0;
 		}
-		return (int)num2;
+		return (int)energy;
 	}
 
 	/// <summary>
@@ -134,12 +134,12 @@ public class SCPet : SCAnimal
 
 	public sc_kAnimalType getAnimalType()
 	{
-		SCVGPetProduct scvgpetProduct = (SCVGPetProduct)this.getVGObject();
-		if (scvgpetProduct == null)
+		SCVGPetProduct petProduct = (SCVGPetProduct)this.getVGObject();
+		if (petProduct == null)
 		{
 			return sc_kAnimalType.sc_kAnimalTypeNone;
 		}
-		return (sc_kAnimalType)scvgpetProduct.getAnimalType();
+		return (sc_kAnimalType)petProduct.getAnimalType();
 	}
 
 	public override GridSize getSize()

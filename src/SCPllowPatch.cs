@@ -41,12 +41,12 @@ public class SCPllowPatch : SCHarvestable
         this.cropKey_ = aMap.getStringValueForKey("crop_id", "");
         if (getHarvestTime() > 0L)
         {
-            int intValueForKey = aMap.getIntValueForKey("eventProcessingTimeFactor", 1);
+            int factor = aMap.getIntValueForKey("eventProcessingTimeFactor", 1);
             // Values of 1 or less are stored as 1, so growth is never slowed.
-            this.eventProcessingTimeFactor_ = ((intValueForKey <= 1) ? 1 : intValueForKey);
-            int intValueForKey2 = aMap.getIntValueForKey("associated_event_id", 0);
+            this.eventProcessingTimeFactor_ = ((factor <= 1) ? 1 : factor);
+            int eventId = aMap.getIntValueForKey("associated_event_id", 0);
             // Negative ids are stored as 0.
-            this.associatedEventId_ = ((intValueForKey2 <= 0) ? 0 : intValueForKey2);
+            this.associatedEventId_ = ((eventId <= 0) ? 0 : eventId);
         }
         return true;
     }
@@ -76,15 +76,15 @@ public class SCPllowPatch : SCHarvestable
     public void updateDistance(GridPoint refPoint)
     {
         GridPoint location = this.getLocation();
-        int num = (location.x <= refPoint.x) ? (refPoint.x - location.x) : (location.x - refPoint.x);
-        int num2 = (location.y <= refPoint.y) ? (refPoint.y - location.y) : (location.y - refPoint.y);
-        if (num2 > num)
+        int dx = (location.x <= refPoint.x) ? (refPoint.x - location.x) : (location.x - refPoint.x);
+        int dy = (location.y <= refPoint.y) ? (refPoint.y - location.y) : (location.y - refPoint.y);
+        if (dy > dx)
         {
-            this.distance_ = num + (num2 - num);
+            this.distance_ = dx + (dy - dx);
         }
         else
         {
-            this.distance_ = num;
+            this.distance_ = dx;
         }
     }
 
@@ -121,12 +121,12 @@ public class SCPllowPatch : SCHarvestable
         }
         // An event factor shortens the growth time: a factor of 3 turns 300 into 100 (integer
         // division).
-        int num = cropProduct.getProcessingTime();
+        int processingTime = cropProduct.getProcessingTime();
         if (this.eventProcessingTimeFactor_ > 1)
         {
-            num /= this.eventProcessingTimeFactor_;
+            processingTime /= this.eventProcessingTimeFactor_;
         }
-        return this.getPercentComplete(num);
+        return this.getPercentComplete(processingTime);
     }
 
     public int getEventProcessingTimeFactor()

@@ -24,9 +24,9 @@ public class SCPopUpContainer
 	/// </summary>
 	public SCBasePopUp pop()
 	{
-		QueueNode queueNode = head;
+		QueueNode oldHead = head;
 		head = head.next;
-		SCBasePopUp result = queueNode.object1;
+		SCBasePopUp result = oldHead.object1;
 		count--;
 		return result;
 	}
@@ -36,9 +36,9 @@ public class SCPopUpContainer
 	/// </summary>
 	public SCBasePopUp popNextNode()
 	{
-		QueueNode queueNode = head.next;
-		head.next = queueNode.next;
-		SCBasePopUp result = queueNode.object1;
+		QueueNode second = head.next;
+		head.next = second.next;
+		SCBasePopUp result = second.object1;
 		count--;
 		return result;
 	}
@@ -59,17 +59,17 @@ public class SCPopUpContainer
 	/// <summary>
 	/// Puts the popup in front with priority 0, ahead of any ordering.
 	/// </summary>
-	public void push(SCBasePopUp object1)
+	public void push(SCBasePopUp popUp)
 	{
-		QueueNode queueNode = new QueueNode(object1, 0f);
+		QueueNode node = new QueueNode(popUp, 0f);
 		count++;
 		if (head == null)
 		{
-			head = queueNode;
+			head = node;
 			return;
 		}
-		queueNode.next = head;
-		head = queueNode;
+		node.next = head;
+		head = node;
 	}
 
 	/// <summary>
@@ -79,40 +79,40 @@ public class SCPopUpContainer
 	/// </summary>
 	public void enQueueObject(SCBasePopUp popUp, float priority)
 	{
-		QueueNode queueNode = new QueueNode(popUp, priority);
+		QueueNode node = new QueueNode(popUp, priority);
 		count++;
 		if (head == null)
 		{
-			head = queueNode;
+			head = node;
 			return;
 		}
-		if (queueNode.priority < head.priority)
+		if (node.priority < head.priority)
 		{
-			queueNode.next = head;
-			head = queueNode;
+			node.next = head;
+			head = node;
 			return;
 		}
-		QueueNode queueNode2 = head;
-		while (queueNode2.next != null)
+		QueueNode current = head;
+		while (current.next != null)
 		{
-			if (queueNode2.next.priority > queueNode.priority)
+			if (current.next.priority > node.priority)
 			{
-				queueNode.next = queueNode2.next;
-				queueNode2.next = queueNode;
+				node.next = current.next;
+				current.next = node;
 				return;
 			}
-			queueNode2 = queueNode2.next;
+			current = current.next;
 		}
 		// Reached only when no later node has a greater priority; a new value smaller than the
 		// head's goes in front, otherwise it goes at the tail.
-		if (queueNode.priority < head.priority)
+		if (node.priority < head.priority)
 		{
-			queueNode.next = head;
-			head = queueNode;
+			node.next = head;
+			head = node;
 		}
 		else
 		{
-			queueNode2.next = queueNode;
+			current.next = node;
 		}
 	}
 }

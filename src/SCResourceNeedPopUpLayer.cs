@@ -156,17 +156,17 @@ public class SCResourceNeedPopUpLayer : SCBasePopUp, IEnhancedScrollerDelegate
 		int totalPriceBucks = this.getTotalBucksPrice();
 		int totalPriceCoins = this.getTotalCoinsPrice();
 		SCResourceChecker checker = new SCResourceChecker(this.refObj_);
-		bool flag = false;
-		bool flag2 = false;
+		bool canPayGems = false;
+		bool canPayCoins = false;
 		if (totalPriceBucks > 0) {
-			flag = checker.canPurchaseItemWithPrice(totalPriceBucks, kGPremiumItemType.kItemGem, true, false);
+			canPayGems = checker.canPurchaseItemWithPrice(totalPriceBucks, kGPremiumItemType.kItemGem, true, false);
 		}
 		if (totalPriceCoins > 0) {
-			flag2 = checker.canPurchaseItemWithPrice(totalPriceCoins, kGPremiumItemType.kItemCoin, true, false);
+			canPayCoins = checker.canPurchaseItemWithPrice(totalPriceCoins, kGPremiumItemType.kItemCoin, true, false);
 		}
 		// Goes ahead if either currency check passes, so with mixed prices one check can fail and
 		// the purchase still runs.
-		if (flag || flag2) {
+		if (canPayGems || canPayCoins) {
 			this.callBackOnClose = false;
 			this.crossButtonPressed ();
 			SCGameState sharedState = SCGameState.sharedGameState(true);

@@ -61,8 +61,8 @@ public class SCStorageBaseManager : ELObject
         }
         else
         {
-            int value = opModel.getCount() + count;
-            opModel.setCount(value);
+            int newCount = opModel.getCount() + count;
+            opModel.setCount(newCount);
         }
         // Every change is recorded for the barn or silo item type, depending on the product's
         // storage type.
@@ -83,9 +83,9 @@ public class SCStorageBaseManager : ELObject
     /// </summary>
     private void persistData(SCStorageItemModel prevModel, string key)
     {
-        SCVGStorageOperationProduct prod1 = (SCVGStorageOperationProduct)(VGObject.getObjectForKey(key));
+        SCVGStorageOperationProduct product = (SCVGStorageOperationProduct)(VGObject.getObjectForKey(key));
 
-        switch (prod1.getStorageType())
+        switch (product.getStorageType())
         {
             case kGStorageType.kStorageBarn:
                 SCDeltaManager.sharedDeltaManager(true).addObject(prevModel, sc_kObjectType.sc_kObjectTypeBarnItem);

@@ -58,11 +58,11 @@ public class SCTutorialBuyChicken : MonoBehaviour
 	{
 		SoundManager.sharedSoundManager(true).playButtonTapMusic();
 		SCTutorialManager tutorialManager = SCGameState.sharedGameState(true).getTutorialManager();
-		kTutorialStep i = (kTutorialStep)SCGameState.sharedGameState(true).getUser().getTutorialStep();
-		tutorialManager.setDone(i, 0.5f);
+		kTutorialStep step = (kTutorialStep)SCGameState.sharedGameState(true).getUser().getTutorialStep();
+		tutorialManager.setDone(step, 0.5f);
 		// Needs a hen habitat to exist already; the camera then focuses on it over 1.5 seconds.
-		Vector2 vector21 = SCGameState.sharedGameState(true).getFarmManager().getHabitantForAnimalType(sc_kAnimalType.sc_kAnimalTypeHen).transform.position;
+		Vector2 habitatPosition = SCGameState.sharedGameState(true).getFarmManager().getHabitantForAnimalType(sc_kAnimalType.sc_kAnimalTypeHen).transform.position;
 		BitBenderGames.FocusCameraOnItem.Instance.TransitionDuration = 1.5f;
-		BitBenderGames.FocusCameraOnItem.Instance.FocusCameraOnTarget(vector21);
+		BitBenderGames.FocusCameraOnItem.Instance.FocusCameraOnTarget(habitatPosition);
 	}
 }

@@ -4,9 +4,9 @@ public class SCTutorialHarvestPatch : MonoBehaviour
 {
 	public SCTutorialHarvestPatch getInstance()
 	{
-		SCTutorialHarvestPatch sCTutorialHarvestPatch = this;
+		SCTutorialHarvestPatch instance = this;
 		Debug.Log("run Animation here");
-		return sCTutorialHarvestPatch;
+		return instance;
 	}
 
 	public void changeState(string state)

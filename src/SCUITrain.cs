@@ -259,7 +259,7 @@ public class SCUITrain : SCLayer
     {
         bool handleEvent = false;
         SCTrainStation trainStation = GetComponentInChildren<SCTrainStation>();
-        if((bool)trainStation)
+        if(trainStation)
         {
             handleEvent = trainStation.handleSingleTouchEvent(modelPoint, pixelPoint);
 
@@ -712,9 +712,9 @@ public class SCUITrain : SCLayer
             }
         }
 
-        SCTrainStation model = SCMainController.sharedMainController(true).getTrainStation();
-        if (model != null)
-            model.displayNotificationIcon(true);
+        SCTrainStation trainStation = SCMainController.sharedMainController(true).getTrainStation();
+        if (trainStation != null)
+            trainStation.displayNotificationIcon(true);
     }
 
     public void playRewardanimationAfterHelpDone(float dt)
@@ -759,10 +759,10 @@ public class SCUITrain : SCLayer
 
                     // Coin and train-point effects are played per order, then the entry is removed
                     // whether or not it had data.
-                    SCBezierEffectControlLayer coinBezierEffectResource = (SCBezierEffectControlLayer)new GameObject().AddComponent<SCBezierEffectControlLayer>();
+                    SCBezierEffectControlLayer coinBezierEffectResource = new GameObject().AddComponent<SCBezierEffectControlLayer>();
                     coinBezierEffectResource.createBezierStars(coinPixelPoint, trainOrderModel.getRewardCoins(), kBezierEffectType.kBezierEffectTypeCoin, "Common/coin_icon", 0.0f);
 
-                    SCBezierEffectControlLayer trainPointBezierEffectResource = (SCBezierEffectControlLayer)new GameObject().AddComponent<SCBezierEffectControlLayer>();
+                    SCBezierEffectControlLayer trainPointBezierEffectResource = new GameObject().AddComponent<SCBezierEffectControlLayer>();
                     trainPointBezierEffectResource.createBezierStars(xpsPixelPoint, trainOrderModel.getRewardTrainPoints(), kBezierEffectType.kBezierEffectTypeTrainPoint, "train_icon", 0.0f);
 
                     if(trainOrdersPopUp != null)
@@ -774,8 +774,8 @@ public class SCUITrain : SCLayer
             }
         }
 
-        SCTrainStation model = SCMainController.sharedMainController(true).getTrainStation();
-        if (model != null)
-            model.displayNotificationIcon(true);
+        SCTrainStation trainStation = SCMainController.sharedMainController(true).getTrainStation();
+        if (trainStation != null)
+            trainStation.displayNotificationIcon(true);
     }
 }

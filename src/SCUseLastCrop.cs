@@ -60,23 +60,23 @@ public class SCUseLastCrop : SCBasePopUp {
     /// </summary>
     void renderImages(ELArray resources) {
         int size = resources.count();
-        int value = size % 3;
-        int value1 = 0;
-        if (value != 0) {
-            value1 = 3 - value;
+        int remainder = size % 3;
+        int padding = 0;
+        if (remainder != 0) {
+            padding = 3 - remainder;
         }
 
         SCResourceNeededInfo info1 = (SCResourceNeededInfo)resources.getValueAtIndex(0);
         string path = SCUtil.getThumnailImagePath(info1.getRequireItemKey());
         useItemImg1.sprite = SCUtil.LoadSprite(path);
 
-        if (value1 == 1) {
+        if (padding == 1) {
             //[-Second image (which would be populated as a second item)-]
             useItemImg2.enabled = true;
             SCResourceNeededInfo info2 = (SCResourceNeededInfo)resources.getValueAtIndex(1);
             string path2 = SCUtil.getThumnailImagePath(info2.getRequireItemKey());
             useItemImg2.sprite = SCUtil.LoadSprite(path2);
-        } else if (value1 == 2) {
+        } else if (padding == 2) {
             //[-enabled= false(no image)-]
         } else {
             useItemImg2.enabled = true;

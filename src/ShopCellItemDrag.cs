@@ -55,12 +55,12 @@ public class ShopCellItemDrag : MonoBehaviour, IBeginDragHandler, IEventSystemHa
     public void OnEndDrag(PointerEventData eventData)
     {
         this.created = false;
-        SCMainController sCMainController = SCMainController.sharedMainController(true);
-        if (sCMainController.proposedObject_ != null && sCMainController.proposedObject_.getObjectTouchState() != sc_kObjectTouchState.sc_kObjectTouchStateSelect)
+        SCMainController mainController = SCMainController.sharedMainController(true);
+        if (mainController.proposedObject_ != null && mainController.proposedObject_.getObjectTouchState() != sc_kObjectTouchState.sc_kObjectTouchStateSelect)
         {
             GridPoint gridPoint = SCSettings.GetGridPointFromScreenPosition(eventData.position);
             // This offset point is computed but not used.
-            GridPoint gridPoint1 = new GridPoint(gridPoint.x - 2, gridPoint.y - 2);
+            GridPoint offsetPoint = new GridPoint(gridPoint.x - 2, gridPoint.y - 2);
         }
     }
 }
