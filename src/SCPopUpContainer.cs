@@ -103,17 +103,8 @@ public class SCPopUpContainer
 			}
 			current = current.next;
 		}
-		// Reached only when no later node has a greater priority; a new value smaller than the
-		// head's goes in front, otherwise it goes at the tail.
-		if (node.priority < head.priority)
-		{
-			node.next = head;
-			head = node;
-		}
-		else
-		{
-			current.next = node;
-		}
+		// Reached only when no later node has a greater priority: it goes at the tail.
+		current.next = node;
 	}
 }
 
