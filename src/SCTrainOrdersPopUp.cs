@@ -574,11 +574,7 @@ public class SCTrainOrdersPopUp : SCLayer
     public void updateImageTextureForId(string uid, string tag, SpriteRenderer texture)
     {
         // A null texture falls back to the default picture loaded from Resources.
-        Sprite aSprite = (texture != null) ? texture.sprite : null;
-        if (texture == null)
-        {
-            aSprite = Resources.Load("userDefaultDP", typeof(Sprite)) as Sprite;
-        }
+        Sprite aSprite = (texture != null) ? texture.sprite : SCUtil.LoadSprite("userDefaultDP");
         SCTrainOrderModel aOrder = SCGameState.sharedGameState().getTrainOrdersManager().getTrainOrderForId(tag);
         if (aOrder != null)
         {
