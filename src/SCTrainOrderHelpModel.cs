@@ -4,18 +4,6 @@
 /// </summary>
 public class SCTrainOrderHelpModel : SCHelpModel
 {
-	public override ELMap getMapR()
-	{
-		ELMap map = new ELMap();
-		map.setKeyValue("session_num", new ELInt(sessionNum_));
-		map.setKeyValue("cid", new ELString(clientID_));
-		map.setKeyValue("helper_id", new ELString(helperID_));
-		map.setKeyValue("help_status", new ELInt((int)helpStatus_));
-		map.setKeyValue("helper_facebook_id", new ELString(helperFbId_));
-		map.setKeyValue("helper_name", new ELString(helperName_));
-		return map;
-	}
-
 	public override bool populate(ELMap aMap)
 	{
 		return base.populate(aMap);
