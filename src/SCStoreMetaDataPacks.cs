@@ -237,17 +237,11 @@ public class SCVGOrderClient : VGItem
     }
 
     /// <summary>
-    /// This takes Int16, so it overloads rather than overrides the Int32 form used by the other
-    /// items.
+    /// This takes Int16, so it overloads rather than overrides the Int32 form; it hands on to it.
     /// </summary>
     public virtual String getResourceCheckPath(Int16 aResourceId)
     {
-        if (aResourceId == 2)
-        {
-            return "/2/";
-        }
-
-        return GConstants.G_GRID_PRODUCT_RESOURCE_1_NAME + getResourceVersion(1);
+        return getResourceCheckPath((Int32)aResourceId);
     }
 }
 

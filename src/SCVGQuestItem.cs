@@ -379,11 +379,7 @@ public class SCVGQuestItem : VGItem
 	/// </summary>
 	public string getResourceCheckPath(short aResourceId)
 	{
-		if(aResourceId == 2)
-		{
-			return "/2/";
-		}
-		return GConstants.G_GRID_PRODUCT_RESOURCE_1_NAME + getResourceVersion(1);
+		return getResourceCheckPath((int)aResourceId);
 	}
 
 	public override string getResourceCheckPath(int aResourceId)
