@@ -80,7 +80,8 @@ public class AdHelper : MonoBehaviour
         _delegate = _pdelegate;
         if (ConsoliAds.Instance.IsRewardedVideoAvailable(4))
         {
-            // Removing before adding keeps one subscription however often videos are shown.
+            // Removing before adding keeps one subscription however often videos are shown; the
+            // completion removes it, so a video shown through AdsUtility does not call it.
             ConsoliAds.onRewardedVideoAdCompletedEvent -= internalRewardedComplete;
 
             ConsoliAds.onRewardedVideoAdCompletedEvent += internalRewardedComplete;
@@ -95,6 +96,7 @@ public class AdHelper : MonoBehaviour
 
     public static void internalRewardedComplete()
     {
+        ConsoliAds.onRewardedVideoAdCompletedEvent -= internalRewardedComplete;
         _delegate.onRewardedVideoResponce(RewardedVideoResult.VIDEO_COMPLETE);
     }
 

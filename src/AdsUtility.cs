@@ -173,6 +173,7 @@ public class AdsUtility {
 	}
 
     public static void internalRewardedComplete(){
+		ConsoliAds.onRewardedVideoAdCompletedEvent -= internalRewardedComplete;
 		log ("Rewarded Video Complete User Shall be rewarded");
 
 		if(RewardedcallbackObj !=null)

@@ -26,6 +26,7 @@ public class PerlinGenerator : MonoBehaviour {
 	float x = 1000f;
 	float y = -5000f;
 	float minDistance = 500f;
+	int maxTries = 100000;
 
 	// Use this for initialization
 	void Start () {
@@ -49,10 +50,11 @@ public class PerlinGenerator : MonoBehaviour {
 
 		// Increment count until it meets required number of items in scene
 		int i = 0;
+		int tries = 0;
 
-		// There is no retry limit, so count points spaced 500 apart must fit the area or this loop
-		// never ends.
-		while (i < count) {
+		// When count points spaced 500 apart do not fit the area, the search stops after
+		// maxTries and fewer positions are found.
+		while (i < count && tries++ < maxTries) {
 			// Generate new random X and Y (Z = 0 always)
 
 			newPosition = new Vector3
@@ -111,12 +113,13 @@ public class PerlinGenerator : MonoBehaviour {
 
 	/// <summary>
 	/// Positions are used in order: foliage first, then butterflies, then birds. Disabled kinds
-	/// still advance listCount, so the other kinds keep their slots.
+	/// still advance listCount, so the other kinds keep their slots. Items past the last position
+	/// found are not placed.
 	/// </summary>
 	public void PlaceStuff(){
 		// Write in the values for the foliage
 		int listCount=0;
-		for (int i = 0; i < FoliageFrequency; i++) {
+		for (int i = 0; i < FoliageFrequency && listCount < positions.Count; i++) {
 			if (EnableFoliage) {
 				
 				// Pick random
@@ -129,7 +132,7 @@ public class PerlinGenerator : MonoBehaviour {
 			listCount++;
 		}
 
-		for (int i = 0; i < ButterflyFrequency; i++) {
+		for (int i = 0; i < ButterflyFrequency && listCount < positions.Count; i++) {
 			if (EnableButterflies) {
 
 				// Pick random
@@ -142,7 +145,7 @@ public class PerlinGenerator : MonoBehaviour {
 			listCount++;
 		}
 
-		for (int i = 0; i < BirdsFrequency; i++) {
+		for (int i = 0; i < BirdsFrequency && listCount < positions.Count; i++) {
 			if (EnableBirds) {
 
 				// Pick random

@@ -89,7 +89,7 @@ public class SCCustomItemPopUp : SCBasePopUp
             lblBtnOk.text = ELLocaleManager.EL_LOCAL_VALUE_CHAR(Constants.LOCALIZE_KEY_TEXT_WATCH_VIDEO);
 
             lblDesFreeItem.text = ELLocaleManager.EL_LOCAL_VALUE_CHAR(Constants.LOCALIZE_KEY_TEXT_CUSTOM_ITEM_DETAIL_FREE_ITEM);
-            SCUtil.getThumnailImagePath(itemKey);
+            spItemIcon.sprite = SCUtil.LoadSprite(SCUtil.getThumnailImagePath(itemKey));
         }
         else
         {

@@ -409,10 +409,8 @@ public class SCLevelManager
 				if(key1 != "")
 				{
 					storedCount = SCLevelController.sharedSCLevelController().bubbleCountMap_.getIntValueForKey(key1, 0);
-					// The running category total is added to count, so with several items in one
-					// category, earlier increases are counted again.
 					tempCount = tempCount + storedCount;
-					count += tempCount;
+					count += toBeUnLockedCount;
 					SCLevelController.sharedSCLevelController().bubbleCountMap_.setKeyValue(key1, new ELInt(tempCount));
 				}
 			}

@@ -22,8 +22,7 @@ public class SCPetManager : SCAnimalManager
     }
 
     /// <summary>
-    /// When nothing matches, this returns the last house checked, or null if there are no houses,
-    /// rather than null in every case.
+    /// Returns null when no house has this type and habitat id.
     /// </summary>
     public SCPetHouse getHouseModel(sc_kAnimalType type, string habitatId)
     {
@@ -38,9 +37,10 @@ public class SCPetManager : SCAnimalManager
 
         for (int i = 0; i < count; i++)
         {
-            petHouseObj = (SCPetHouse)(petHousesArr.getValueAtIndex(i));
-            if (petHouseObj.getHabitatType() == type && petHouseObj.getClientId() == habitatId)
+            SCPetHouse petHouse = (SCPetHouse)(petHousesArr.getValueAtIndex(i));
+            if (petHouse.getHabitatType() == type && petHouse.getClientId() == habitatId)
             {
+                petHouseObj = petHouse;
                 break;
             }
         }

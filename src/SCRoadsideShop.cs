@@ -110,7 +110,7 @@ public class SCRoadsideShop : SCObject
 	/// Writes the same three keys populate requires, plus orientation, so a saved shop can load
 	/// again.
 	/// </summary>
-	private ELMap getMapR()
+	public ELMap getMapR()
 	{
 		ELMap mapR = base.getMapR();
 		mapR.setKeyValue(GConstants.kG_KEY_ORIENTATION, new ELInt((int)this.orientation_));

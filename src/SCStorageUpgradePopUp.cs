@@ -135,8 +135,12 @@ public class SCStorageUpgradePopUp : SCBasePopUp {
         }
 
         // Only barns and silos have a capacity to show. Expansions hide the capacity bar, its
-        // values and the arrow.
+        // values and the arrow, and a barn or silo shown later turns them on again.
         if (uiObj_.getObjectType () != sc_kObjectType.sc_kObjectTypeExpansion) {
+            this.storageVal.enabled = true;
+            this.upgradeVal.enabled = true;
+            this.statusBar.gameObject.SetActive (true);
+            this.arrowIcon_.enabled = true;
             SCStorageController storageCon = SCStorageController.sharedSCStorageController ();
             SCStoragePopUpInfo storagepopup = new SCStoragePopUpInfo ();
             // Fills the info with used, current and post-upgrade capacity for this object.

@@ -313,6 +313,7 @@ public class SCTrainOrdersHelpManager : SKAskHelpManager
 				releaseHelpItems();
 			}
 			break;
+		case helpRequestTag.helpRequestTagSendGift:
 		case helpRequestTag.helpRequestTagDelete:
 		{
 			ELMap deleteData = new ELMap();

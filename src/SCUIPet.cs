@@ -502,6 +502,7 @@ public class SCUIPet : SCUIAnimal
 		
 		runningMode_ = true;
 		stopCurrentAnimation();
+		LeanTween.cancel(gameObject);
 		
 		if (animalAnimationNode_ != null)
 		{
@@ -944,13 +945,17 @@ public class SCUIPet : SCUIAnimal
 			}
 			
 			// Nothing is instantiated when the resource fails to load or the type matches no case,
-			// and the lines below expect an instance.
+			// and then the pet gets no animation.
+			if (prefabInstance == null)
+				return;
 			prefabInstance.transform.SetParent(transform);
 			prefabInstance.transform.localPosition = Vector3.zero;
 			meshRenderer = prefabInstance.GetComponentInChildren<MeshRenderer>();
 			skeletonAnimation = prefabInstance.GetComponentInChildren<SkeletonAnimation>();
 			meshRenderer.sortingOrder = zIndex_;
 		}
+		else
+			return;
 		
 		petRef_ = prefabInstance;
 		animalAnimationNode_ = prefabInstance.GetComponentInChildren<SCAnimalAnimationUI>();

@@ -16,7 +16,7 @@ public class SCVGCategory : VGCategory
 		{
 		case kGSCVGProductType.kGSCVGProductTypeRoadsideShop:
 		{
-			// These tables are named "store<S>cat<C>prods", unlike the base "cats" form.
+			// These tables are named "store<S>cat<C>prods".
 			string query = "select " + SCVGGridProduct.getQueryCols() + " from store" + storeRef_.getID() + "cat" + id_ + "prods";
 			aDbManager.execSelectQuery<SCVGRoadsideShopProduct>( query, pSqliteStatus, this, null );
 		}

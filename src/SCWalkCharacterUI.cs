@@ -89,8 +89,6 @@ public class SCWalkCharacterUI : SCLayer
             // Facing comes from the rounded map cell under the current screen position, so a step
             // within the same cell leaves the previous facing in place.
             this.setDirection(new GridPoint((int)mapPoint.x, (int)mapPoint.y), gridPoint);
-            // The index advances once here and once more in comingPathCallback, so the base class
-            // visits every other point of the coming path.
             this.pathIndex_++;
             Vector3 position = SCSettings.GetPositionAtGridPoint(gridPoint);
             Vector3 targetPosition = new Vector3(position.x, position.y);
@@ -165,13 +163,9 @@ public class SCWalkCharacterUI : SCLayer
         Debug.Log("Sequence End");
     }
 
-    /// <summary>
-    /// Overrides that skip this increment change which coming path points get visited.
-    /// </summary>
     public virtual IEnumerator comingPathCallback()
     {
         Debug.Log("comingPathCallback End");
-        this.pathIndex_++;
         yield return null;
     }
 

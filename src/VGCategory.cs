@@ -21,9 +21,9 @@ public class VGCategory : VGObject
 	
 	public override void processQuery (ELSqliteDbManager aDbManager, IDataReader aRowResult, ELSqliteStatus pSqliteStatus, object aParentRef, object aCustomObj)
 	{
-		// Table name is built from this category's own ID twice, e.g. ID 3 gives
-		// "store3cats3prods".
-		string query = "select " + VGProduct.getQueryCols () + " from store" + getID () + "cats" + getID () + "prods";
+		// Table name is built from the store's ID and this category's ID, e.g. store 3, category 2
+		// gives "store3cat2prods".
+		string query = "select " + VGProduct.getQueryCols () + " from store" + storeRef_.getID () + "cat" + getID () + "prods";
 		SC.LogQuery(query);
 		
 		// The _is_simple_item flag read in populate picks whether rows become plain items or full

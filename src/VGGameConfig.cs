@@ -117,6 +117,7 @@ public class VGGameConfig : ELObject
         Subsciption_MegaCoins= configJsonMap.getIntValueForKey("Subsciption_MegaCoins", 0);
         Subsciption_MegaGems= configJsonMap.getIntValueForKey("Subsciption_MegaGems", 0);
         gameVersion = configJsonMap.getStringValueForKey("game_version", "");
+        gameName_ = configJsonMap.getStringValueForKey("game_name", "");
         /*********************Localized parsing***************************/
         ELMap supportedLanguages_tmp = (ELMap) configJsonMap.getValueForKey("supported_languages");
 

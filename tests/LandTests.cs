@@ -87,6 +87,10 @@ public class LandTests : GameTest
         Do("tap 10 14");
         Assert.Contains("titleLabel_: Expand land", Do("screen"));
         Assert.False(GameObject.Find("confirmButton").GetComponent<Button>().interactable);
+
+        // The same popup, shown next for the barn (23,13), shows its capacity again.
+        Do("click SCStorageUpgradePopUp.closeButtonPressed", "wait 1", "tap 23 13", "wait 0.6", "click SCStoragePopUp.upgradeButtonPressed", "wait 0.3");
+        Assert.Contains("upgradeVal: 75", Do("screen"));
     }
 
     [Fact]
